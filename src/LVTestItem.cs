@@ -1,0 +1,64 @@
+/*
+ * Shows one hero entry from Pull_Data with a computed combat power, a hero sprite and a star
+ * marker for special heroes. Reset hides the entry and frees it for reuse.
+ */
+using UnityEngine;
+using UnityEngine.UI;
+
+public class LVTestItem : MonoBehaviour {
+
+	[SerializeField]
+	GameObject thisGboj;
+
+	[SerializeField]
+	Text Text_Cp;
+
+	[SerializeField]
+	Image Image_Hero;
+
+	[SerializeField]
+	GameObject starGobj;
+
+	public Pull_Data data;
+
+	public UData_Hero_Item Hero;
+
+	public bool isUse;
+
+	public void Reset()
+	{
+		Hero = null;
+		isUse = false;
+		thisGboj.SetActive (false);
+	}
+
+	public void SetItem(Pull_Data _data, int _lv = 1)
+	{
+		data = _data;
+		isUse = true;
+
+		if (_lv <= 0) {
+			_lv = 1;
+		}
+
+		HeroState state = data.GetThisHeroState ();
+		float ratio = state.GetHopeCpToRatio(data.Cp, data.GetThisHeroCorrenctionCP(), data.SpecialOption);
+		// A level of 2 with a ratio of 0.456 gives 2000 + 45 = 2045; levels of zero or below are
+		// treated as 1.
+		int reallyCp = (1000 * _lv) + (int)(ratio * 100);
+
+		Hero = new UData_Hero_Item (data.HeroIdx, reallyCp, data.SpecialOption);
+
+		Text_Cp.text = Hero.GetCp ().ToString();
+
+		if (Hero.GetSpecialState () != SpecialOption.Normal) {
+			starGobj.SetActive (true);
+		} else {
+			starGobj.SetActive (false);
+		}
+
+		Image_Hero.sprite =  Hero.GetUIImage ();
+
+		thisGboj.SetActive (true);
+	}
+}
