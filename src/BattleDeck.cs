@@ -201,16 +201,16 @@ public class BattleDeck : MonoSingleton<BattleDeck> {
         gridLayout.spacing = gSpace;
 
         for(int i = 0; i < 8; i++) {
-            // Slots in the None state keep their size.
-            if(Items[i].State != BattleDeckItem.BDeckState.None)
+            // Hidden slots keep their size.
+            if(Items[i].State != BattleDeckItem.BDeckState.Hide)
                 Items[i].SetSize(scale);
         }
     }
 
     public void SetCollider() {
         for(int i = 0; i < 8; i++) {
-            // Only slots not in the None state have their collider placed.
-            if(Items[i].State != BattleDeckItem.BDeckState.None) {
+            // Only slots that are not hidden have their collider placed.
+            if(Items[i].State != BattleDeckItem.BDeckState.Hide) {
                 Items[i].SetColliderPos();
             }
         }

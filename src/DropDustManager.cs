@@ -1,6 +1,7 @@
 /*
  * Keeps a ring of 50 dust puffs made in Awake. GetItem advances the index before reading, so the
  * first call returns slot 1. It hands out the next slot whether or not that puff is still showing.
+ * Hide puts out every puff, as Map.Hide does on a room change.
  */
 using UnityEngine;
 
@@ -29,5 +30,13 @@ public class DropDustManager : MonoSingleton<DropDustManager>
         }
 
         return Items[nowIdx];
+    }
+
+    public void Hide()
+    {
+        for (int i = 0; i < MaxCount; i++)
+        {
+            Items[i].Hide();
+        }
     }
 }

@@ -139,5 +139,5 @@ public abstract class GO : MonoBehaviour {
 		thisTrans.position += new Vector3(addForceVec.x * Time.deltaTime, addForceVec.y * Time.deltaTime, 0);
 	}
 	public abstract void Dead();
-	public abstract void Interaction(GO_InteractionType _inter,GO _target);
+	public abstract void Interaction(GO_InteractionType _inter,GO _target = null);
 }

@@ -198,7 +198,7 @@ public abstract class GO_EventObj : GO {
     /// <summary>
     /// Event objects ignore interactions and death by default; subclasses override these if needed.
     /// </summary>
-    public override void Interaction(GO_InteractionType _inter, GO _target)
+    public override void Interaction(GO_InteractionType _inter, GO _target = null)
     {
     }
 

@@ -138,7 +138,7 @@ public class GoogleInapp : MonoBehaviour, IStoreListener
         // GameSetting.isGaming picks the in-game popup; otherwise a lobby alert popup is used.
         if (GameSetting.isGaming)
         {
-            MonoSingleton<ConfirmPopup>.instance.Show(_str);
+            MonoSingleton<ConfirmPopup>.instance.Show(_str, null);
         }
         else
         {

@@ -329,12 +329,12 @@ public class HeroSkinSlot : MonoSingleton<HeroSkinSlot> {
         {
             return;
         }
-        // In the pick tutorial step the draw is free: no gold is spent and the step is marked
-        // complete.
+        // In the pick tutorial step the draw is free: no gold is spent and the current tutorial
+        // is saved as complete.
         if (MonoSingleton<LobbyTutorial>.instance.isTutorialOn && MonoSingleton<LobbyTutorial>.instance.GetNowType() == TutorialType.LB_Btn_HeroInfo_Pick_Start)
         {
             PickItem();
-            MonoSingleton<LobbyTutorial>.instance.SetCompleteTutorial();
+            MonoSingleton<LobbyTutorial>.instance.SetCompleteTutorial(MonoSingleton<LobbyTutorial>.instance.nowTutorialIdx);
             return;
         }
         // A draw starts only when SpendGold returns true; otherwise an alert is shown.

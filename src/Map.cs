@@ -116,7 +116,7 @@ public class Map : MonoBehaviour
         // Forces a full garbage collection on every room change, then has shared managers clear
         // dust, touch, items, bullets and bombs left from this room.
         System.GC.Collect();
-        MonoSingleton<DustManager>.instance.Hide();
+        MonoSingleton<DropDustManager>.instance.Hide();
         MonoSingleton<ActionTouch>.instance.Hide();
         MonoSingleton<GameItemManager>.instance.AllReset();
         MonoSingleton<IronBulletManager>.instance.AllHide();

@@ -33,7 +33,7 @@ public class OBJ_MoveInner : GO
 
     public void Init(Transform parent, Vector2 _locPos)
     {
-        Init_GO((uint)0, GO_Discern.Obj, GO_CharType.None, 0, HeroGrade.Normal);
+        Init_GO(0, GO_Discern.Obj, GO_CharType.None, 0, HeroGrade.Normal);
         if (isDeal)
         {
             go_State.SetTrapState();

@@ -97,7 +97,7 @@ public class UDG_MapData : MonoBehaviour
 			// The same group object is stored both in the map's monsGroupItem under key i and in
 			// this room's array.
 			monsGroup[i] = _map.monsGroupItem[i];
-			monsGroup[i].Init(_map.Index, 0, Vector2.zero, 1, false, true, CharShowEffect.None, false, 10.0f, false, false, false, 0.0f, true);
+			monsGroup[i].Init(_map.Index, 0, Vector2.zero, 1, false, true, CharShowEffect.None, false, 10.0f, false, false, false, 0.0f, true, 1);
 		}
 	}
 

@@ -1,0 +1,98 @@
+/*
+ * The values that the Resources scene holds in the engine's inspector, read from
+ * Resources/Data/ResourcesScene.json, shaped { "<component type>": { "<field>": value } }. Apply
+ * sets the fields that the file names on a component of a listed type, private and base-class
+ * fields included: numbers, strings, enums by name, arrays, lists, nested serializable classes and
+ * structs, and Vector2/Vector3/Quaternion/Color by member name. An engine object keeps what the
+ * host gave it; one held in an array element (a prefab, sprite or clip), and an empty slot of an
+ * array of them, gets a blank placeholder.
+ */
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Text.Json;
+using UnityEngine;
+
+public static class SceneValues
+{
+    const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+    static Dictionary<string, JsonElement> table;
+
+    /// <summary>Sets the component's fields from its entry in the file, if it has one.</summary>
+    public static void Apply(Component component)
+    {
+        if (table == null)
+        {
+            table = new Dictionary<string, JsonElement>();
+            string path = Path.Combine(AppContext.BaseDirectory, "Resources/Data/ResourcesScene.json");
+            foreach (JsonProperty p in JsonDocument.Parse(File.ReadAllText(path)).RootElement.EnumerateObject())
+                table[p.Name] = p.Value;
+        }
+        JsonElement values;
+        if (table.TryGetValue(component.GetType().Name, out values)) Fill(component, values, component, false);
+    }
+
+    /// <summary>Sets each field that the json names; inside an array element, empty serialized engine references get placeholders.</summary>
+    static object Fill(object target, JsonElement json, Component owner, bool inElement)
+    {
+        for (Type t = target.GetType(); t != null && t != typeof(object); t = t.BaseType)
+            foreach (FieldInfo f in t.GetFields(Declared))
+            {
+                JsonElement v;
+                if (!typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType))
+                {
+                    if (json.TryGetProperty(f.Name, out v)) f.SetValue(target, Value(v, f.FieldType, f.GetValue(target), owner, inElement));
+                }
+                else if (inElement && !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.IsDefined(typeof(SerializeField)))
+                    && (f.GetValue(target) as UnityEngine.Object) == null)
+                    f.SetValue(target, Blank(f.FieldType, f.Name, owner));
+            }
+        return target;
+    }
+
+    static object Value(JsonElement v, Type type, object current, Component owner, bool inElement)
+    {
+        if (typeof(UnityEngine.Object).IsAssignableFrom(type))
+            return (current as UnityEngine.Object) != null ? current : Blank(type, type.Name, owner);
+        if (v.ValueKind == JsonValueKind.Null) return null;
+        if (type == typeof(string)) return v.GetString();
+        if (type == typeof(bool)) return v.GetBoolean();
+        if (type.IsEnum) return Enum.Parse(type, v.ValueKind == JsonValueKind.String ? v.GetString() : v.GetRawText());
+        if (type.IsPrimitive) return Convert.ChangeType(v.GetDouble(), type, CultureInfo.InvariantCulture);
+        if (type.IsArray || (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)))
+        {
+            Type item = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
+            IList old = current as IList;
+            int n = v.GetArrayLength();
+            IList result = type.IsArray ? Array.CreateInstance(item, n) : (IList)Activator.CreateInstance(type);
+            for (int i = 0; i < n; i++)
+            {
+                object e = Value(v[i], item, old != null && i < old.Count ? old[i] : null, owner, true);
+                if (type.IsArray) result[i] = e; else result.Add(e);
+            }
+            return result;
+        }
+        if (current == null)
+            current = type.IsValueType || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(type, true) : RuntimeHelpers.GetUninitializedObject(type);
+        return Fill(current, v, owner, inElement);
+    }
+
+    /// <summary>A blank stand-in for missing art or a prefab, kept under the owner so it lives as long as the owner.</summary>
+    static UnityEngine.Object Blank(Type type, string name, Component owner)
+    {
+        if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+        {
+            GameObject go = new GameObject(name);
+            go.transform.SetParent(owner.transform, false);
+            return type == typeof(GameObject) ? go : (UnityEngine.Object)go.AddComponent(type);
+        }
+        UnityEngine.Object o = (UnityEngine.Object)Activator.CreateInstance(type, true);
+        o.name = name;
+        return o;
+    }
+}

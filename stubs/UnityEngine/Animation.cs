@@ -1,0 +1,118 @@
+/*
+ * Plain stand-in for the Unity engine's Animator and ParticleSystem. Nothing is animated or
+ * emitted: the Animator keeps the last state played and the parameters set, so a host can see
+ * them; the ParticleSystem keeps its play state and module values.
+ */
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class AnimationClip : Object
+    {
+        public float length;
+    }
+
+    public class RuntimeAnimatorController : Object
+    {
+        public AnimationClip[] animationClips = new AnimationClip[0];
+    }
+
+    public class Animator : Behaviour
+    {
+        static readonly Dictionary<int, string> s_HashNames = new Dictionary<int, string>();
+
+        public float speed = 1f;
+        public RuntimeAnimatorController runtimeAnimatorController;
+
+        /// <summary>The state last played (name when known, its hash), the layer and start time.</summary>
+        public string stateName { get; private set; }
+        public int stateHash { get; private set; }
+        public int stateLayer { get; private set; }
+        public float stateNormalizedTime { get; private set; }
+        public readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+
+        // A stable hash of the name (FNV-1a); the names are kept so that a hash can be read back.
+        public static int StringToHash(string name)
+        {
+            uint h = 2166136261;
+            foreach (char c in name) { h ^= c; h *= 16777619; }
+            lock (s_HashNames) s_HashNames[(int)h] = name;
+            return (int)h;
+        }
+        public static string HashToName(int hash)
+        {
+            string n;
+            lock (s_HashNames) return s_HashNames.TryGetValue(hash, out n) ? n : null;
+        }
+
+        public void Play(int stateNameHash) { Play(stateNameHash, -1, float.NegativeInfinity); }
+        public void Play(int stateNameHash, int layer, float normalizedTime)
+        {
+            stateHash = stateNameHash;
+            stateName = HashToName(stateNameHash);
+            stateLayer = layer;
+            stateNormalizedTime = normalizedTime;
+        }
+        public void Play(string stateName) { Play(StringToHash(stateName)); }
+        public void Play(string stateName, int layer, float normalizedTime) { Play(StringToHash(stateName), layer, normalizedTime); }
+
+        public void SetFloat(string name, float value) { parameters[name] = value; }
+        public void SetFloat(int id, float value) { parameters[HashToName(id) ?? id.ToString()] = value; }
+        public void SetInteger(string name, int value) { parameters[name] = value; }
+    }
+
+    public class ParticleSystem : Component
+    {
+        public struct MinMaxGradient
+        {
+            public Color color;
+            public MinMaxGradient(Color color) { this.color = color; }
+            public static implicit operator MinMaxGradient(Color color) { return new MinMaxGradient(color); }
+        }
+
+        public struct MinMaxCurve
+        {
+            public float constant;
+            public MinMaxCurve(float constant) { this.constant = constant; }
+            public static implicit operator MinMaxCurve(float constant) { return new MinMaxCurve(constant); }
+        }
+
+        // The modules are handles: setting a value on a copy writes through to the system.
+        public struct MainModule
+        {
+            readonly ParticleSystem m_System;
+            internal MainModule(ParticleSystem system) { m_System = system; }
+            public MinMaxGradient startColor { get { return m_System.m_StartColor; } set { m_System.m_StartColor = value; } }
+            public MinMaxCurve startLifetime { get { return m_System.m_StartLifetime; } set { m_System.m_StartLifetime = value; } }
+            public MinMaxCurve startRotation { get { return m_System.m_StartRotation; } set { m_System.m_StartRotation = value; } }
+        }
+
+        public struct ShapeModule
+        {
+            readonly ParticleSystem m_System;
+            internal ShapeModule(ParticleSystem system) { m_System = system; }
+            public float radius { get { return m_System.m_ShapeRadius; } set { m_System.m_ShapeRadius = value; } }
+            public Vector3 box { get { return m_System.m_ShapeBox; } set { m_System.m_ShapeBox = value; } }
+        }
+
+        MinMaxGradient m_StartColor = Color.white;
+        MinMaxCurve m_StartLifetime = 5f, m_StartRotation = 0f;
+        float m_ShapeRadius = 1f;
+        Vector3 m_ShapeBox = Vector3.one;
+
+        public MainModule main { get { return new MainModule(this); } }
+        public ShapeModule shape { get { return new ShapeModule(this); } }
+        public float playbackSpeed = 1f;
+        public bool isPlaying { get; private set; }
+        public float time { get; private set; }
+
+        public void Play() { isPlaying = true; }
+        public void Stop() { isPlaying = false; }
+        public void Clear() { time = 0f; }
+        public void Simulate(float t, bool withChildren, bool restart)
+        {
+            time = restart ? t : time + t;
+            isPlaying = false;
+        }
+    }
+}

@@ -1,0 +1,42 @@
+/*
+ * What every test starts from: a fresh engine with the host's scene table, PlayerPrefs and save
+ * files in a folder of the test's own, and the test run one test at a time (the engine is static).
+ */
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class GameFixture : IDisposable
+{
+    protected readonly string DataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+
+    protected GameFixture()
+    {
+        Engine.Reset();
+        Directory.CreateDirectory(DataPath);
+        Environment.SetEnvironmentVariable("UNITY_DATA_PATH", DataPath);
+        Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", null);
+        PlayerPrefs.Reload();
+        UnityEngine.Random.InitState(1);
+        Debug.errors.Clear();
+        SceneTable.Install();
+    }
+
+    /// <summary>Loads a scene as the game does and lets one frame pass.</summary>
+    protected static void Load(string scene, bool additive = false)
+    {
+        UnityEngine.SceneManagement.SceneManager.LoadScene(scene, additive ? UnityEngine.SceneManagement.LoadSceneMode.Additive : UnityEngine.SceneManagement.LoadSceneMode.Single);
+        Engine.Frame(Program.FrameTime);
+    }
+
+    protected static void Wait(float seconds) { Program.Wait(seconds); }
+
+    public virtual void Dispose()
+    {
+        Engine.Reset();
+        try { Directory.Delete(DataPath, true); } catch (IOException) { }
+    }
+}

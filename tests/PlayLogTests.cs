@@ -1,0 +1,72 @@
+/*
+ * A stage run's shared state and statistics: what the start of the Stage scene makes of the
+ * lobby's settings, kills counted up to the stage's kill mission, which is announced once, and the
+ * log cleared by the next start.
+ */
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class PlayLogTests : GameFixture
+{
+    /// <summary>From the title to the lobby, then into a stage as its button would.</summary>
+    public static void StartRun(int chapter, int stage, GameType type)
+    {
+        Load("Intro");
+        Program.Call("Intro", "AnimTitle");
+        Program.Call("Intro", "Checking");
+        PlayerPrefs.SetInt("First", 1);
+        Program.Call("Intro", "GoLobby");
+        Wait(2f);
+        LB_GameManager.instance.StartGame(chapter, stage, type);
+        Wait(2f);
+    }
+
+    [Fact]
+    public void StageStartMarksTheGameAndOpensPrisonsToReleasedHeroes()
+    {
+        StartRun(0, 4, GameType.Base);
+
+        Assert.True(GameSetting.isGaming);
+        Assert.Equal(MissionType.M6_MonsKill, GameSetting.Missions[1].GetType());
+        // Team level 1 releases heroes 0 to 4 of the ten.
+        Assert.Equal(9, GameSetting.SaveHeroListCount);
+        var prison = new GameObject("Prison").AddComponent<OBJ_Prison>();
+        for (int i = 0; i < 30; i++)
+            Assert.InRange(prison.GetSaveHero().Idx, 0, 4);
+    }
+
+    [Fact]
+    public void KillsMeetTheMissionWhichIsAnnouncedOnceAndTheNextStartClearsTheLog()
+    {
+        StartRun(0, 4, GameType.Base);
+        // The Stage scene's alert item, which the host's scene does not hold.
+        var item = new GameObject("ShotAlertItem").AddComponent<ShotAlertItem>();
+        typeof(Engine).GetMethod("FillSerialized", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { item });
+        typeof(ShotAlertManager).GetField("Items", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(ShotAlertManager.instance, new[] { item });
+
+        for (int i = 0; i < 4; i++) GamePlayLog.AddKillMonser();
+        Assert.False(VictoryManager.CheckMission(GameSetting.Missions[1]));
+        Assert.DoesNotContain("Value: 4/5", Program.Texts());
+
+        GamePlayLog.AddKillMonser();
+        Assert.Equal(5, GamePlayLog.KillMonster);
+        Assert.True(VictoryManager.CheckMission(GameSetting.Missions[1]));
+        Assert.Contains("Title: Defeat 5 monsters", Program.Texts());
+        Assert.Contains("Value: 5/5", Program.Texts());
+
+        GamePlayLog.AddKillMonser();
+        Assert.DoesNotContain("Value: 6/5", Program.Texts());
+        GamePlayLog.AddDeadHero();
+        Assert.False(VictoryManager.CheckMission(GameSetting.Missions[2]));
+
+        LB_GameManager.instance.StartGame(0, 4);
+        Wait(2f);
+        Assert.Equal(0, GamePlayLog.KillMonster);
+        Assert.Equal(0, GamePlayLog.DeadHero);
+        Assert.False(GameSetting.Missions[1].check);
+        Assert.True(GamePlayLog.PlayTime < 2.5f);
+        Assert.Equal("00:0" + (int)GamePlayLog.PlayTime, GamePlayLog.GetStringTime());
+    }
+}
