@@ -1,6 +1,6 @@
 /*
- * The values that the Resources scene holds in the engine's inspector, read from
- * Resources/Data/ResourcesScene.json, shaped { "<component type>": { "<field>": value } }. Apply
+ * The values that a scene holds in the engine's inspector, read from Resources/Scenes/<scene>.json,
+ * shaped { "<component type>": { "<field>": value } }. Apply
  * sets the fields that the file names on a component of a listed type, private and base-class
  * fields included: numbers, strings, enums by name, arrays, lists, nested serializable classes and
  * structs, and Vector2/Vector3/Quaternion/Color by member name. An engine object keeps what the
@@ -20,17 +20,19 @@ using UnityEngine;
 public static class SceneValues
 {
     const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-    static Dictionary<string, JsonElement> table;
+    static readonly Dictionary<string, Dictionary<string, JsonElement>> tables = new Dictionary<string, Dictionary<string, JsonElement>>();
 
-    /// <summary>Sets the component's fields from its entry in the file, if it has one.</summary>
-    public static void Apply(Component component)
+    /// <summary>Sets the component's fields from its entry in the scene's file, if it has one.</summary>
+    public static void Apply(string scene, Component component)
     {
-        if (table == null)
+        Dictionary<string, JsonElement> table;
+        if (!tables.TryGetValue(scene, out table))
         {
-            table = new Dictionary<string, JsonElement>();
-            string path = Path.Combine(AppContext.BaseDirectory, "Resources/Data/ResourcesScene.json");
-            foreach (JsonProperty p in JsonDocument.Parse(File.ReadAllText(path)).RootElement.EnumerateObject())
-                table[p.Name] = p.Value;
+            tables[scene] = table = new Dictionary<string, JsonElement>();
+            string path = Path.Combine(AppContext.BaseDirectory, "Resources/Scenes/" + scene + ".json");
+            if (File.Exists(path))
+                foreach (JsonProperty p in JsonDocument.Parse(File.ReadAllText(path)).RootElement.EnumerateObject())
+                    table[p.Name] = p.Value;
         }
         JsonElement values;
         if (table.TryGetValue(component.GetType().Name, out values)) Fill(component, values, component, false);
@@ -87,9 +89,8 @@ public static class SceneValues
     {
         if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
         {
-            GameObject go = new GameObject(name);
-            go.transform.SetParent(owner.transform, false);
-            return type == typeof(GameObject) ? go : (UnityEngine.Object)go.AddComponent(type);
+            GameObject go = Engine.Placeholder(owner, name);
+            return type == typeof(GameObject) ? go : (UnityEngine.Object)go.GetComponent(type);
         }
         UnityEngine.Object o = (UnityEngine.Object)Activator.CreateInstance(type, true);
         o.name = name;

@@ -1,8 +1,8 @@
 /*
  * The values a scene would hold that come from this machine's settings rather than from the
  * game: the save data's passphrase (LB_GameManager.Key) from $GAME_SAVE_KEY, or else a phrase
- * made once on this machine and kept beside the PlayerPrefs. The Resources scene's data tables
- * come from Resources/Data/ResourcesScene.json through SceneValues.
+ * made once on this machine and kept beside the PlayerPrefs. The values each scene holds come
+ * from Resources/Scenes/<scene>.json through SceneValues.
  */
 using System;
 using System.IO;
@@ -22,8 +22,7 @@ public static class Settings
 
     public static void Apply(string scene, Component component)
     {
-        if (scene != "Resources") return;
-        SceneValues.Apply(component);
+        SceneValues.Apply(scene, component);
         var key = component.GetType().GetField("Key", BindingFlags.Instance | BindingFlags.Public);
         if (component.GetType().Name == "LB_GameManager" && key != null) key.SetValue(component, SaveKey());
     }

@@ -128,7 +128,7 @@ public static class GameSetting
             if (Missions[i].check || Missions[i].GetType() != _type || _value < Missions[i].value)
                 continue;
 
-            //x
+            Missions[i].check = true;
             MonoSingleton<ShotAlertManager>.instance.GetItem().Show(Missions[i].GetText(),
                 StringMaker.Append(_value.ToString(), "/", Missions[i].value.ToString()));
         }

@@ -42,7 +42,7 @@ namespace UnityEngine
         {
             for (var t = transform; t != null; t = t.m_Parent)
             {
-                var c = t.m_GameObject.GetComponent<T>();
+                var c = t == transform ? t.m_GameObject.GetComponent<T>() : t.m_GameObject.GetComponents<T>().FirstOrDefault();
                 if (c != null) return c;
             }
             return default(T);

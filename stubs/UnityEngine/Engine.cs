@@ -299,10 +299,13 @@ namespace UnityEngine
                 foreach (var type in roots)
                 {
                     var go = new GameObject(type.Name, true);
-                    var c = go.AddComponentInternal(type, false);
-                    foreach (var comp in go.m_Components.ToList()) FillSerialized(comp);
-                    if (SceneComponentCreated != null) SceneComponentCreated(name, c);
+                    go.AddComponentInternal(type, false);
                     created.Add(go);
+                }
+                for (int i = 0; i < created.Count; i++)
+                {
+                    foreach (var comp in created[i].m_Components.ToList()) FillSerialized(comp);
+                    if (SceneComponentCreated != null) SceneComponentCreated(name, created[i].GetComponent(roots[i]));
                 }
             }
             finally { s_BuildingScene = null; }
@@ -310,6 +313,7 @@ namespace UnityEngine
         }
 
         /// <summary>Gives each serialized reference that a scene would set a blank placeholder.</summary>
+        static int s_FillDepth;
         static void FillSerialized(Component c)
         {
             foreach (var f in Object.SerializedFields(c.GetType()))
@@ -317,15 +321,18 @@ namespace UnityEngine
                 if (f.DeclaringType.Assembly == typeof(Object).Assembly && c.GetType().Assembly != typeof(Object).Assembly) continue;
                 if (f.GetValue(c) != null) continue;
                 var ft = f.FieldType;
+                bool engine = ft.Assembly == typeof(Object).Assembly;
                 object v = null;
                 if (ft == typeof(string)) v = "";
                 else if (ft.IsArray && ft.GetArrayRank() == 1) v = Array.CreateInstance(ft.GetElementType(), 0);
                 else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) v = Activator.CreateInstance(ft);
                 else if (ft == typeof(GameObject)) v = Placeholder(c, f.Name);
                 else if (typeof(Transform).IsAssignableFrom(ft)) v = Placeholder(c, f.Name).transform;
-                else if (typeof(Component).IsAssignableFrom(ft) && ft.Assembly == typeof(Object).Assembly && !ft.IsAbstract)
+                else if (typeof(Component).IsAssignableFrom(ft) && engine && !ft.IsAbstract)
                     v = Placeholder(c, f.Name).AddComponentInternal(ft, false);
-                else if (typeof(Object).IsAssignableFrom(ft) && ft.Assembly == typeof(Object).Assembly && !ft.IsAbstract)
+                else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && !ft.ContainsGenericParameters && s_FillDepth < 3)
+                    v = GameReference(c, f.Name, ft);
+                else if (typeof(Object).IsAssignableFrom(ft) && engine && !ft.IsAbstract)
                     v = Activator.CreateInstance(ft, true);
                 else if (ft.IsClass && !typeof(Object).IsAssignableFrom(ft) && ft.IsSerializable && ft.GetConstructor(Type.EmptyTypes) != null)
                     v = Activator.CreateInstance(ft);
@@ -333,11 +340,51 @@ namespace UnityEngine
             }
         }
 
-        static GameObject Placeholder(Component owner, string name)
+        /// <summary>
+        /// A reference to one of the game's own components: the one on the same object, else the
+        /// scene's single instance of a singleton, else a blank placeholder that grows it.
+        /// </summary>
+        static Component GameReference(Component owner, string name, Type type)
         {
-            var go = new GameObject(name, true);
-            go.transform.SetParent(owner.transform, false);
+            var own = owner.gameObject.m_Components.FirstOrDefault(x => !x.m_Destroyed && type.IsInstanceOfType(x));
+            if (own != null) return own;
+            if (IsSingleton(type))
+            {
+                var live = s_Objects.Where(g => !g.m_Destroyed).SelectMany(g => g.m_Components)
+                    .FirstOrDefault(x => !x.m_Destroyed && type.IsInstanceOfType(x));
+                if (live != null) return live;
+            }
+            s_FillDepth++;
+            try { return Grow(Placeholder(owner, name), type); }
+            finally { s_FillDepth--; }
+        }
+
+        static bool IsSingleton(Type t)
+        {
+            for (var k = t; k != null; k = k.BaseType)
+                if (k.IsGenericType && k.Name.StartsWith("MonoSingleton") || k.GetField("instance", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic) != null) return true;
+            return false;
+        }
+
+        /// <summary>
+        /// A blank placeholder for a scene reference or prefab that is not shipped, kept under its owner.
+        /// A blank object (and its copies) grows, when asked for one, the component its users look
+        /// for, with placeholders in that component's own references, as the missing prefab would hold.
+        /// </summary>
+        public static GameObject Placeholder(Component owner, string name)
+        {
+            var go = new GameObject(name, true) { m_Blank = true };
+            if (owner != null) go.transform.SetParent(owner.transform, false);
             return go;
+        }
+
+        internal static Component Grow(GameObject go, Type type)
+        {
+            if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type.ContainsGenericParameters) return null;
+            var c = go.AddComponentInternal(type, false);
+            foreach (var comp in go.m_Components.ToList()) if (!comp.m_Awoken) FillSerialized(comp);
+            if (go.activeInHierarchy) foreach (var comp in go.m_Components.ToList()) Wake(comp);
+            return c;
         }
 
         // ---- host helpers ----

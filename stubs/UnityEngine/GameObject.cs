@@ -13,6 +13,7 @@ namespace UnityEngine
     {
         internal readonly List<Component> m_Components = new List<Component>();
         internal bool m_ActiveSelf = true;
+        internal bool m_Blank;
         internal string m_Scene;
         Transform m_Transform;
 
@@ -85,7 +86,7 @@ namespace UnityEngine
         public Component GetComponent(Type type)
         {
             foreach (var c in m_Components) if (!c.m_Destroyed && type.IsInstanceOfType(c)) return c;
-            return null;
+            return m_Blank ? Engine.Grow(this, type) : null;
         }
         public Component GetComponent(string type)
         {

@@ -107,7 +107,7 @@ namespace UnityEngine
         static GameObject CloneShell(GameObject src, Dictionary<Object, Object> map)
         {
             var go = new GameObject(src.name, true);
-            go.m_ActiveSelf = src.m_ActiveSelf; go.layer = src.layer; go.tag = src.tag;
+            go.m_ActiveSelf = src.m_ActiveSelf; go.layer = src.layer; go.tag = src.tag; go.m_Blank = src.m_Blank;
             map[src] = go;
             map[src.transform] = go.transform;
             foreach (var c in src.m_Components)

@@ -115,11 +115,12 @@ namespace UnityEngine
         public static void Separate()
         {
             var circles = Object.FindObjectsOfType<CircleCollider2D>().Where(c => c.enabled && !c.isTrigger).ToArray();
+            var bodies = circles.Select(c => c.GetComponentsInParent<Rigidbody2D>().FirstOrDefault()).ToArray();
             for (int i = 0; i < circles.Length; i++)
                 for (int j = i + 1; j < circles.Length; j++)
                 {
                     CircleCollider2D a = circles[i], b = circles[j];
-                    Rigidbody2D ra = a.GetComponentInParent<Rigidbody2D>(), rb = b.GetComponentInParent<Rigidbody2D>();
+                    Rigidbody2D ra = bodies[i], rb = bodies[j];
                     bool ma = ra != null && !ra.isKinematic, mb = rb != null && !rb.isKinematic;
                     if (!ma && !mb || ra != null && ra == rb) continue;
                     Vector2 d = b.Center - a.Center;

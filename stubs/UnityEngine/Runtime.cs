@@ -128,7 +128,7 @@ namespace UnityEngine
             // Art and prefabs are not shipped: a blank placeholder stands in.
             if (type == typeof(GameObject) || type == typeof(Object))
             {
-                var go = new GameObject(Path.GetFileName(path), true);
+                var go = Engine.Placeholder(null, Path.GetFileName(path));
                 go.m_ActiveSelf = false;
                 go.m_Scene = Engine.DontDestroyScene;
                 return go;

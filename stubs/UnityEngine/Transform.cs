@@ -96,8 +96,11 @@ namespace UnityEngine
             Transform cur = this;
             foreach (var part in n.Split('/'))
             {
-                cur = cur.m_Children.FirstOrDefault(c => c.m_GameObject.name == part);
-                if (cur == null) return null;
+                var next = cur.m_Children.FirstOrDefault(c => c.m_GameObject.name == part);
+                // A blank placeholder for a missing prefab also grows the child its users look for.
+                if (next == null && cur.m_GameObject.m_Blank) next = Engine.Placeholder(cur, part).transform;
+                if (next == null) return null;
+                cur = next;
             }
             return cur;
         }
