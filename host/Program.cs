@@ -2,8 +2,11 @@
  * The start: does the engine's part for the game. It installs the scene table, loads the first
  * scene (Intro, or the name given on the command line) and runs frames. No scene binds buttons
  * or animation events here, so each line of standard input delivers what the engine would:
- *   Type.Method [args]   call a public method of a live component (a tap or an animation event)
- *   wait N               let N seconds of frames pass (30 frames a second)
+ *   Type.Method [args]   call a public method of a live component (a tap or an animation event);
+ *                        Type[n].Method picks the n-th live component of that type (from 0);
+ *                        a pointer-event argument is a tap at "x,y" (or at 0,0 when left out)
+ *   wait N               let N seconds of frames pass, 30 a second, in step with the clock, so
+ *                        that replies from a server arrive as they would
  *   key Escape           press and release a key
  *   texts                print the texts now shown on screen
  *   quit                 end the program
@@ -15,6 +18,7 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 public static class Program
@@ -56,7 +60,7 @@ public static class Program
         {
             case "quit": case "exit": return false;
             case "texts": return true;
-            case "wait": Wait(parts.Length > 1 ? float.Parse(parts[1], CultureInfo.InvariantCulture) : 1f); return true;
+            case "wait": Wait(parts.Length > 1 ? float.Parse(parts[1], CultureInfo.InvariantCulture) : 1f, true); return true;
             case "key":
                 Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), parts.Length > 1 ? parts[1] : "Escape", true));
                 Wait(FrameTime);
@@ -69,24 +73,34 @@ public static class Program
         return true;
     }
 
-    public static void Wait(float seconds)
+    /// <summary>Runs frames for the given seconds of game time; paced, they also take that long on the clock.</summary>
+    public static void Wait(float seconds, bool paced = false)
     {
-        for (float t = 0; t < seconds - 1e-4f; t += FrameTime) Engine.Frame(FrameTime);
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        for (float t = 0; t < seconds - 1e-4f; t += FrameTime)
+        {
+            Engine.Frame(FrameTime);
+            int ahead = (int)((t + FrameTime) * 1000 - clock.ElapsedMilliseconds);
+            if (paced && ahead > 0) System.Threading.Thread.Sleep(ahead);
+        }
     }
 
     /// <summary>Calls a public method of the first live component of the named type, as a tap or an animation event would.</summary>
     public static object Call(string typeName, string method, params string[] args)
     {
+        int nth = 0, bracket = typeName.IndexOf('[');
+        if (bracket > 0) { nth = int.Parse(typeName.Substring(bracket + 1).TrimEnd(']')); typeName = typeName.Substring(0, bracket); }
         var target = Engine.AllObjects().SelectMany(g => g.GetComponents<MonoBehaviour>())
-            .Where(c => c.GetType().Name == typeName).OrderByDescending(c => c.gameObject.activeInHierarchy).FirstOrDefault();
+            .Where(c => c.GetType().Name == typeName).OrderByDescending(c => c.gameObject.activeInHierarchy).Skip(nth).FirstOrDefault();
         if (target == null) { Console.WriteLine("[host] no live " + typeName); return null; }
         var m = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
-            .FirstOrDefault(x => x.Name == method && x.GetParameters().Count(p => !p.IsOptional) <= args.Length && x.GetParameters().Length >= args.Length);
+            .FirstOrDefault(x => x.Name == method && x.GetParameters().Count(p => !p.IsOptional && p.ParameterType != typeof(PointerEventData)) <= args.Length && x.GetParameters().Length >= args.Length);
         if (m == null) { Console.WriteLine("[host] " + typeName + " has no public " + method + " taking " + args.Length + " argument(s)"); return null; }
         var ps = m.GetParameters();
         var values = new object[ps.Length];
         for (int i = 0; i < ps.Length; i++)
-            values[i] = i < args.Length ? Convert(args[i], ps[i].ParameterType) : ps[i].DefaultValue;
+            values[i] = i < args.Length ? Convert(args[i], ps[i].ParameterType)
+                : ps[i].ParameterType == typeof(PointerEventData) ? new PointerEventData() : ps[i].DefaultValue;
         try { return m.Invoke(target, values); }
         catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); return null; }
     }
@@ -94,6 +108,12 @@ public static class Program
     static object Convert(string s, Type t)
     {
         if (t.IsEnum) return Enum.Parse(t, s, true);
+        // A tap or drag on the screen: the pointer event, here at the given point "x,y" or at the origin.
+        if (t == typeof(PointerEventData))
+        {
+            var xy = s.Split(',');
+            return new PointerEventData { position = xy.Length == 2 ? new Vector2(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture)) : Vector2.zero };
+        }
         return System.Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
     }
 

@@ -5,7 +5,9 @@
  * fields included: numbers, strings, enums by name, arrays, lists, nested serializable classes and
  * structs, and Vector2/Vector3/Quaternion/Color by member name. An engine object keeps what the
  * host gave it; one held in an array element (a prefab, sprite or clip), and an empty slot of an
- * array of them, gets a blank placeholder.
+ * array of them, gets a blank placeholder; a json object under an engine reference sets that
+ * object's fields (under a GameObject, those of its components, by type name; "activeSelf": false
+ * leaves a prefab inactive, so that its copies wake only when shown). "@under": "Type.field" puts the component inside that root's panel, closed at load.
  */
 using System;
 using System.Collections;
@@ -35,7 +37,26 @@ public static class SceneValues
                     table[p.Name] = p.Value;
         }
         JsonElement values;
-        if (table.TryGetValue(component.GetType().Name, out values)) Fill(component, values, component, false);
+        if (!table.TryGetValue(component.GetType().Name, out values)) return;
+        Fill(component, values, component, false);
+        JsonElement under;
+        if (values.TryGetProperty("@under", out under)) Under(component, under.GetString());
+    }
+
+    /// <summary>"@under": "Type.field": the component sits inside that root's panel, which is closed at load.</summary>
+    static void Under(Component component, string path)
+    {
+        string[] p = path.Split('.');
+        foreach (GameObject g in Engine.AllObjects())
+            foreach (Component c in g.GetComponents<Component>())
+            {
+                FieldInfo f = c.GetType().Name == p[0] ? c.GetType().GetField(p[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) : null;
+                GameObject panel = f == null ? null : f.GetValue(c) as GameObject;
+                if (panel == null) continue;
+                panel.SetActive(false);
+                component.transform.SetParent(panel.transform, false);
+                return;
+            }
     }
 
     /// <summary>Sets each field that the json names; inside an array element, empty serialized engine references get placeholders.</summary>
@@ -45,9 +66,10 @@ public static class SceneValues
             foreach (FieldInfo f in t.GetFields(Declared))
             {
                 JsonElement v;
-                if (!typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType))
+                bool named = json.TryGetProperty(f.Name, out v);
+                if (!typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) || named && v.ValueKind == JsonValueKind.Object)
                 {
-                    if (json.TryGetProperty(f.Name, out v)) f.SetValue(target, Value(v, f.FieldType, f.GetValue(target), owner, inElement));
+                    if (named) f.SetValue(target, Value(v, f.FieldType, f.GetValue(target), owner, inElement));
                 }
                 else if (inElement && !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.IsDefined(typeof(SerializeField)))
                     && (f.GetValue(target) as UnityEngine.Object) == null)
@@ -59,7 +81,18 @@ public static class SceneValues
     static object Value(JsonElement v, Type type, object current, Component owner, bool inElement)
     {
         if (typeof(UnityEngine.Object).IsAssignableFrom(type))
-            return (current as UnityEngine.Object) != null ? current : Blank(type, type.Name, owner);
+        {
+            object o = (current as UnityEngine.Object) != null ? current : Blank(type, type.Name, owner);
+            if (v.ValueKind != JsonValueKind.Object) return o;
+            if (!(o is GameObject)) return Fill(o, v, owner, false);
+            foreach (JsonProperty p in v.EnumerateObject())
+            {
+                Type c = typeof(MonoSingleton<>).Assembly.GetType(p.Name);
+                if (c != null) Fill(((GameObject)o).GetComponent(c), p.Value, owner, false);
+                else if (p.Name == "activeSelf") ((GameObject)o).SetActive(p.Value.GetBoolean());
+            }
+            return o;
+        }
         if (v.ValueKind == JsonValueKind.Null) return null;
         if (type == typeof(string)) return v.GetString();
         if (type == typeof(bool)) return v.GetBoolean();

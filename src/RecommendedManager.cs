@@ -89,7 +89,7 @@ public class RecommendedManager : MonoSingleton<RecommendedManager>
                 NowInfo = ShopManager.instance.GetTypeToInfo(ShopItemType.package_heart);
                 Text_BonusGem.text = NowInfo.intValue.ToString();
                 Text_Btn.text = NowInfo.GetItemPrice();
-                Text_GemSales.text = LoadTextData.Get_UI((int)UI.recommendation_sales, Sales_RemoveAds);
+                Text_GemSales.text = LoadTextData.Get_UI((int)UI.recommendation_sales, Sales_UnlimitedHeart);
                 break;
             case RecommendeType.BoostPack:
                 if (!MonoSave<UData_Info>.main.IsPossibleBoostPack())
@@ -115,7 +115,7 @@ public class RecommendedManager : MonoSingleton<RecommendedManager>
                 NowInfo = ShopManager.instance.GetTypeToInfo(ShopItemType.package_boost);
                 Text_BonusGem.text = NowInfo.intValue.ToString();
                 Text_Btn.text = NowInfo.GetItemPrice();
-                Text_GemSales.text = LoadTextData.Get_UI((int)UI.recommendation_sales, Sales_UnlimitedHeart);
+                Text_GemSales.text = LoadTextData.Get_UI((int)UI.recommendation_sales, Sales_BoostPack);
                 break;
         }
 

@@ -1,8 +1,9 @@
 /*
- * The endless dungeon as far as it runs without the Stage scene's prefabs: the floor going up with
- * a cleared room and a jump, the monster power and soul prices that follow it, and souls buying
- * upgrades at rising prices.
+ * The endless dungeon as far as it runs without the Stage scene's prefabs: the first room filled
+ * with counted monsters, the floor going up with a cleared room and a jump, the monster power and
+ * soul prices that follow it, and souls buying upgrades at rising prices.
  */
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -15,6 +16,9 @@ public class EndlessTests : GameFixture
         Assert.Equal(0, GameSetting.Now_UDG_Floor);
         Assert.Equal(1f, GameSetting.StageCPR);
         Assert.Contains("Text_Dungeon: Floor 1", Program.Texts());
+        // The first room is shown with its monsters, each of them counted.
+        Assert.True(UnlimitedData.instance.nowMonsCount > 0);
+        Assert.Equal(StageManager.instance.NowMap().monsGroupItem.Values.Sum(g => g.MonsGroupMemCount), UnlimitedData.instance.nowMonsCount);
 
         Program.Call("UnlimitedData", "SetEndRoom");
         Assert.Equal(1, GameSetting.Now_UDG_Floor);

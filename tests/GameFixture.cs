@@ -22,6 +22,14 @@ public abstract class GameFixture : IDisposable
         PlayerPrefs.Reload();
         UnityEngine.Random.InitState(1);
         Debug.errors.Clear();
+        // The run flags a fresh start of the program has: they route scene changes.
+        Setting.isDebug = 0;
+        GameSetting.isGaming = false;
+        GameSetting.gameType = GameType.Base;
+        GameSetting.mapXmlData = null;
+        Delivery.heroDeliverys = null;
+        UTNotifications.Manager.Instance.SetNotificationsEnabled(true);
+        UTNotifications.Manager.Instance.CancelAllNotifications();
         SceneTable.Install();
     }
 

@@ -3,8 +3,6 @@
  * lobby's settings, kills counted up to the stage's kill mission, which is announced once, and the
  * log cleared by the next start.
  */
-using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -41,10 +39,6 @@ public class PlayLogTests : GameFixture
     public void KillsMeetTheMissionWhichIsAnnouncedOnceAndTheNextStartClearsTheLog()
     {
         StartRun(0, 4, GameType.Base);
-        // The Stage scene's alert item, which the host's scene does not hold.
-        var item = new GameObject("ShotAlertItem").AddComponent<ShotAlertItem>();
-        typeof(Engine).GetMethod("FillSerialized", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { item });
-        typeof(ShotAlertManager).GetField("Items", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(ShotAlertManager.instance, new[] { item });
 
         for (int i = 0; i < 4; i++) GamePlayLog.AddKillMonser();
         Assert.False(VictoryManager.CheckMission(GameSetting.Missions[1]));

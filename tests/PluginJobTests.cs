@@ -21,11 +21,8 @@ public class PluginJobTests : GameFixture
     {
         LoadManager.Init();
         Load("Resources");
-        // The shop's remove-ads offer, as the scene lists it.
-        var offer = new GameObject("Offer").AddComponent<ShopItem>();
-        offer.thisGobj = offer.gameObject;
-        offer.Info = new ShopProductInfo { Type = ShopItemType.package_remove_ads, intValue = 300 };
-        ShopManager.instance.ProductItems.Add(offer);
+        Load("NewLobby");
+        // The shop's remove-ads offer, as the Resources scene lists it, pays 300 gems.
         int gems = UData_Info.main.Gem;
 
         GoogleInapp.instance.Buy_Item(ShopItemType.package_remove_ads);

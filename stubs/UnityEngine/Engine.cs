@@ -298,7 +298,8 @@ namespace UnityEngine
             {
                 foreach (var type in roots)
                 {
-                    var go = new GameObject(type.Name, true);
+                    // The scene's object is not shipped either: like a blank prefab it holds what its scripts look for.
+                    var go = new GameObject(type.Name, true) { m_Blank = true };
                     go.AddComponentInternal(type, false);
                     created.Add(go);
                 }
@@ -326,11 +327,12 @@ namespace UnityEngine
                 if (ft == typeof(string)) v = "";
                 else if (ft.IsArray && ft.GetArrayRank() == 1) v = Array.CreateInstance(ft.GetElementType(), 0);
                 else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) v = Activator.CreateInstance(ft);
-                else if (ft == typeof(GameObject)) v = Placeholder(c, f.Name);
-                else if (typeof(Transform).IsAssignableFrom(ft)) v = Placeholder(c, f.Name).transform;
+                // The game names its own object and transform thisGobj and thisTrans.
+                else if (ft == typeof(GameObject)) v = f.Name == "thisGobj" ? c.gameObject : Placeholder(c, f.Name);
+                else if (typeof(Transform).IsAssignableFrom(ft)) v = f.Name == "thisTrans" ? c.transform : Placeholder(c, f.Name).transform;
                 else if (typeof(Component).IsAssignableFrom(ft) && engine && !ft.IsAbstract)
                     v = Placeholder(c, f.Name).AddComponentInternal(ft, false);
-                else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && !ft.ContainsGenericParameters && s_FillDepth < 3)
+                else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && !ft.ContainsGenericParameters && s_FillDepth < 3 && !Kin(f.DeclaringType, ft))
                     v = GameReference(c, f.Name, ft);
                 else if (typeof(Object).IsAssignableFrom(ft) && engine && !ft.IsAbstract)
                     v = Activator.CreateInstance(ft, true);
@@ -357,6 +359,20 @@ namespace UnityEngine
             s_FillDepth++;
             try { return Grow(Placeholder(owner, name), type); }
             finally { s_FillDepth--; }
+        }
+
+        /// <summary>
+        /// A reference to one of the owner's own kind (itself, a target, a linked door), or to the
+        /// unit that requires the owner as its part, is set at run time, never a part that the
+        /// prefab holds: it stays empty.
+        /// </summary>
+        static bool Kin(Type owner, Type field)
+        {
+            for (var k = owner; k != null && k.Assembly != typeof(Object).Assembly; k = k.BaseType)
+                if (k.IsAssignableFrom(field)) return true;
+            foreach (RequireComponent req in field.GetCustomAttributes(typeof(RequireComponent), true))
+                if (new[] { req.m_Type0, req.m_Type1, req.m_Type2 }.Any(t => t != null && t.IsAssignableFrom(owner))) return true;
+            return false;
         }
 
         static bool IsSingleton(Type t)

@@ -113,6 +113,7 @@ namespace UnityEngine
         public static string root = Path.Combine(AppContext.BaseDirectory, "Resources");
 
         static readonly string[] s_TextExtensions = { ".xml", ".txt", ".json", ".bytes", ".csv" };
+        static GameObject s_Assets;
 
         public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
@@ -125,13 +126,12 @@ namespace UnityEngine
                     if (File.Exists(file)) return new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
                 }
             if (type == typeof(TextAsset)) return null;
-            // Art and prefabs are not shipped: a blank placeholder stands in.
+            // Art and prefabs are not shipped: a blank placeholder stands in. It is active, as a
+            // prefab is, so its copies are; kept under an inactive holder, it never wakes itself.
             if (type == typeof(GameObject) || type == typeof(Object))
             {
-                var go = Engine.Placeholder(null, Path.GetFileName(path));
-                go.m_ActiveSelf = false;
-                go.m_Scene = Engine.DontDestroyScene;
-                return go;
+                if (s_Assets == null) { s_Assets = Engine.Placeholder(null, "Assets"); s_Assets.m_ActiveSelf = false; s_Assets.m_Scene = Engine.DontDestroyScene; }
+                return Engine.Placeholder(s_Assets.transform, Path.GetFileName(path));
             }
             var o = (Object)Activator.CreateInstance(type, true);
             o.name = Path.GetFileName(path);

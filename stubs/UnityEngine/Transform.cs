@@ -55,7 +55,12 @@ namespace UnityEngine
         public Transform parent { get { return m_Parent; } set { SetParent(value, true); } }
         public Transform root { get { var t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
         public int childCount { get { return m_Children.Count; } }
-        public Transform GetChild(int index) { return m_Children[index]; }
+        public Transform GetChild(int index)
+        {
+            // A blank placeholder grows the children its users count on, as Find does.
+            while (m_GameObject.m_Blank && index >= m_Children.Count && index >= 0) Engine.Placeholder(this, "Child" + m_Children.Count);
+            return m_Children[index];
+        }
         public int GetSiblingIndex() { return m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this); }
         public void SetSiblingIndex(int index)
         {

@@ -1,0 +1,287 @@
+/*
+ * A lost stage (continue into the bonus room, or give up), the pause menu, and the endless
+ * dungeon from the lobby's button to its result and floor rewards; then the continue offers by
+ * chapter, save and relay, and the endless shop's souls, jumps and reward order.
+ */
+using System;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class DefeatAndEndlessTests : GameFixture
+{
+    /// <summary>Stage 0-4 with the squad walked through a door, so that the room it enters is saved.</summary>
+    static void StageWithSave()
+    {
+        PlayLogTests.StartRun(0, 4, GameType.Base);
+        Program.Call("OBJ_Door", "InDoorEnd");
+        Wait(0.5f);
+        Assert.True(SavePoint.instance.isSaved);
+    }
+
+    static void Lobby()
+    {
+        Load("Intro");
+        Program.Call("Intro", "Checking");
+        Load("Resources", true);
+        Load("NewLobby");
+    }
+
+    static void UnlimitedRun()
+    {
+        Lobby();
+        Program.Call("Unlimited_Reward", "Btn_Start");
+        Wait(2f);
+    }
+
+    static bool Shown(string field)
+    {
+        object o = typeof(GameOverManager).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GameOverManager.instance);
+        return (o as GameObject ?? ((Component)o).gameObject).activeSelf;
+    }
+
+    [Fact]
+    public void ContinuingAfterDefeatOpensTheBonusRoom()
+    {
+        StageWithSave();
+        Program.Call("GameManager", "Defeated");
+        Wait(3f);
+        Assert.True(Shown("ContinuBtns_Free"));
+
+        Program.Call("GameOverManager", "ContinuGame_Free");
+        Assert.Equal(1, SavePoint.instance.RelayUse);
+        Assert.False(SavePoint.instance.isSaved);
+        Assert.False(GameManager.instance.isEndGame);
+        Assert.Equal(SecretPlace.MapIdx, GameSetting.nowMap);
+        Assert.Equal("Stage", Engine.ActiveScene);
+    }
+
+    [Fact]
+    public void GivingUpLogsTheLossStakesTheHeartAndGoesToTheLobby()
+    {
+        PlayLogTests.StartRun(0, 4, GameType.Base);
+        Program.Call("GameManager", "Defeated");
+        Wait(3f);
+        // Without a save only the home button is there, and a continue does nothing.
+        Assert.False(Shown("ContinuGobj"));
+        Assert.True(Shown("GOhome"));
+        Program.Call("GameOverManager", "ContinuGame_Free");
+        Assert.Equal(0, SavePoint.instance.RelayUse);
+
+        Program.Call("GameOverManager", "Btn_GoHome");
+        Wait(1f);
+        Assert.Equal("NewLobby", Engine.ActiveScene);
+        Assert.False(GameSetting.isGaming);
+        Assert.Equal(1, Udata_Log.main.Data.Gameover);
+        // The lost heart is taken once back in the lobby.
+        Assert.False(UData_Info.main.IsHeartSpend);
+        Assert.Equal(UData_Info.maxHeart - 1, UData_Info.main.Heart);
+    }
+
+    [Fact]
+    public void PauseResumeRetryAndQuitToTheLobby()
+    {
+        PlayLogTests.StartRun(0, 4, GameType.Base);
+        Engine.PressKey(KeyCode.Escape);
+        Wait(0.1f);
+        Assert.True(StopUI.instance.isShow);
+        Assert.Equal(0f, Time.timeScale);
+        Program.Call("StopUI", "Hide");
+        Assert.Equal(1f, Time.timeScale);
+
+        Program.Call("StopUI", "RetryGame");
+        Assert.Contains("ContentText: Restart this stage?", Program.Texts());
+        Program.Call("ConfirmPopup", "Btn_Ok");
+        Wait(2f);
+        Assert.Equal(2, UData_Stage.main.Items[0][4].TryCount);
+
+        Engine.PressKey(KeyCode.Escape);
+        Wait(0.1f);
+        Program.Call("StopUI", "GoHome");
+        Program.Call("ConfirmPopup", "Btn_Ok");
+        Wait(1f);
+        Assert.Equal("NewLobby", Engine.ActiveScene);
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
+    public void TheLobbyButtonStartsAnUnlimitedRun()
+    {
+        UnlimitedRun();
+        Assert.Equal("Stage", Engine.ActiveScene);
+        Assert.Equal(GameType.Unlimited, GameSetting.gameType);
+        Assert.Equal(GameSetting.StartHeroCount, UDG_UInfo.instance.MaxHero);
+        Assert.True(GameSetting.StartHeroCount > 0);
+        Assert.Contains("Text_Dungeon: Floor 1", Program.Texts());
+        // A kill pays its souls through the soul that flies to the bar.
+        UnlimitedData.instance.GetMonsPoint();
+        UDG_UInfo.instance.GainSoul(UnlimitedData.instance.GetMonsSoul());
+        Assert.Contains("Text_soul: 5", Program.Texts());
+        Assert.Contains("Text_point: 10", Program.Texts());
+    }
+
+    [Fact]
+    public void SoulsBuyAnItemBetweenFloorsWhichTheRunThenUses()
+    {
+        UnlimitedRun();
+        UDG_UInfo.instance.GainSoul(200);
+        Program.Call("UnlimitedData", "SetEndRoom");
+        int price = UDG_UInfo.instance.GetItemPrice(UDG_SlotItemType.Item_Heart);
+        Program.Call("UDG_Levelup", "BuyItem_Heart");
+        Assert.Equal(200 - price, UDG_UInfo.instance.NowSoul);
+        Assert.Contains("Text_Heart: 1/5", Program.Texts());
+
+        Program.Call("UDG_Levelup", "Close");
+        Assert.False(ConfirmPopup.instance.isShow);
+        Assert.Contains("Text_Dungeon: Floor 2", Program.Texts());
+        Program.Call("UDG_UI", "Btn_Heart");
+        Assert.Equal(0, UDG_UInfo.instance.Item_Heart);
+        Assert.Contains("Text_Heart: 0/5", Program.Texts());
+        Program.Call("UDG_Levelup", "BuyItem_Heart");
+        Assert.Equal(0, UDG_UInfo.instance.Item_Heart);
+    }
+
+    [Fact]
+    public void FinishingARunKeepsTheBestRecordAndGoesHome()
+    {
+        UnlimitedRun();
+        UData_Stage.main.UnDG.SetClear(5, 7);
+        for (int i = 0; i < 3; i++) UnlimitedData.instance.GetMonsPoint();
+        Program.Call("UnlimitedData", "SetEndRoom");
+        Program.Call("GameManager", "Defeated");
+        Wait(4f);
+        Assert.Contains("Text_Score: 30", Program.Texts());
+        Assert.Contains("Text_BestScore: 30", Program.Texts());
+        Assert.Equal(30, UData_Stage.main.UnDG.BestScore);
+        Assert.Equal(7, UData_Stage.main.UnDG.BestFloor);
+        Assert.Equal(1, UData_Stage.main.UnDG.LastFloor);
+
+        Program.Call("UDG_Result", "Btn_GoHome");
+        Wait(1f);
+        Assert.Equal("NewLobby", Engine.ActiveScene);
+        // Saved: a new start reads the same record.
+        UData_Stage.main.Load();
+        Assert.Equal(30, UData_Stage.main.UnDG.BestScore);
+    }
+
+    [Fact]
+    public void AReachedFloorsRowPaysItsReward()
+    {
+        Lobby();
+        UData_Stage.main.UnDG.SetClear(100, 12);
+        Program.Call("Unlimited_Reward", "Open");
+        int gold = UData_Info.main.Gold;
+        // The tap on the first row (the host's Call would find the row prefab first).
+        var rows = (System.Collections.Generic.List<UDG_RewardItem>)typeof(Unlimited_Reward).GetField("items", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Unlimited_Reward.instance);
+        Assert.Contains("Text_Left: Floor 20", Program.Texts());
+        rows[0].GetReward();
+        rows[1].GetReward();
+        Assert.Equal(gold + 500, UData_Info.main.Gold);
+        Assert.Equal(1, UData_Stage.main.UnDG.RewardIdx);
+    }
+
+    [Fact]
+    public void FloorRewardsArePaidInOrderAndOnlyOnceTheFloorIsReached()
+    {
+        Lobby();
+        var rewards = Unlimited_Reward.instance.RewardFloor_Past;
+        UData_Stage.main.UnDG.SetClear(0, 25);
+        int gold = UData_Info.main.Gold, gem = UData_Info.main.Gem;
+
+        Assert.False(UData_Stage.main.UnDG.GetReward(rewards[1], 1));
+        Assert.True(UData_Stage.main.UnDG.GetReward(rewards[0], 0));
+        Assert.True(UData_Stage.main.UnDG.GetReward(rewards[1], 1));
+        Assert.False(UData_Stage.main.UnDG.GetReward(rewards[2], 2));
+        Assert.Equal(gold + 500, UData_Info.main.Gold);
+        Assert.Equal(gem + 10, UData_Info.main.Gem);
+        Assert.Equal(2, UData_Stage.main.UnDG.RewardIdx);
+    }
+
+    [Fact]
+    public void ChapterZeroGivesOneFreeContinueThenOnlyAnAd()
+    {
+        StageWithSave();
+        SavePoint.instance.RelayUse = 1;
+        Program.Call("GameManager", "Defeated");
+        Assert.False(Shown("ContinuBtns_Free"));
+        Assert.True(Shown("ContinuBtns_Ad"));
+        Assert.False(Shown("ContinuBtns_Gem"));
+
+        Program.Call("GameOverManager", "ContinuGame_Ad");
+        Wait(1f);
+        Assert.Equal(2, SavePoint.instance.RelayUse);
+        // After two continues the game saves no more.
+        SavePoint.instance.Save(StageManager.instance.NowMap(), null, null);
+        Assert.False(SavePoint.instance.isSaved);
+    }
+
+    [Fact]
+    public void LaterChaptersGiveAFreeContinueEveryTwelveHoursThenAskForGems()
+    {
+        StageWithSave();
+        GameSetting.Now_ChapterIdx = 1;
+        Program.Call("GameManager", "Defeated");
+        Assert.True(Shown("ContinuBtns_Free"));
+        Assert.False(Shown("ContinuBtns_Gem"));
+        Program.Call("GameOverManager", "ContinuGame_Free");
+        Assert.Equal(1, SavePoint.instance.RelayUse);
+        Assert.InRange((UData_Info.main.FreeContiueTime - DateTime.Now).TotalHours, 11.9, 12);
+
+        // The next loss, with the free continue spent, asks 30 gems; short of them, the shop opens.
+        SavePoint.instance.isSaved = true;
+        GameManager.instance.isEndGame = false;
+        Program.Call("GameManager", "Defeated");
+        Assert.False(Shown("ContinuBtns_Free"));
+        Assert.True(Shown("ContinuBtns_Gem"));
+        UData_Info.main.Gem = 29;
+        Program.Call("GameOverManager", "ContinuGame_Gem");
+        Assert.True(ShopManager.instance.isShow());
+        Assert.Equal(1, SavePoint.instance.RelayUse);
+        UData_Info.main.Gem = 30;
+        Program.Call("GameOverManager", "ContinuGame_Gem");
+        Assert.Equal(0, UData_Info.main.Gem);
+        Assert.Equal(2, SavePoint.instance.RelayUse);
+    }
+
+    [Fact]
+    public void TheShopOffersAdSoulsOnlyPastFloorFiveAndOnce()
+    {
+        UnlimitedRun();
+        var ads = (UDG_LeveupItem)typeof(UDG_Levelup).GetField("AdsItem", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(UDG_Levelup.instance);
+        Program.Call("UDG_Levelup", "Open");
+        Assert.False(ads.gameObject.activeSelf);
+
+        GameSetting.Now_UDG_Floor = 6;
+        Program.Call("UDG_Levelup", "Open");
+        Assert.True(ads.gameObject.activeSelf);
+        ads.Btn_Ads();
+        Wait(1f);
+        Assert.Equal(360, UDG_UInfo.instance.NowSoul);
+        Program.Call("UDG_Levelup", "Open");
+        Assert.False(ads.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void ClosingTheShopOffersAJumpFarBelowTheLastRunsFloor()
+    {
+        UnlimitedRun();
+        UData_Stage.main.UnDG.LastFloor = 100;
+        Program.Call("UnlimitedData", "SetEndRoom");
+        Program.Call("UDG_Levelup", "Close");
+        Assert.True(ConfirmPopup.instance.isShow);
+        Program.Call("ConfirmPopup", "Btn_Ok");
+        Assert.Equal(31, GameSetting.Now_UDG_Floor);
+        Assert.Equal(3, UDG_UInfo.instance.JumpingCount);
+
+        // Within 30 floors of the last run only the ten-floor jump is offered; declining plays on.
+        UData_Stage.main.UnDG.LastFloor = 50;
+        Program.Call("UDG_Levelup", "Close");
+        Program.Call("ConfirmPopup", "Btn_Ok");
+        Assert.Equal(41, GameSetting.Now_UDG_Floor);
+        UData_Stage.main.UnDG.LastFloor = 100;
+        Program.Call("UDG_Levelup", "Close");
+        Assert.True(ConfirmPopup.instance.isShow);
+        Program.Call("ConfirmPopup", "Btn_Cancel");
+        Assert.Equal(41, GameSetting.Now_UDG_Floor);
+    }
+}

@@ -1,0 +1,271 @@
+/*
+ * The lobby's hero jobs, reached the way the game boots into NewLobby: browsing chapters, the
+ * prison pulls, the battle deck and hero list, the hero info panel (gifts, sale) and the hat draw.
+ */
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class LobbyHeroTests : GameFixture
+{
+    static UData_Info Info { get { return MonoSave<UData_Info>.main; } }
+    static UData_Hero Heroes { get { return MonoSave<UData_Hero>.main; } }
+
+    static void Lobby()
+    {
+        Load("Intro");
+        Program.Call("Intro", "Checking");
+        Load("Resources", true);
+        Load("NewLobby");
+        Wait(1f);
+    }
+
+    static bool Shown(string text) { return Program.Texts().Any(t => t.EndsWith(": " + text)); }
+
+    static LB_Confirm Confirm() { return Object.FindObjectsOfType<LB_Confirm>().First(c => c.isShow); }
+
+    [Fact]
+    public void BrowsingChaptersMovesTheSelectionAndShowsTheChapter()
+    {
+        Lobby();
+        for (int st = 1; st <= 3; st++) MonoSave<UData_Stage>.main.ClearStage(0, st, 1);
+        Load("NewLobby");
+        Program.Call("StageComposition", "ShowStageSelect");
+        Program.Call("StageComposition", "SCRight_Btn");
+        Assert.Equal(1, UData_Stage.LastSelectedChapter);
+        Assert.True(Shown("CHAPTER 2"));
+        Program.Call("StageComposition", "SCRight_Btn");
+        Assert.Equal(1, UData_Stage.LastSelectedChapter);
+        Program.Call("StageComposition", "SCLeft_Btn");
+        Assert.True(Shown("CHAPTER 1"));
+
+        // A locked stage only shakes; an open one shows its description.
+        var buttons = Object.FindObjectsOfType<LB_StageSelectBtn>().Where(b => b.ChapterIdx == 0).ToList();
+        buttons.First(b => b.StageIdx == 5).ThisTouch();
+        Assert.False(Shown("1 - 5"));
+        buttons.First(b => b.StageIdx == 4).ThisTouch();
+        Assert.True(Shown("1 - 4"));
+    }
+
+    [Fact]
+    public void AFreePullRecruitsOneHeroAndSpendsTheCharge()
+    {
+        Lobby();
+        int count = Heroes.GetCount();
+        Program.Call("MainButtons", "ShowPrison");
+        Program.Call("PrisonManager", "Btn_PrisonSave_0");
+        Program.Call("PrisonBreaken", "Broken");
+        Program.Call("PrisonBreaken", "EndBroken");
+        Wait(1f);
+
+        Assert.Equal(count + 1, Heroes.GetCount());
+        Assert.Equal(0, Info.FreePrison);
+        Assert.True(Shown(Heroes.Items[count].GetName()), string.Join("\n", Program.Texts()));
+    }
+
+    static void Pull(string button)
+    {
+        Program.Call("PrisonManager", button);
+        Program.Call("PrisonBreaken", "Broken");
+        Program.Call("PrisonBreaken", "EndBroken");
+    }
+
+    [Fact]
+    public void PullsAreChargedInTheirCurrencyAndRefusedWithoutItOrAtTheCap()
+    {
+        Lobby();
+        int count = Heroes.GetCount();
+        Program.Call("MainButtons", "ShowPrison");
+        Info.FreePrison = 0;
+        Info.Gold = Setting_Pull.Prison_1_Price - 1;
+        Program.Call("PrisonManager", "Btn_PrisonSave_1");
+        Assert.NotEqual(PrisonPullType.Gold, MonoSingleton<PrisonManager>.instance.NowPullType);
+        Assert.Equal(300, Setting_Pull.Prison_1_Price);
+
+        Info.Gold = Setting_Pull.Prison_1_Price;
+        Pull("Btn_PrisonSave_1");
+        Assert.Equal(0, Info.Gold);
+        Assert.Equal(count + 1, Heroes.GetCount());
+
+        // A golden ticket pays the three-hero pull before gems do.
+        Info.Gem = 140;
+        Info.GPNumber = 1;
+        Pull("Btn_PrisonSave_3");
+        Assert.Equal(0, Info.GPNumber);
+        Assert.Equal(140, Info.Gem);
+        Pull("Btn_PrisonSave_3");
+        Assert.Equal(0, Info.Gem);
+        Assert.Equal(count + 7, Heroes.GetCount());
+
+        while (Heroes.GetCount() < 120) Heroes.AddHero(0, 10000, NewHeroGrade.Normal);
+        Info.FreePrison = 1;
+        Program.Call("PrisonManager", "Btn_PrisonSave_0");
+        Assert.Equal(PrisonPullType.Gem_1, MonoSingleton<PrisonManager>.instance.NowPullType);
+        Assert.True(Confirm().isShow);
+        Assert.True(Shown("120/120"));
+    }
+
+    [Fact]
+    public void PullOddsFollowThePullTypeAndTheTeamLevel()
+    {
+        Lobby();
+        var prison = MonoSingleton<PrisonManager>.instance;
+        int normal = 0, start = Heroes.GetCount();
+        Info.Gold = Setting_Pull.Prison_1_Price * 300;
+        prison.NowPullType = PrisonPullType.Gold;
+        for (int i = 0; i < 300; i++) prison.GetPull();
+        for (int i = start; i < Heroes.GetCount(); i++) if (Heroes.Items[i].grade == NewHeroGrade.Normal) normal++;
+        Assert.InRange(normal, 170, 230);
+        // Only heroes released at team level 1 come out.
+        Assert.All(Heroes.Items.Skip(start), h => Assert.True(HeroBaseInfo.instance.GetInfo(h.GetHeroIdx()).ReleaseTeamLevel <= 1));
+
+        // Three-hero gem pulls: never Normal, and at most 2 of Unique or better.
+        Info.Gem = 140 * 50;
+        prison.NowPullType = PrisonPullType.Gem_1;
+        for (int i = 0; i < 50; i++)
+        {
+            start = Heroes.GetCount();
+            Assert.True(prison.GetPull());
+            var got = Heroes.Items.Skip(start).ToList();
+            Assert.Equal(3, got.Count);
+            Assert.DoesNotContain(got, h => h.grade == NewHeroGrade.Normal);
+            Assert.InRange(got.Count(h => h.grade >= NewHeroGrade.Unique), 0, 2);
+        }
+        Assert.False(prison.GetPull());
+    }
+
+    static void OpenHeroList()
+    {
+        Program.Call("MainButtons", "ShowHeroes");
+    }
+
+    static string DeckCount() { return Program.Texts().First(t => t.StartsWith("Text_count: ")).Split('\n')[0]; }
+
+    [Fact]
+    public void TheHeroListSortsByTheChosenOrderAndKeepsIt()
+    {
+        Lobby();
+        OpenHeroList();
+        Assert.Equal("Text_count: 3/3", DeckCount());
+        Program.Call("MyDeck", "ToggleChangeOrder");
+        Assert.Equal(1, PlayerPrefs.GetInt("OrderType"));
+        Assert.True(Shown(LoadTextData.Get_UI(16)));
+        Assert.Equal(DeckOrderType.Lv, MyDeck.orderType);
+    }
+
+    [Fact]
+    public void TheBattleDeckGrowsWithTheTeamLevel()
+    {
+        Lobby();
+        var extra = Heroes.AddHero(3, 10000, NewHeroGrade.Special);
+        OpenHeroList();
+        var deck = MonoSingleton<BattleDeck>.instance;
+        // Team level 1: three heroes fill the deck, so no empty slot takes a fourth.
+        Assert.DoesNotContain(deck.Items, i => i.State == BattleDeckItem.BDeckState.Blank);
+        MonoSingleton<LUI_HeroList>.instance.Close();
+
+        for (int st = 1; st <= 4; st++) MonoSave<UData_Stage>.main.ClearStage(0, st, 3);
+        MonoSave<UData_Stage>.main.SetCheckingNewNOld();
+        Assert.Equal(2, Info.GetTeamLevel());
+        OpenHeroList();
+        Assert.Equal("Text_count: 3/4", DeckCount());
+        deck.Items.First(i => i.State == BattleDeckItem.BDeckState.Blank).ChangeHero(extra);
+        Assert.True(extra.IsBattleDeck());
+        Assert.Equal("Text_count: 4/4", DeckCount());
+        Assert.Equal(8, Info.GetMaxBattleDeck(6));
+    }
+
+    static UData_Hero_Item OpenInfo()
+    {
+        OpenHeroList();
+        var card = MonoSingleton<MyDeck>.instance.Items[0];
+        card.OnPointerClick(new UnityEngine.EventSystems.PointerEventData());
+        return card.HeroData;
+    }
+
+    [Fact]
+    public void AGiftRaisesClosenessUpToTheCap()
+    {
+        Lobby();
+        var hero = OpenInfo();
+        Assert.True(Shown(hero.GetConceptName()));
+        Info.Present_book = 2;
+        Program.Call("HeroInfoManager", "Btn_Present");
+        Program.Call("HeroInfoManager", "Gift", "0");
+        Wait(2f);
+        int book = HeroBaseInfo.instance.GetInfo(hero.GetHeroIdx()).present_book;
+        Assert.Equal(book, (int)hero.closeness);
+        Assert.Equal(1, Info.Present_book);
+        Assert.True(Shown(book + "/100"));
+
+        hero.closeness = 100 - 1;
+        Assert.Equal(1, hero.Gift(0));
+        Assert.Equal(100, hero.closeness);
+        Info.Present_doll = 1;
+        Assert.Equal(0, hero.Gift(1));
+        Assert.Equal(1, Info.Present_doll);
+        Assert.Equal(0, hero.Gift(0));
+    }
+
+    [Fact]
+    public void ExperienceRaisesTheLevelAndCombatPower()
+    {
+        Lobby();
+        var hero = Heroes.AddHero(3, 20000, NewHeroGrade.Unique);
+        int level = hero.level, cp = hero.GetCp();
+        hero.SetExp(UData_Hero_Item.GetMaxExp(level));
+        Assert.Equal(level + 1, hero.level);
+        Assert.Equal(0, hero.exp);
+        Assert.True(hero.GetCp() > cp);
+    }
+
+    [Fact]
+    public void SellingAHeroPaysItsPriceAndRemovesIt()
+    {
+        Lobby();
+        Heroes.AddHero(4, 30000, NewHeroGrade.Unique);
+        var hero = OpenInfo();
+        int gold = Info.Gold, count = Heroes.GetCount(), price = hero.GetSellHero_Price();
+        Assert.Equal(4, hero.GetHeroIdx());
+        Assert.True(price > 0);
+        Program.Call("HeroInfoManager", "SellHero");
+        Assert.Equal(count, Heroes.GetCount());
+        Confirm().Btn_Ok();
+        Assert.Equal(gold + price, Info.Gold);
+        Assert.Equal(count - 1, Heroes.GetCount());
+        Assert.True(Shown((count - 1) + "/120"));
+    }
+
+    [Fact]
+    public void AHatDrawIsPaidOwnedAndEquipped()
+    {
+        Lobby();
+        var hero = OpenInfo();
+        int price = hero.PItem_GoldPrice();
+        Info.Gold = price;
+        Program.Call("HeroInfoManager", "ShowPickItem");
+        Program.Call("HeroSkinSlot", "StartSlot_Gold");
+        Program.Call("HeroSkinSlot", "FastSlotResult");
+        Wait(2f);
+        Assert.Equal(0, Info.Gold);
+        Assert.Equal(1, hero.PItem_TotalPick());
+        Program.Call("HeroSkinSlot", "Equip");
+        Assert.NotEqual(0, hero.GetUsedItemIdx(HeroItemType.Hat));
+        Assert.NotNull(hero.GetHItemInfo(HeroItemType.Hat, hero.GetUsedItemIdx(HeroItemType.Hat)));
+
+        // Without the price nothing is drawn: gold shows an alert, gems open the shop.
+        Program.Call("HeroSkinSlot", "StartSlot_Gold");
+        Info.Gem = 9;
+        Program.Call("HeroSkinSlot", "StartSlot_Gem");
+        Wait(4f);
+        Assert.Equal(1, hero.PItem_TotalPick());
+        Assert.Equal(9, Info.Gem);
+
+        // The hat list counts the owned hats and puts the base hat back on.
+        Program.Call("HeroSkinSlot", "Close");
+        Program.Call("HeroInfoManager", "OpenSkinList");
+        Assert.True(Shown("2/4"));
+        Program.Call("CollectItem", "Used");
+        Assert.Equal(0, hero.GetUsedItemIdx(HeroItemType.Hat));
+    }
+}
