@@ -119,11 +119,11 @@ public struct HeroState
         switch (_Op)
         {
             case SpecialOption.Att_15:
-                return Att * 1000f;
+                return Att * 1.15f;
             case SpecialOption.Att_20:
-                return Att * 1000f;
+                return Att * 1.2f;
             case SpecialOption.Att_25:
-                return Att * 1000f;
+                return Att * 1.25f;
             default:
                 return Att;
         }

@@ -268,4 +268,13 @@ public class LobbyHeroTests : GameFixture
         Program.Call("CollectItem", "Used");
         Assert.Equal(0, hero.GetUsedItemIdx(HeroItemType.Hat));
     }
+
+    [Fact]
+    public void SpecialOptionsRaiseAttackAndHealthByTheirPercent()
+    {
+        Assert.Equal(12f, new HeroState(100, 10, 1f, 1f, SpecialOption.Att_20).GetDps(), 3);
+        Assert.Equal(11.5f, new HeroState(100, 10, 1f, 1f, SpecialOption.Att_15).GetAtt(), 3);
+        Assert.Equal(125f, new HeroState(100, 10, 1f, 1f, SpecialOption.Hp_25).GetHP(), 3);
+        Assert.Equal(10f, new HeroState(100, 10, 1f, 1f, SpecialOption.Splash).GetAtt(), 3);
+    }
 }
