@@ -404,7 +404,6 @@ namespace UnityEngine
         }
 
         // ---- host helpers ----
-        internal static readonly HashSet<KeyCode> s_KeysUp = new HashSet<KeyCode>();
         /// <summary>Delivers a key press and release that Input reports during the next frame.</summary>
         public static void PressKey(KeyCode key) { Input.Press(key); }
 
