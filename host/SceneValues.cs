@@ -6,8 +6,12 @@
  * structs, and Vector2/Vector3/Quaternion/Color by member name. An engine object keeps what the
  * host gave it; one held in an array element (a prefab, sprite or clip), and an empty slot of an
  * array of them, gets a blank placeholder; a json object under an engine reference sets that
- * object's fields (under a GameObject, those of its components, by type name; "activeSelf": false
- * leaves a prefab inactive, so that its copies wake only when shown). "@under": "Type.field" puts the component inside that root's panel, closed at load.
+ * object's fields and properties. Under a GameObject it names the object's components by type,
+ * the game's or the engine's (BoxCollider2D, CircleCollider2D, Rigidbody2D, Animator with its
+ * controller's clips and their events), each on the object itself; "activeSelf": false leaves a
+ * prefab inactive, so that its copies wake only when shown; "layer" sets its layer; any other key
+ * is a child of that name, described the same way. "@under": "Type.field" puts the component
+ * inside that root's panel, closed at load.
  */
 using System;
 using System.Collections;
@@ -75,6 +79,13 @@ public static class SceneValues
                     && (f.GetValue(target) as UnityEngine.Object) == null)
                     f.SetValue(target, Blank(f.FieldType, f.Name, owner));
             }
+        // An engine object's values are also its properties (a clip's name, a collider's enabled).
+        if (target.GetType().Assembly == typeof(GameObject).Assembly)
+            foreach (JsonProperty p in json.EnumerateObject())
+            {
+                PropertyInfo prop = target.GetType().GetProperty(p.Name);
+                if (prop != null && prop.CanWrite) prop.SetValue(target, Value(p.Value, prop.PropertyType, prop.GetValue(target), owner, inElement));
+            }
         return target;
     }
 
@@ -85,12 +96,7 @@ public static class SceneValues
             object o = (current as UnityEngine.Object) != null ? current : Blank(type, type.Name, owner);
             if (v.ValueKind != JsonValueKind.Object) return o;
             if (!(o is GameObject)) return Fill(o, v, owner, false);
-            foreach (JsonProperty p in v.EnumerateObject())
-            {
-                Type c = typeof(MonoSingleton<>).Assembly.GetType(p.Name);
-                if (c != null) Fill(((GameObject)o).GetComponent(c), p.Value, owner, false);
-                else if (p.Name == "activeSelf") ((GameObject)o).SetActive(p.Value.GetBoolean());
-            }
+            Describe((GameObject)o, v, owner);
             return o;
         }
         if (v.ValueKind == JsonValueKind.Null) return null;
@@ -115,6 +121,23 @@ public static class SceneValues
             current = type.IsValueType || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
                 ? Activator.CreateInstance(type, true) : RuntimeHelpers.GetUninitializedObject(type);
         return Fill(current, v, owner, inElement);
+    }
+
+    /// <summary>
+    /// A json object under a GameObject: its components by type name (the game's or the engine's,
+    /// on the object itself, added if absent), "activeSelf", "layer", and any other key a child
+    /// of that name (found, or created), described the same way.
+    /// </summary>
+    static void Describe(GameObject go, JsonElement v, Component owner)
+    {
+        foreach (JsonProperty p in v.EnumerateObject())
+        {
+            Type c = typeof(MonoSingleton<>).Assembly.GetType(p.Name) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + p.Name);
+            if (c != null && typeof(Component).IsAssignableFrom(c)) Fill(go.GetComponent(c) ?? go.AddComponent(c), p.Value, owner, false);
+            else if (p.Name == "activeSelf") go.SetActive(p.Value.GetBoolean());
+            else if (p.Name == "layer") go.layer = p.Value.GetInt32();
+            else Describe((go.transform.Find(p.Name) ?? Engine.Placeholder(go.transform, p.Name).transform).gameObject, p.Value, owner);
+        }
     }
 
     /// <summary>A blank stand-in for missing art or a prefab, kept under the owner so it lives as long as the owner.</summary>

@@ -1,15 +1,27 @@
 /*
- * Plain stand-in for the Unity engine's Animator and ParticleSystem. Nothing is animated or
- * emitted: the Animator keeps the last state played and the parameters set, so a host can see
- * them; the ParticleSystem keeps its play state and module values.
+ * Plain stand-in for the Unity engine's Animator, its clips and their events, and ParticleSystem.
+ * Nothing is drawn or emitted: the Animator keeps the last state played and the parameters set,
+ * and runs the clip named as that state (from its controller's clips), sending each of the clip's
+ * events to the components on its own object as the clip's time reaches it; the ParticleSystem
+ * keeps its play state and module values.
  */
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
+    public class AnimationEvent
+    {
+        public float time;
+        public string functionName;
+        public string stringParameter;
+        public int intParameter;
+        public float floatParameter;
+    }
+
     public class AnimationClip : Object
     {
         public float length;
+        public AnimationEvent[] events = new AnimationEvent[0];
     }
 
     public class RuntimeAnimatorController : Object
@@ -30,6 +42,8 @@ namespace UnityEngine
         public int stateLayer { get; private set; }
         public float stateNormalizedTime { get; private set; }
         public readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+        AnimationClip m_Clip;
+        float m_Time, m_Fired;
 
         // A stable hash of the name (FNV-1a); the names are kept so that a hash can be read back.
         public static int StringToHash(string name)
@@ -48,17 +62,68 @@ namespace UnityEngine
         public void Play(int stateNameHash) { Play(stateNameHash, -1, float.NegativeInfinity); }
         public void Play(int stateNameHash, int layer, float normalizedTime)
         {
+            bool same = stateHash == stateNameHash && m_Clip != null && m_Fired < m_Clip.length;
             stateHash = stateNameHash;
             stateName = HashToName(stateNameHash);
             stateLayer = layer;
             stateNormalizedTime = normalizedTime;
+            // The state's clip starts at the given point; with none given, a clip still playing goes on.
+            if (float.IsNegativeInfinity(normalizedTime) && same) return;
+            m_Clip = null;
+            if (runtimeAnimatorController != null)
+                foreach (var clip in runtimeAnimatorController.animationClips)
+                    if (clip != null && StringToHash(clip.name) == stateNameHash) { m_Clip = clip; break; }
+            m_Time = m_Clip == null ? 0f : Mathf.Max(0f, normalizedTime) * m_Clip.length;
+            m_Fired = m_Time > 0f ? m_Time : -1f;
         }
+
         public void Play(string stateName) { Play(StringToHash(stateName)); }
         public void Play(string stateName, int layer, float normalizedTime) { Play(StringToHash(stateName), layer, normalizedTime); }
 
         public void SetFloat(string name, float value) { parameters[name] = value; }
         public void SetFloat(int id, float value) { parameters[HashToName(id) ?? id.ToString()] = value; }
         public void SetInteger(string name, int value) { parameters[name] = value; }
+
+        /// <summary>
+        /// The engine's animation step, after Update: the clip moves on by dt and each event it
+        /// passes is sent to the components on this object (a method of the event's name taking
+        /// nothing, or its float, int, string or the event itself). A clip plays once.
+        /// </summary>
+        internal void Advance(float dt)
+        {
+            var clip = m_Clip;
+            if (clip == null || m_Fired >= clip.length) return;
+            m_Time = System.Math.Min(clip.length, m_Time + dt * speed);
+            foreach (var e in clip.events)
+            {
+                if (e.time <= m_Fired || e.time > m_Time) continue;
+                m_Fired = e.time;
+                Send(e);
+                // An event that plays a state again or another one, or disables this one, ends this clip's events.
+                if (m_Clip != clip || m_Fired != e.time || !isActiveAndEnabled) return;
+            }
+            m_Fired = m_Time;
+        }
+
+        void Send(AnimationEvent e)
+        {
+            bool received = false;
+            foreach (var c in gameObject.GetComponents<MonoBehaviour>())
+            {
+                var m = Engine.FindMethod(c.GetType(), e.functionName, 1);
+                object arg = null;
+                if (m != null)
+                {
+                    var t = m.GetParameters()[0].ParameterType;
+                    arg = t == typeof(float) ? e.floatParameter : t == typeof(int) ? e.intParameter : t == typeof(string) ? (object)e.stringParameter : t == typeof(AnimationEvent) ? e : null;
+                    if (arg == null) m = null;
+                }
+                if (m == null && Engine.FindMethod(c.GetType(), e.functionName, 0) == null) continue;
+                received = true;
+                if (m != null) Engine.Call(c, e.functionName, arg); else Engine.Call(c, e.functionName);
+            }
+            if (!received) Debug.LogError("'" + name + "' AnimationEvent '" + e.functionName + "' has no receiver!");
+        }
     }
 
     public class ParticleSystem : Component

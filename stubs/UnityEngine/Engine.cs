@@ -1,9 +1,9 @@
 /*
  * Stand-in for the Unity engine's player loop, not part of Unity's API: it keeps every live
- * GameObject, wakes components, runs Start / Update / LateUpdate, coroutines and Invoke each
- * frame, destroys objects at the end of the frame and loads the scenes that the host describes
- * (scene name -> root component types). An exception thrown by game code is logged and the
- * frame goes on, as in the engine.
+ * GameObject, wakes components, runs Start / Update / LateUpdate, coroutines, Invoke and the
+ * Animators' clips each frame, destroys objects at the end of the frame and loads the scenes that
+ * the host describes (scene name -> root component types). An exception thrown by game code is
+ * logged and the frame goes on, as in the engine.
  */
 using System;
 using System.Collections;
@@ -238,6 +238,7 @@ namespace UnityEngine
                 if (i.Repeat > 0) i.Time += i.Repeat; else s_Invokes.Remove(i);
                 Call(i.Target, i.Method);
             }
+            foreach (Animator a in LiveComponents(typeof(Animator))) if (a.m_Enabled) a.Advance(Time.deltaTime);
             foreach (var b in behaviours) if (Runs(b) && b.m_Started) Call(b, "LateUpdate");
             Physics2D.Separate();
             EndOfFrame();
