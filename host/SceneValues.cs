@@ -10,8 +10,9 @@
  * the game's or the engine's (BoxCollider2D, CircleCollider2D, Rigidbody2D, Animator with its
  * controller's clips and their events), each on the object itself; "activeSelf": false leaves a
  * prefab inactive, so that its copies wake only when shown; "layer" sets its layer; any other key
- * is a child of that name, described the same way. "@under": "Type.field" puts the component
- * inside that root's panel, closed at load.
+ * is a child of that name, described the same way. An object given components or children, or
+ * named as a prefab, is a prefab: out of the running scene, only its copies live. "@under":
+ * "Type.field" puts the component inside that root's panel, closed at load.
  */
 using System;
 using System.Collections;
@@ -75,8 +76,9 @@ public static class SceneValues
                 {
                     if (named) f.SetValue(target, Value(v, f.FieldType, f.GetValue(target), owner, inElement));
                 }
+                // An element's link to one of the game's components (its unit) is set at run time: it stays empty.
                 else if (inElement && !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.IsDefined(typeof(SerializeField)))
-                    && (f.GetValue(target) as UnityEngine.Object) == null)
+                    && (f.GetValue(target) as UnityEngine.Object) == null && f.FieldType.Assembly != typeof(MonoSingleton<>).Assembly)
                     f.SetValue(target, Blank(f.FieldType, f.Name, owner));
             }
         // An engine object's values are also its properties (a clip's name, a collider's enabled).
@@ -96,6 +98,9 @@ public static class SceneValues
             object o = (current as UnityEngine.Object) != null ? current : Blank(type, type.Name, owner);
             if (v.ValueKind != JsonValueKind.Object) return o;
             if (!(o is GameObject)) return Fill(o, v, owner, false);
+            // An object the values give components or children is a prefab: only its copies live.
+            foreach (JsonProperty p in v.EnumerateObject())
+                if (p.Name != "activeSelf" && p.Name != "layer") { Engine.MakePrefab((GameObject)o); break; }
             Describe((GameObject)o, v, owner);
             return o;
         }

@@ -88,7 +88,7 @@ public class StagePlayTests : GameFixture
         SkillsManager.instance.AddSkill(SkillName.Meteor);
         var btn = SkillsManager.instance.skillBtns[0];
         Assert.True(btn.isSeamSkill(SkillName.Meteor));
-        var target = new Vector2(1, -0.5f);
+        var target = (Vector2)Room.monsGroupItem.Values.SelectMany(g => g.GetComponentsInChildren<GO_Character>()).First().transform.position;
         btn.OnPointerDown(At(target));
         btn.OnPointerExit(At(target));
         btn.OnPointerUp(At(target));
@@ -163,7 +163,7 @@ public class StagePlayTests : GameFixture
         // A second clear, freeing nobody, earns two stars: the best three stay, and no bonus is paid.
         ClearStage01(false);
         Assert.Equal(3, UData_Stage.main.GetStage(0, 1).Star);
-        Assert.Equal(first + GamePlayLog.Gold, UData_Info.main.Gold);
+        Assert.Contains("ResultScore_Gold: " + (UData_Info.main.Gold - first), Program.Texts());
         Assert.DoesNotContain("BonusText: X " + bonus, Program.Texts());
     }
 

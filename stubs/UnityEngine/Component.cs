@@ -42,10 +42,11 @@ namespace UnityEngine
         {
             for (var t = transform; t != null; t = t.m_Parent)
             {
-                var c = t == transform ? t.m_GameObject.GetComponent<T>() : t.m_GameObject.GetComponents<T>().FirstOrDefault();
+                var c = t.m_GameObject.GetComponents<T>().FirstOrDefault();
                 if (c != null) return c;
             }
-            return default(T);
+            // None on the object or above it: a blank placeholder grows it, as its users look for it.
+            return m_GameObject.GetComponent<T>();
         }
         public T[] GetComponentsInParent<T>()
         {

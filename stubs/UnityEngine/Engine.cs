@@ -38,7 +38,7 @@ namespace UnityEngine
         class InvokeItem { public MonoBehaviour Target; public string Method; public float Time; public float Repeat; }
 
         internal static void Register(GameObject go) { s_Objects.Add(go); }
-        public static IEnumerable<GameObject> AllObjects() { return s_Objects.Where(g => !g.m_Destroyed).ToList(); }
+        public static IEnumerable<GameObject> AllObjects() { return s_Objects.Where(g => !g.m_Destroyed && !g.InPrefab).ToList(); }
 
         internal static IEnumerable<Component> LiveComponents(Type type)
         {
@@ -331,6 +331,9 @@ namespace UnityEngine
                 // The game names its own object and transform thisGobj and thisTrans.
                 else if (ft == typeof(GameObject)) v = f.Name == "thisGobj" ? c.gameObject : Placeholder(c, f.Name);
                 else if (typeof(Transform).IsAssignableFrom(ft)) v = f.Name == "thisTrans" ? c.transform : Placeholder(c, f.Name).transform;
+                // The physics parts that a script names are its object's own: one it has, or one added to it.
+                else if (typeof(Collider2D).IsAssignableFrom(ft) || ft == typeof(Rigidbody2D))
+                    v = c.gameObject.m_Components.FirstOrDefault(x => !x.m_Destroyed && ft.IsInstanceOfType(x)) ?? c.gameObject.AddComponentInternal(ft, false);
                 else if (typeof(Component).IsAssignableFrom(ft) && engine && !ft.IsAbstract)
                     v = Placeholder(c, f.Name).AddComponentInternal(ft, false);
                 else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && !ft.ContainsGenericParameters && s_FillDepth < 3 && !Kin(f.DeclaringType, ft))
@@ -391,8 +394,25 @@ namespace UnityEngine
         public static GameObject Placeholder(Component owner, string name)
         {
             var go = new GameObject(name, true) { m_Blank = true };
+            // One named as a prefab is a prefab: out of the running scene until instantiated.
+            go.m_Prefab = name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
             if (owner != null) go.transform.SetParent(owner.transform, false);
             return go;
+        }
+
+        /// <summary>Keeps an object that scene values hold out of the running scene, as a prefab: only its copies live.</summary>
+        public static void MakePrefab(GameObject go)
+        {
+            if (go.activeInHierarchy) Deactivate(go);
+            go.m_Prefab = true;
+        }
+
+        /// <summary>Whether the component's object, or an object above it, is destroyed by now (gone from physics queries).</summary>
+        internal static bool Doomed(Component c)
+        {
+            foreach (var d in s_DestroyQueue)
+                if (d.Value <= Time.time && (ReferenceEquals(d.Key, c) || d.Key is GameObject && c.transform.IsChildOf(((GameObject)d.Key).transform))) return true;
+            return false;
         }
 
         internal static Component Grow(GameObject go, Type type)

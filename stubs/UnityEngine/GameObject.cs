@@ -13,7 +13,7 @@ namespace UnityEngine
     {
         internal readonly List<Component> m_Components = new List<Component>();
         internal bool m_ActiveSelf = true;
-        internal bool m_Blank;
+        internal bool m_Blank, m_Prefab;
         internal string m_Scene;
         Transform m_Transform;
 
@@ -48,8 +48,17 @@ namespace UnityEngine
             {
                 if (m_Destroyed) return false;
                 for (var t = m_Transform; t != null; t = t.m_Parent)
-                    if (!t.m_GameObject.m_ActiveSelf) return false;
+                    if (!t.m_GameObject.m_ActiveSelf || t.m_GameObject.m_Prefab) return false;
                 return true;
+            }
+        }
+        /// <summary>Part of a prefab: never active, found by no query, until a copy is made.</summary>
+        internal bool InPrefab
+        {
+            get
+            {
+                for (var t = m_Transform; t != null; t = t.m_Parent) if (t.m_GameObject.m_Prefab) return true;
+                return false;
             }
         }
         public bool active { get { return activeSelf; } set { SetActive(value); } }

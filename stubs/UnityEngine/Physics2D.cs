@@ -1,8 +1,9 @@
 /*
  * Plain stand-in for the Unity engine's 2D physics: circle and box colliders, the rigidbody flags
  * the game sets, overlap queries over the enabled colliders on active objects filtered by layer
- * mask, and Separate, a minimal contact step that pushes overlapping dynamic circles apart.
- * Shapes are axis-aligned: rotation is ignored, scale is applied.
+ * mask (an object once destroyed is not found, though it goes at the end of the frame), and
+ * Separate, a minimal contact step that pushes overlapping dynamic circles apart. Shapes are
+ * axis-aligned: rotation is ignored, scale is applied.
  */
 using System;
 using System.Collections.Generic;
@@ -71,7 +72,7 @@ namespace UnityEngine
         static IEnumerable<Collider2D> Live(int layerMask)
         {
             return Object.FindObjectsOfType<Collider2D>()
-                .Where(c => c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0);
+                .Where(c => c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0 && !Engine.Doomed(c));
         }
 
         static bool InCircle(Collider2D c, Vector2 p, float r) { return (c.Closest(p) - p).sqrMagnitude <= r * r; }
