@@ -48,6 +48,9 @@ public class StagePlayTests : GameFixture
         Wait(1f);
     }
 
+    /// <summary>A tap on the tutorial overlay, which lies over the field while a tutorial step holds the game.</summary>
+    static void TapTutorial(Vector2 world) { InGameUI.instance.TutorialActionArea.OnPointerUp(At(world)); Wait(1f); }
+
     /// <summary>The tap on a gate's touch area, which no prefab here carries, reaches it as this call.</summary>
     static void Enter(GO_EventObj gate) { gate.Interaction(GO_InteractionType.TouchUse, null); Wait(5f); }
 
@@ -126,6 +129,7 @@ public class StagePlayTests : GameFixture
     public void BrokenCageFreesItsPrisonersIntoTheSquad()
     {
         Play(0, 1);
+        TapTutorial(Obj<Transform>(0, 3).position);
         ClearRoom();
         Enter(Obj<OBJ_Door>(0, 1));
         int squad = HeroManager.instance.AllCount();
@@ -138,6 +142,7 @@ public class StagePlayTests : GameFixture
     static void ClearStage01(bool freePrisoner)
     {
         Play(0, 1);
+        TapTutorial(Obj<Transform>(0, 3).position);
         ClearRoom();
         Enter(Obj<OBJ_Door>(0, 1));
         if (freePrisoner) Free(Obj<OBJ_Prison>(1, 1));
@@ -171,6 +176,12 @@ public class StagePlayTests : GameFixture
     public void TutorialChainGoesFromStageTwoToThreeThroughLoadingAndThenToTheLobby()
     {
         Play(0, 2);
+        // Its tutorial: the message closed, then the squad dragged along the hand's path.
+        Program.Call("StopTextUI", "Hide");
+        var area = InGameUI.instance.TutorialActionArea;
+        area.OnPointerDown(At(Obj<Transform>(0, 4).position));
+        area.OnPointerUp(At(new Vector2(1, -0.5f)));
+        Assert.Equal(1f, Time.timeScale);
         Program.Call("VictoryManager", "Btn_Next");
         Wait(0.1f);
         Assert.Contains("Loading", Engine.LoadedScenes);
@@ -178,10 +189,35 @@ public class StagePlayTests : GameFixture
         Assert.Contains("Stage", Engine.LoadedScenes);
         Assert.Equal(3, GameSetting.Now_StageIdx);
         Assert.Equal(3, HeroManager.instance.AllCount());
+        // Its tutorial hand holds the game until the meteor it hands over is dragged onto the field.
+        Assert.Equal(0f, Time.timeScale);
+        var btn = SkillsManager.instance.skillBtns[0];
+        Assert.True(btn.isSeamSkill(SkillName.Meteor));
+        btn.OnPointerDown(At(new Vector2(1, -0.5f)));
+        btn.OnPointerExit(At(new Vector2(1, -0.5f)));
+        btn.OnPointerUp(At(new Vector2(1, -0.5f)));
+        Assert.Equal(1f, Time.timeScale);
 
         Program.Call("VictoryManager", "Btn_Next");
         Wait(1f);
         Assert.Contains("NewLobby", Engine.LoadedScenes);
+    }
+
+    [Fact]
+    public void TutorialHandHoldsTheFirstStageUntilItsSpotIsTapped()
+    {
+        Play(0, 1);
+        var hand = Obj<OBJ_UI_Touch>(0, 3);
+        Vector2 spot = hand.transform.position, hero = HeroManager.instance.GetHeroPosition(0);
+        Assert.Equal(0f, Time.timeScale);
+        TapTutorial(new Vector2(-2, -2));
+        Assert.Equal(0f, Time.timeScale);
+        Assert.True(hand.gameObject.activeSelf);
+
+        TapTutorial(spot);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.False(hand.gameObject.activeSelf);
+        Assert.True(Vector2.Distance(HeroManager.instance.GetHeroPosition(0), spot) < Vector2.Distance(hero, spot) - 1f);
     }
 
     [Fact]

@@ -84,13 +84,15 @@ namespace UnityEngine
         internal static void Activate(GameObject go)
         {
             if (!go.activeInHierarchy) return;
+            // The children active now: one that an Awake here switches on has been enabled by that.
+            var children = go.transform.m_Children.Where(child => child.m_GameObject.m_ActiveSelf).ToList();
             foreach (var c in go.m_Components.ToList())
             {
                 if (c.m_Destroyed || !go.activeInHierarchy) continue;
                 if (!c.m_Awoken) Wake(c);
                 else if (c is Behaviour && ((Behaviour)c).m_Enabled) Call(c, "OnEnable");
             }
-            foreach (var child in go.transform.m_Children.ToList())
+            foreach (var child in children)
                 if (child.m_GameObject.m_ActiveSelf) Activate(child.m_GameObject);
         }
 
