@@ -1,9 +1,9 @@
 /*
  * Playing a stage, from the lobby's start button to the victory screen: the squad coming out of
  * the start room, taps that move it, a skill dragged onto the field, doors, boxes and prison cages,
- * the end gate with its stars and first-clear bonus, the tutorial chain 0-1 to 0-3 and the
- * first-time item popup. Attack hits come from animation clips that no prefab here holds, so a
- * blow is dealt through the unit's own ReceiveDamage, as the hit frame would.
+ * the end gate with its stars and first-clear bonus, the tutorial chain 0-1 to 0-3 with its
+ * hands, and the first-time item popup. Attack hits come from animation clips that no prefab here
+ * holds, so a blow is dealt through the unit's own ReceiveDamage, as the hit frame would.
  */
 using System.Linq;
 using UnityEngine;
