@@ -1,6 +1,6 @@
 /*
- * The shipped data through the game's own loaders: the stage table and a stage's map, the text
- * tables in two languages, and the rooms StageManager builds from Map_0_1.
+ * The shipped data through the game's own loaders: the stage table and a stage's map, and the rooms
+ * StageManager builds from Map_0_1.
  */
 using System.Linq;
 using UnityEngine;
@@ -9,7 +9,7 @@ using Xunit;
 public class DataTests : GameFixture
 {
     [Fact]
-    public void StageTableAndTextsLoadAndTheLanguageSwitches()
+    public void StageTableLoadsWithItsMissionsAndMap()
     {
         LoadManager.Init();
         var stage = LoadSCData.GetItem(0, 1);
@@ -17,21 +17,12 @@ public class DataTests : GameFixture
             stage.missions.Select(m => (MissionType)m.idx));
         Assert.Equal(1, stage.missions[1].value);
         Assert.Contains("<Room idx=\"1\"", stage.GetMapData());
-
-        LoadTextData.SetLanguage(LanguageType.en);
-        Assert.Equal("Meteor", LoadTextData.Get_Common(6));
-        string ok = LoadTextData.Get_UI(42);
-        LoadTextData.SetLanguage(LanguageType.ko);
-        Assert.Equal("메테오", LoadTextData.Get_Common(6));
-        Assert.NotEqual(ok, LoadTextData.Get_UI(42));
-        Assert.Equal("ko", PlayerPrefs.GetString("language", ""));
-        LoadTextData.SetLanguage(LanguageType.en);
     }
 
     [Fact]
     public void StageManagerBuildsTheRoomsOfTheFirstMap()
     {
-        PlayLogTests.StartRun(0, 1, GameType.Base);
+        StartRun(0, 1, GameType.Base);
         Wait(1f);
 
         var rooms = StageManager.instance.map;

@@ -1,7 +1,7 @@
 /*
  * A lost stage (continue into the bonus room, or give up), the pause menu, and the endless
  * dungeon from the lobby's button to its result and floor rewards; then the continue offers by
- * chapter, save and relay, and the endless shop's souls, jumps and reward order.
+ * chapter, save and relay, and the endless shop's upgrades, souls, jumps and reward order.
  */
 using System;
 using System.Reflection;
@@ -13,7 +13,7 @@ public class DefeatAndEndlessTests : GameFixture
     /// <summary>Stage 0-4 with the squad walked through a door, so that the room it enters is saved.</summary>
     static void StageWithSave()
     {
-        PlayLogTests.StartRun(0, 4, GameType.Base);
+        StartRun(0, 4, GameType.Base);
         Program.Call("OBJ_Door", "InDoorEnd");
         Wait(0.5f);
         Assert.True(SavePoint.instance.isSaved);
@@ -59,7 +59,7 @@ public class DefeatAndEndlessTests : GameFixture
     [Fact]
     public void GivingUpLogsTheLossStakesTheHeartAndGoesToTheLobby()
     {
-        PlayLogTests.StartRun(0, 4, GameType.Base);
+        StartRun(0, 4, GameType.Base);
         Program.Call("GameManager", "Defeated");
         Wait(3f);
         // Without a save only the home button is there, and a continue does nothing.
@@ -81,7 +81,7 @@ public class DefeatAndEndlessTests : GameFixture
     [Fact]
     public void PauseResumeRetryAndQuitToTheLobby()
     {
-        PlayLogTests.StartRun(0, 4, GameType.Base);
+        StartRun(0, 4, GameType.Base);
         Engine.PressKey(KeyCode.Escape);
         Wait(0.1f);
         Assert.True(StopUI.instance.isShow);
@@ -110,14 +110,8 @@ public class DefeatAndEndlessTests : GameFixture
         UnlimitedRun();
         Assert.Equal("Stage", Engine.ActiveScene);
         Assert.Equal(GameType.Unlimited, GameSetting.gameType);
-        Assert.Equal(GameSetting.StartHeroCount, UDG_UInfo.instance.MaxHero);
         Assert.True(GameSetting.StartHeroCount > 0);
         Assert.Contains("Text_Dungeon: Floor 1", Program.Texts());
-        // A kill pays its souls through the soul that flies to the bar.
-        UnlimitedData.instance.GetMonsPoint();
-        UDG_UInfo.instance.GainSoul(UnlimitedData.instance.GetMonsSoul());
-        Assert.Contains("Text_soul: 5", Program.Texts());
-        Assert.Contains("Text_point: 10", Program.Texts());
     }
 
     [Fact]
@@ -139,6 +133,22 @@ public class DefeatAndEndlessTests : GameFixture
         Assert.Contains("Text_Heart: 0/5", Program.Texts());
         Program.Call("UDG_Levelup", "BuyItem_Heart");
         Assert.Equal(0, UDG_UInfo.instance.Item_Heart);
+    }
+
+    [Fact]
+    public void SoulsBuyUpgradesAtRisingPricesAndKillsPayWithTheBonus()
+    {
+        UnlimitedRun();
+        Program.Call("UDG_Levelup", "Open");
+        Assert.Equal(5, UnlimitedData.instance.GetMonsSoul());
+        UDG_UInfo.instance.GainSoul(1000);
+        // The soul bonus row: 60 + 120 + 180 + 240 + 300 souls; the sixth level, at 360, is refused.
+        for (int i = 0; i < 6; i++) Program.Call("UDG_LeveupItem[4]", "Btn_Upgrade");
+        Assert.Equal(100, UDG_UInfo.instance.NowSoul);
+        Assert.Contains("Text_soul: 100", Program.Texts());
+        Assert.Contains("Text_Number: 5/25", Program.Texts());
+        Assert.Contains("Text_Price: 360", Program.Texts());
+        Assert.Equal(6, UnlimitedData.instance.GetMonsSoul());
     }
 
     [Fact]
@@ -171,11 +181,10 @@ public class DefeatAndEndlessTests : GameFixture
         UData_Stage.main.UnDG.SetClear(100, 12);
         Program.Call("Unlimited_Reward", "Open");
         int gold = UData_Info.main.Gold;
-        // The tap on the first row (the host's Call would find the row prefab first).
-        var rows = (System.Collections.Generic.List<UDG_RewardItem>)typeof(Unlimited_Reward).GetField("items", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Unlimited_Reward.instance);
         Assert.Contains("Text_Left: Floor 20", Program.Texts());
-        rows[0].GetReward();
-        rows[1].GetReward();
+        // Two taps on the first row (UDG_RewardItem[0] is the row prefab the panel copies).
+        Program.Call("UDG_RewardItem[1]", "GetReward");
+        Program.Call("UDG_RewardItem[1]", "GetReward");
         Assert.Equal(gold + 500, UData_Info.main.Gold);
         Assert.Equal(1, UData_Stage.main.UnDG.RewardIdx);
     }
@@ -272,6 +281,7 @@ public class DefeatAndEndlessTests : GameFixture
         Program.Call("ConfirmPopup", "Btn_Ok");
         Assert.Equal(31, GameSetting.Now_UDG_Floor);
         Assert.Equal(3, UDG_UInfo.instance.JumpingCount);
+        Assert.Equal(2.55f, GameSetting.StageCPR, 4);
 
         // Within 30 floors of the last run only the ten-floor jump is offered; declining plays on.
         UData_Stage.main.UnDG.LastFloor = 50;

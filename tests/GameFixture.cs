@@ -42,6 +42,19 @@ public abstract class GameFixture : IDisposable
 
     protected static void Wait(float seconds) { Program.Wait(seconds); }
 
+    /// <summary>From the title to the lobby, then into a stage as its button would.</summary>
+    protected static void StartRun(int chapter, int stage, GameType type)
+    {
+        Load("Intro");
+        Program.Call("Intro", "AnimTitle");
+        Program.Call("Intro", "Checking");
+        PlayerPrefs.SetInt("First", 1);
+        Program.Call("Intro", "GoLobby");
+        Wait(2f);
+        LB_GameManager.instance.StartGame(chapter, stage, type);
+        Wait(2f);
+    }
+
     public virtual void Dispose()
     {
         Engine.Reset();

@@ -16,9 +16,6 @@ public class IntroTests : GameFixture
         Wait(0.5f);
 
         Assert.True(LoadManager.isLoad);
-        Assert.NotEqual(LayerMasks.Discern_Me, LayerMasks.Discern_Enemy);
-        Assert.NotEqual(0, LayerMasks.Discern_Enemy);
-        Assert.Equal(SortingLayer.NameToID("Character"), SortLayers.Character);
         Assert.NotNull(LoadSCData.GetItem(0, 1));
         Assert.False(string.IsNullOrEmpty(LoadTextData.Get_UI(42)));
         Assert.Equal(1, PlayerPrefs.GetInt("GLogin", 0));

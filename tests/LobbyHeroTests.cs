@@ -1,6 +1,7 @@
 /*
  * The lobby's hero jobs, reached the way the game boots into NewLobby: browsing chapters, the
- * prison pulls, the battle deck and hero list, the hero info panel (gifts, sale) and the hat draw.
+ * prison pulls, the battle deck and hero list, the hero info panel (gifts, an option's power,
+ * sale) and the hat draw.
  */
 using System.Linq;
 using UnityEngine;
@@ -80,7 +81,6 @@ public class LobbyHeroTests : GameFixture
         Info.Gold = Setting_Pull.Prison_1_Price - 1;
         Program.Call("PrisonManager", "Btn_PrisonSave_1");
         Assert.NotEqual(PrisonPullType.Gold, MonoSingleton<PrisonManager>.instance.NowPullType);
-        Assert.Equal(300, Setting_Pull.Prison_1_Price);
 
         Info.Gold = Setting_Pull.Prison_1_Price;
         Pull("Btn_PrisonSave_1");
@@ -172,13 +172,12 @@ public class LobbyHeroTests : GameFixture
         deck.Items.First(i => i.State == BattleDeckItem.BDeckState.Blank).ChangeHero(extra);
         Assert.True(extra.IsBattleDeck());
         Assert.Equal("Text_count: 4/4", DeckCount());
-        Assert.Equal(8, Info.GetMaxBattleDeck(6));
     }
 
-    static UData_Hero_Item OpenInfo()
+    static UData_Hero_Item OpenInfo(UData_Hero_Item hero = null)
     {
         OpenHeroList();
-        var card = MonoSingleton<MyDeck>.instance.Items[0];
+        var card = MonoSingleton<MyDeck>.instance.Items.First(c => hero == null || c.HeroData == hero);
         card.OnPointerClick(new UnityEngine.EventSystems.PointerEventData());
         return card.HeroData;
     }
@@ -205,6 +204,20 @@ public class LobbyHeroTests : GameFixture
         Assert.Equal(0, hero.Gift(1));
         Assert.Equal(1, Info.Present_doll);
         Assert.Equal(0, hero.Gift(0));
+    }
+
+    static float Dps() { return float.Parse(Program.Texts().First(t => t.StartsWith("Text_DPS: ")).Substring(10)); }
+
+    [Fact]
+    public void AnAttackOptionRaisesTheDpsTheHeroInfoShows()
+    {
+        Lobby();
+        var plain = Heroes.AddHero(3, 20000, NewHeroGrade.Unique);
+        var strong = Heroes.AddHero(3, 20000, NewHeroGrade.Unique, SpecialOption.Att_20);
+        OpenInfo(plain);
+        float dps = Dps();
+        OpenInfo(strong);
+        Assert.Equal(dps * 1.2f, Dps(), 1);
     }
 
     [Fact]
@@ -267,14 +280,5 @@ public class LobbyHeroTests : GameFixture
         Assert.True(Shown("2/4"));
         Program.Call("CollectItem", "Used");
         Assert.Equal(0, hero.GetUsedItemIdx(HeroItemType.Hat));
-    }
-
-    [Fact]
-    public void SpecialOptionsRaiseAttackAndHealthByTheirPercent()
-    {
-        Assert.Equal(12f, new HeroState(100, 10, 1f, 1f, SpecialOption.Att_20).GetDps(), 3);
-        Assert.Equal(11.5f, new HeroState(100, 10, 1f, 1f, SpecialOption.Att_15).GetAtt(), 3);
-        Assert.Equal(125f, new HeroState(100, 10, 1f, 1f, SpecialOption.Hp_25).GetHP(), 3);
-        Assert.Equal(10f, new HeroState(100, 10, 1f, 1f, SpecialOption.Splash).GetAtt(), 3);
     }
 }

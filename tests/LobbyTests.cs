@@ -1,5 +1,5 @@
 /*
- * The lobby's stage panel and endless-dungeon panel, reached the way the game boots into NewLobby.
+ * The lobby's stage panel, reached the way the game boots into NewLobby.
  */
 using UnityEngine;
 using Xunit;
@@ -30,35 +30,5 @@ public class LobbyTests : GameFixture
         Assert.Equal(UData_Info.maxHeart - 1, UData_Info.main.Heart);
         Wait(1f);
         Assert.Equal("Stage", Engine.ActiveScene);
-    }
-
-    [Fact]
-    public void WithNoHeartTheStageDoesNotStart()
-    {
-        Lobby();
-        UData_Info.main.Heart = 0;
-        GameSetting.Now_StageIdx = -1;
-        Program.Call("StageDescription", "PanelOn", "0", "4");
-        Program.Call("StageDescription", "Btn_Start");
-
-        Assert.Equal(-1, GameSetting.Now_StageIdx);
-        Assert.False(UData_Info.main.IsHeartSpend);
-        Wait(1f);
-        Assert.Equal("NewLobby", Engine.ActiveScene);
-    }
-
-    [Fact]
-    public void AFloorRewardIsPaidOnce()
-    {
-        Lobby();
-        var reward = MonoSingleton<Unlimited_Reward>.instance.RewardFloor_Past[0];
-        UData_Stage.main.UnDG.SetClear(100, reward.Floor);
-        int gold = UData_Info.main.Gold, gem = UData_Info.main.Gem;
-
-        Program.Call("Unlimited_Reward", "GetReward", "0");
-        Program.Call("Unlimited_Reward", "GetReward", "0");
-
-        Assert.Equal(reward.Value, UData_Info.main.Gold - gold + UData_Info.main.Gem - gem);
-        Assert.Equal(1, UData_Stage.main.UnDG.RewardIdx);
     }
 }

@@ -8,19 +8,6 @@ using Xunit;
 
 public class PlayLogTests : GameFixture
 {
-    /// <summary>From the title to the lobby, then into a stage as its button would.</summary>
-    public static void StartRun(int chapter, int stage, GameType type)
-    {
-        Load("Intro");
-        Program.Call("Intro", "AnimTitle");
-        Program.Call("Intro", "Checking");
-        PlayerPrefs.SetInt("First", 1);
-        Program.Call("Intro", "GoLobby");
-        Wait(2f);
-        LB_GameManager.instance.StartGame(chapter, stage, type);
-        Wait(2f);
-    }
-
     [Fact]
     public void StageStartMarksTheGameAndOpensPrisonsToReleasedHeroes()
     {

@@ -124,10 +124,16 @@ public class ShopAndDebugTests : GameFixture
     {
         Lobby();
         UData_Info.main.Heart = 0;
+        GameSetting.Now_StageIdx = -1;
         UData_Info.main.GainGem(30, GemLogType.Buy_Shop);
         Program.Call("StageDescription", "PanelOn", "0", "4");
         Program.Call("StageDescription", "Btn_Start");
+        // With no heart the stage does not start: the heart popup opens instead.
         Assert.True(PanelOpen<HeartConfirm>("Panel"));
+        Assert.Equal(-1, GameSetting.Now_StageIdx);
+        Assert.False(UData_Info.main.IsHeartSpend);
+        Wait(1f);
+        Assert.Equal("NewLobby", Engine.ActiveScene);
 
         Program.Call("HeartConfirm", "Charge_Gem");
         Assert.Equal(3, UData_Info.main.Heart);

@@ -14,7 +14,7 @@ public class StagePlayTests : GameFixture
 {
     static void Play(int chapter, int stage)
     {
-        PlayLogTests.StartRun(chapter, stage, GameType.Base);
+        StartRun(chapter, stage, GameType.Base);
         Wait(2f);
     }
 
