@@ -69,21 +69,21 @@ public struct HeroState
     }
 
     /// <summary>
-    /// Returns a new state and leaves this one untouched: Hp and Att are multiplied by ratio × 1000
-    /// and truncated, Delay and AttSpd are kept, and the option is replaced; for example Hp 2 with
-    /// ratio 0.06 becomes 120.
+    /// Returns a new state and leaves this one untouched: Hp and Att are multiplied by ratio
+    /// and truncated, Delay and AttSpd are kept, and the option is replaced; for example Hp 120 with
+    /// ratio 1.5 becomes 180.
     /// </summary>
     public HeroState SetState(float _ratio, SpecialOption _ss = SpecialOption.None)
     {
         HeroState state = new HeroState(Hp, Att, Delay, AttSpd, _ss);
-        state.Hp = (int)((float)state.Hp * _ratio * 1000f);
-        state.Att = (int)((float)state.Att * _ratio * 1000f);
+        state.Hp = (int)((float)state.Hp * _ratio);
+        state.Att = (int)((float)state.Att * _ratio);
         return state;
 
     }
 
     /// <summary>
-    /// Scales Hp and Att in place, without the ×1000 factor, and truncates them; Hp 120 with ratio
+    /// Scales Hp and Att in place and truncates them; Hp 120 with ratio
     /// 1.5 becomes 180.
     /// </summary>
     public void SetCPR(float _ratio)

@@ -405,7 +405,7 @@ public class UData_Hero_Item              // 실제 저장할 정보가 들어�
 
     public bool CheckingNewHero() 
     {
-        if (grade != NewHeroGrade.Normal) 
+        if (grade != NewHeroGrade.None) 
         {
             return false;
         }

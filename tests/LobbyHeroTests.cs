@@ -61,6 +61,22 @@ public class LobbyHeroTests : GameFixture
         Assert.Equal(count + 1, Heroes.GetCount());
         Assert.Equal(0, Info.FreePrison);
         Assert.True(Shown(Heroes.Items[count].GetName()), string.Join("\n", Program.Texts()));
+        // The recruit shows a CP in the range the pull's info gives.
+        int cp = int.Parse(Program.Texts().First(t => t.StartsWith("Text_Cp: ")).Substring(9));
+        Assert.InRange(cp, (int)(LevelDesing.RandomMinCp(1, PrisonPullType.Free) * 0.9f), (int)(LevelDesing.RandomMaxCpPlus(1, PrisonPullType.Free) * 1.1f));
+    }
+
+    [Fact]
+    public void StartingHeroesKeepTheirPowerAcrossTwoStarts()
+    {
+        Lobby();
+        var first = Heroes.Items.Select(h => h.GetValue() + " Lv." + h.level + " CP " + h.GetCp()).ToList();
+        Engine.Reset();
+        PlayerPrefs.Reload();
+        Lobby();
+        Assert.Equal(first, Heroes.Items.Select(h => h.GetValue() + " Lv." + h.level + " CP " + h.GetCp()));
+        // At the bottom of the 52-92 range that team level 2 recruits.
+        Assert.All(Heroes.Items, h => Assert.InRange(h.GetCp(), 52, 55));
     }
 
     static void Pull(string button)
