@@ -16,6 +16,7 @@ public class EndlessTests : GameFixture
         Assert.Equal(0, GameSetting.Now_UDG_Floor);
         Assert.Equal(1f, GameSetting.StageCPR);
         Assert.Contains("Text_Dungeon: Floor 1", Program.Texts());
+        Assert.Contains("Text_Hero: 1/1", Program.Texts());
         // The first room is shown with its monsters, each of them counted.
         Assert.True(UnlimitedData.instance.nowMonsCount > 0);
         Assert.Equal(StageManager.instance.NowMap().monsGroupItem.Values.Sum(g => g.MonsGroupMemCount), UnlimitedData.instance.nowMonsCount);
