@@ -2,8 +2,8 @@
  * The lobby's stage panel. PanelOn shows the chosen stage's number, its three missions and the
  * stars already won there, and registers Close for the Esc key. Close only plays the hide
  * animation, and Hide is what deactivates the panel. Btn_Start starts the stage through
- * LB_GameManager when a heart can be played, or opens HeartConfirm instead. Starting puts one heart
- * at stake: the heart-spend flag is set, a victory clears it, and any other end has
+ * LB_GameManager when a heart can be played, or opens HeartConfirm instead. The Stage itself puts
+ * the heart at stake (ShotAlertManager): a victory clears it, and any other end has
  * UData_Info.CheckingHeartSpend take the heart back in the lobby or on a retry.
  */
 using UnityEngine;
@@ -71,7 +71,6 @@ public class StageDescription : MonoSingleton<StageDescription>
             return;
         }
 
-        MonoSave<UData_Info>.main.SetHeartSpend(true);
         LB_GameManager.instance.StartGame(nowChapter, nowStage, GameType.Base);
     }
 }

@@ -15,7 +15,7 @@ public class LobbyTests : GameFixture
     }
 
     [Fact]
-    public void StartingAStagePutsAHeartAtStakeAndSetsTheRun()
+    public void StartingAStageSetsTheRun()
     {
         Lobby();
         Program.Call("StageDescription", "PanelOn", "0", "4");
@@ -24,10 +24,6 @@ public class LobbyTests : GameFixture
         Assert.Equal(GameType.Base, GameSetting.gameType);
         Assert.Equal(4, GameSetting.Now_StageIdx);
         Assert.Equal(LoadSCData.GetItem(0, 4).missions[1].idx, GameSetting.Missions[1].idx);
-        Assert.True(UData_Info.main.IsHeartSpend);
-        // A run not won costs the heart once back in the lobby.
-        UData_Info.main.CheckingHeartSpend();
-        Assert.Equal(UData_Info.maxHeart - 1, UData_Info.main.Heart);
         Wait(1f);
         Assert.Equal("Stage", Engine.ActiveScene);
     }

@@ -168,6 +168,28 @@ public class StagePlayTests : GameFixture
     }
 
     [Fact]
+    public void AStageStartedFromTheLobbyAndWonCostsNoHeart()
+    {
+        PlayerPrefs.SetInt("First", 1);
+        Load("Intro");
+        Program.Call("Intro", "Checking");
+        Program.Call("Intro", "GoLobby");
+        Wait(2f);
+        int hearts = UData_Info.main.Heart;
+        Program.Call("StageDescription", "PanelOn", "0", "1");
+        Program.Call("StageDescription", "Btn_Start");
+        // The lobby's one-second heart refresh, falling while the Stage loads.
+        Program.Call("LUI_TopInfo", "Refresh_Heart");
+        Wait(2f);
+        ClearRoom();
+        Enter(Obj<OBJ_Door>(0, 1));
+        ClearRoom();
+        Enter(Obj<OBJ_EndPoint>(1, 2));
+        Assert.Equal(GameResult.Clear, GameSetting.result);
+        Assert.Equal(hearts, UData_Info.main.Heart);
+    }
+
+    [Fact]
     public void TutorialChainGoesFromStageTwoToThreeThroughLoadingAndThenToTheLobby()
     {
         Play(0, 2);
