@@ -1,7 +1,8 @@
 /*
- * Lobby singleton that shows and hides the loading overlay and remembers the clicked row,
- * revealing the enter button. On entry it posts the stage's idx to the server and opens the Stage
- * scene with the data the server returns.
+ * Lobby singleton that loads the Resources scene beside it, shows and hides the loading overlay
+ * and remembers the clicked row, revealing the enter button. On entry it posts the stage's idx to
+ * the server and opens the Stage scene with the data the server returns and the deck's squad; the
+ * run then comes back here (Setting.isDebug 2).
  */
 using System.Collections;
 using System.Collections.Generic;
@@ -18,6 +19,12 @@ public class Test_LobbyManager : MonoSingleton<Test_LobbyManager>
     GameObject EnterBtn;
 
     Robby_StageList seletedData;
+
+    void Awake()
+    {
+        SceneManager.LoadScene("Resources", LoadSceneMode.Additive);
+        LoadManager.Init();
+    }
 
     public void ShowLoading()
     {
@@ -62,6 +69,8 @@ public class Test_LobbyManager : MonoSingleton<Test_LobbyManager>
             GameSetting.Now_Concept = seletedData.concept;
             GameSetting.Now_ChapterIdx = seletedData.idx;
             GameSetting.mapXmlData = download.text;
+            GameSetting.StartHeroCount = Delivery.Ready();
+            Setting.isDebug = 2;
 
             SceneManager.LoadScene("Stage");
         }

@@ -285,13 +285,11 @@ public class ShopAndDebugTests : GameFixture
     }
 
     [Fact]
-    public void ServerStageListEntersTheChosenStage()
+    public void ServerStageListPlaysTheChosenStageAndComesBack()
     {
         string map = null;
         WithStageServer(() =>
         {
-            LoadManager.Init();
-            Load("Resources");
             Load("TestLobby");
             WaitFor(() => UnityEngine.Object.FindObjectsOfType<Lb_ListItem>().Length > 0);
             UnityEngine.Object.FindObjectsOfType<Lb_ListItem>().First(r => r.transform.Find("No").GetComponent<Text>().text == "2").Click();
@@ -302,5 +300,10 @@ public class ShopAndDebugTests : GameFixture
         Assert.Equal("Stage", Engine.ActiveScene);
         Assert.Equal(File.ReadAllText(Path.Combine(Stages, "Map_0_3.xml")), map);
         Assert.Equal(2, GameSetting.Now_ChapterIdx);
+        Assert.Equal(3, MonoSingleton<HeroManager>.instance.AllCount());
+
+        Program.Call("GameManager", "GoHome");
+        Wait(0.5f);
+        Assert.Equal("TestLobby", Engine.ActiveScene);
     }
 }
