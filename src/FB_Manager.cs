@@ -45,7 +45,7 @@ public class FB_Manager : MonoBehaviour
     {
         GiftInbox.ClaimGifts(gems =>
         {
-            MonoSave<UData_Info>.main.GainGem(gems, GemLogType.Gain_FaceBook);
+            if (gems > 0) MonoSave<UData_Info>.main.GainGem(gems, GemLogType.Gain_FaceBook);
             if (_onDone != null)
                 _onDone();
         });
