@@ -31,7 +31,8 @@ public static class EncryptionByPhrase
         using (Aes aes = Aes.Create())
         {
             aes.Key = AesKey(key);
-            byte[] body = aes.EncryptCbc(data, iv);
+            aes.IV = iv;
+            byte[] body = aes.CreateEncryptor().TransformFinalBlock(data, 0, data.Length);
 
             byte[] result = new byte[BlockSize + body.Length];
             Buffer.BlockCopy(iv, 0, result, 0, BlockSize);
@@ -60,9 +61,10 @@ public static class EncryptionByPhrase
             using (Aes aes = Aes.Create())
             {
                 aes.Key = AesKey(key);
-                byte[] data = aes.DecryptCbc(body, iv);
+                aes.IV = iv;
+                byte[] data = aes.CreateDecryptor().TransformFinalBlock(body, 0, body.Length);
 
-                if (!CryptographicOperations.FixedTimeEquals(GetTag(key, data), iv))
+                if (!SameTag(GetTag(key, data), iv))
                     return string.Empty;
 
                 return Encoding.UTF8.GetString(data);
@@ -89,7 +91,8 @@ public static class EncryptionByPhrase
             byte[] key;
             if (!keys.TryGetValue(phrase, out key))
             {
-                key = Rfc2898DeriveBytes.Pbkdf2(phrase, Salt, Iterations, HashAlgorithmName.SHA256, 64);
+                using (Rfc2898DeriveBytes kdf = new Rfc2898DeriveBytes(phrase, Salt, Iterations, HashAlgorithmName.SHA256))
+                    key = kdf.GetBytes(64);
                 keys[phrase] = key;
             }
             return key;
@@ -108,7 +111,19 @@ public static class EncryptionByPhrase
         byte[] macKey = new byte[32];
         Buffer.BlockCopy(key, 32, macKey, 0, 32);
         byte[] tag = new byte[BlockSize];
-        Buffer.BlockCopy(HMACSHA256.HashData(macKey, data), 0, tag, 0, BlockSize);
+        using (HMACSHA256 hmac = new HMACSHA256(macKey))
+            Buffer.BlockCopy(hmac.ComputeHash(data), 0, tag, 0, BlockSize);
         return tag;
+    }
+
+    /// <summary>
+    /// Compares every byte, so the time taken does not tell where two tags first differ.
+    /// </summary>
+    private static bool SameTag(byte[] a, byte[] b)
+    {
+        int diff = 0;
+        for (int i = 0; i < BlockSize; i++)
+            diff |= a[i] ^ b[i];
+        return diff == 0;
     }
 }
