@@ -329,8 +329,8 @@ public class HeroSkinSlot : MonoSingleton<HeroSkinSlot> {
         {
             return;
         }
-        // In the pick tutorial step the draw is free: no gold is spent and the current tutorial
-        // is saved as complete.
+        // In the pick tutorial step the draw is free: no gold is spent and the step is marked
+        // complete.
         if (MonoSingleton<LobbyTutorial>.instance.isTutorialOn && MonoSingleton<LobbyTutorial>.instance.GetNowType() == TutorialType.LB_Btn_HeroInfo_Pick_Start)
         {
             PickItem();
