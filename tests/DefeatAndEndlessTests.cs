@@ -112,6 +112,7 @@ public class DefeatAndEndlessTests : GameFixture
         Assert.Equal(GameType.Unlimited, GameSetting.gameType);
         Assert.True(GameSetting.StartHeroCount > 0);
         Assert.Contains("Text_Dungeon: Floor 1", Program.Texts());
+        Assert.Contains("Text_Hero: " + GameSetting.StartHeroCount + "/" + GameSetting.StartHeroCount, Program.Texts());
     }
 
     [Fact]
