@@ -1,0 +1,92 @@
+/*
+ * Field objects that the stages 0-5 and 0-6 rest on, worked by the squad as the player moves it
+ * (taps through GestureManager): a push switch opening its gate, a floor trap hurting the heroes
+ * on it, a pipe carrying the squad into the next room and a star switch opening a door for good.
+ */
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+public class FieldObjectTests : GameFixture
+{
+    static void Play(int chapter, int stage)
+    {
+        PlayLogTests.StartRun(chapter, stage, GameType.Base);
+        Wait(2f);
+    }
+
+    static T Obj<T>(int map, int idx) where T : Component { return StageManager.instance.map[map].objItem[idx].GetComponent<T>(); }
+
+    static PointerEventData At(Vector2 world) { return new PointerEventData { position = Camera.main.WorldToScreenPoint(world), pointerId = -1 }; }
+
+    static void Tap(float x, float y, float wait)
+    {
+        ((IPointerDownHandler)GestureManager.instance).OnPointerDown(At(new Vector2(x, y)));
+        GestureManager.instance.OnPointerUp(At(new Vector2(x, y)));
+        Wait(wait);
+    }
+
+    static GO_Character[] Squad() { return Enumerable.Range(0, HeroManager.instance.AllCount()).Select(i => HeroManager.instance.GetHero(i)).ToArray(); }
+
+    [Fact]
+    public void PushSwitchUnderTheSquadOpensItsGateWhichStaysOpenWhenTheSquadStepsOff()
+    {
+        Play(0, 5);
+        var plate = Obj<OBJ_Switch_Push>(0, 2);
+        var door = Obj<OBJ_Door>(0, 1);
+        var block = Obj<OBJ_ToggleBlock>(0, 3);
+        Assert.Equal(EventObjState.Off, door.eState);
+        Assert.True(block.GetComponent<BoxCollider2D>().enabled);
+
+        Tap(-2, -1.5f, 3f);
+        Assert.Equal(EventObjState.On, plate.eState);
+        Assert.Equal(EventObjState.On, door.eState);
+        // The block's open clip ends by letting the way through.
+        Assert.False(block.GetComponent<BoxCollider2D>().enabled);
+
+        Tap(-2, 1, 3f);
+        Assert.Equal(EventObjState.Off, plate.eState);
+        Assert.Equal(EventObjState.On, door.eState);
+
+        Tap(2, 2.5f, 5f);
+        Assert.Equal(1, GameSetting.nowMap);
+    }
+
+    [Fact]
+    public void FloorTrapHurtsTheHeroesThatWalkOntoItAndNoneBeside()
+    {
+        Play(0, 5);
+        var squad = Squad();
+        var hp = squad.Select(h => h.go_State.Hp).ToArray();
+
+        Tap(-2, -1.5f, 3f);
+        Assert.Equal(hp, squad.Select(h => h.go_State.Hp));
+
+        Tap(1, -1, 3f);
+        Assert.Contains(squad, h => h.go_State.Hp < hp[System.Array.IndexOf(squad, h)]);
+    }
+
+    [Fact]
+    public void PipeCarriesTheSquadToTheStarSwitchRoomWhoseSwitchOpensTheDoorForGood()
+    {
+        Play(0, 6);
+        int squad = HeroManager.instance.AllCount();
+        Tap(2.5f, -1.5f, 5f);
+        Assert.Equal(1, GameSetting.nowMap);
+        Assert.False(StageManager.instance.map[0].gameObject.activeSelf);
+        Assert.Same(Obj<OBJ_Pipe>(1, 0), SavePoint.instance.OutPipe);
+        Assert.Equal(squad, Squad().Count(h => h.isShow && Vector2.Distance(h.thisTrans.position, new Vector2(16.5f, -1.5f)) < 3f));
+
+        var star = Obj<OBJ_StarSwitch>(1, 3);
+        var door = Obj<OBJ_Door>(1, 4);
+        Tap(23.5f, -1.5f, 4f);
+        Assert.Equal(EventObjState.On, star.eState);
+        Assert.Equal(EventObjState.On, door.eState);
+
+        // The star goes out after its time; the door it opened stays open.
+        Wait(6f);
+        Assert.Equal(EventObjState.Off, star.eState);
+        Assert.Equal(EventObjState.On, door.eState);
+    }
+}
