@@ -1,6 +1,6 @@
 /*
  * The engine's part that scenes would hold: each scene name the game loads, with the root
- * components that scene carries, in the order they wake. Types are named, so that a class not
+ * components that scene carries, in the order they wake, and the input panels under the screen. Types are named, so that a class not
  * yet in the build is left out with a note instead of breaking the start.
  */
 using System;
@@ -35,6 +35,12 @@ public static class SceneTable
         { "LvTestLobby", new[] { "LvTest_StageManager", "LvTestChose" } },
         { "TestLobby", new[] { "Test_LobbyManager", "Lb_ListContent", "Lb_List", "Lb_TitleHeight", "Lb_BaseFont" } },
     };
+
+    /// <summary>
+    /// The input panels that lie under everything on screen, back to front: a touch on what takes
+    /// no pointer event itself (a field object, a stage button) reaches the frontmost live one.
+    /// </summary>
+    public static readonly string[] Panels = { "LB_StageChagePanel", "LB_StageSelectPanel", "GestureManager", "TutorialActionArea" };
 
     /// <summary>Fills the engine's scene table from the game's classes, returning the names not found.</summary>
     public static List<string> Install()
