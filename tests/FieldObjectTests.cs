@@ -1,11 +1,11 @@
 /*
  * Field objects that the stages 0-5 and 0-6 rest on, worked by the squad as the player moves it
- * (taps through GestureManager): a push switch opening its gate, a floor trap hurting the heroes
- * on it, a pipe carrying the squad into the next room and a star switch opening a door for good.
+ * (the host's taps on the screen where an object is shown, or on a spot of the floor): a push
+ * switch opening its gate, a floor trap hurting the heroes on it, a pipe carrying the squad into
+ * the next room and a star switch opening a door for good.
  */
 using System.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 public class FieldObjectTests : GameFixture
@@ -18,13 +18,12 @@ public class FieldObjectTests : GameFixture
 
     static T Obj<T>(int map, int idx) where T : Component { return StageManager.instance.map[map].objItem[idx].GetComponent<T>(); }
 
-    static PointerEventData At(Vector2 world) { return new PointerEventData { position = Camera.main.WorldToScreenPoint(world), pointerId = -1 }; }
+    static void Tap(string what, float wait) { Program.Run("tap " + what); Wait(wait); }
 
     static void Tap(float x, float y, float wait)
     {
-        ((IPointerDownHandler)GestureManager.instance).OnPointerDown(At(new Vector2(x, y)));
-        GestureManager.instance.OnPointerUp(At(new Vector2(x, y)));
-        Wait(wait);
+        Vector2 p = Camera.main.WorldToScreenPoint(new Vector2(x, y));
+        Tap(p.x + "," + p.y, wait);
     }
 
     static GO_Character[] Squad() { return Enumerable.Range(0, HeroManager.instance.AllCount()).Select(i => HeroManager.instance.GetHero(i)).ToArray(); }
@@ -39,7 +38,7 @@ public class FieldObjectTests : GameFixture
         Assert.Equal(EventObjState.Off, door.eState);
         Assert.True(block.GetComponent<BoxCollider2D>().enabled);
 
-        Tap(-2, -1.5f, 3f);
+        Tap("OBJ_Switch_Push", 3f);
         Assert.Equal(EventObjState.On, plate.eState);
         Assert.Equal(EventObjState.On, door.eState);
         // The block's open clip ends by letting the way through.
@@ -49,7 +48,7 @@ public class FieldObjectTests : GameFixture
         Assert.Equal(EventObjState.Off, plate.eState);
         Assert.Equal(EventObjState.On, door.eState);
 
-        Tap(2, 2.5f, 5f);
+        Tap("OBJ_Door", 5f);
         Assert.Equal(1, GameSetting.nowMap);
     }
 
@@ -60,10 +59,10 @@ public class FieldObjectTests : GameFixture
         var squad = Squad();
         var hp = squad.Select(h => h.go_State.Hp).ToArray();
 
-        Tap(-2, -1.5f, 3f);
+        Tap("OBJ_Switch_Push", 3f);
         Assert.Equal(hp, squad.Select(h => h.go_State.Hp));
 
-        Tap(1, -1, 3f);
+        Tap("OBJ_Trap_Floor", 3f);
         Assert.Contains(squad, h => h.go_State.Hp < hp[System.Array.IndexOf(squad, h)]);
     }
 
@@ -72,7 +71,7 @@ public class FieldObjectTests : GameFixture
     {
         Play(0, 6);
         int squad = HeroManager.instance.AllCount();
-        Tap(2.5f, -1.5f, 5f);
+        Tap("OBJ_Pipe", 5f);
         Assert.Equal(1, GameSetting.nowMap);
         Assert.False(StageManager.instance.map[0].gameObject.activeSelf);
         Assert.Same(Obj<OBJ_Pipe>(1, 0), SavePoint.instance.OutPipe);
@@ -80,7 +79,7 @@ public class FieldObjectTests : GameFixture
 
         var star = Obj<OBJ_StarSwitch>(1, 3);
         var door = Obj<OBJ_Door>(1, 4);
-        Tap(23.5f, -1.5f, 4f);
+        Tap("OBJ_StarSwitch", 4f);
         Assert.Equal(EventObjState.On, star.eState);
         Assert.Equal(EventObjState.On, door.eState);
 
