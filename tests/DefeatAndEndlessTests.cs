@@ -183,9 +183,9 @@ public class DefeatAndEndlessTests : GameFixture
         Program.Call("Unlimited_Reward", "Open");
         int gold = UData_Info.main.Gold;
         Assert.Contains("Text_Left: Floor 20", Program.Texts());
-        // Two taps on the first row (UDG_RewardItem[0] is the row prefab the panel copies).
-        Program.Call("UDG_RewardItem[1]", "GetReward");
-        Program.Call("UDG_RewardItem[1]", "GetReward");
+        // Two taps on the first row.
+        Program.Call("UDG_RewardItem", "GetReward");
+        Program.Call("UDG_RewardItem", "GetReward");
         Assert.Equal(gold + 500, UData_Info.main.Gold);
         Assert.Equal(1, UData_Stage.main.UnDG.RewardIdx);
     }
