@@ -12,7 +12,8 @@
  * prefab inactive, so that its copies wake only when shown; "layer" sets its layer; any other key
  * is a child of that name, described the same way. An object given components or children, or
  * named as a prefab, is a prefab: out of the running scene, only its copies live. "@under":
- * "Type.field" puts the component inside that root's panel, closed at load.
+ * "Type.field" puts the component inside that root's panel, closed at load, or an array element
+ * inside the object that field holds (a slot in its grid).
  */
 using System;
 using System.Collections;
@@ -45,20 +46,25 @@ public static class SceneValues
         if (!table.TryGetValue(component.GetType().Name, out values)) return;
         Fill(component, values, component, false);
         JsonElement under;
-        if (values.TryGetProperty("@under", out under)) Under(component, under.GetString());
+        if (values.TryGetProperty("@under", out under)) Under(component, under.GetString(), true);
     }
 
-    /// <summary>"@under": "Type.field": the component sits inside that root's panel, which is closed at load.</summary>
-    static void Under(Component component, string path)
+    /// <summary>
+    /// "@under": "Type.field": the component sits inside the object that root's field holds; for a
+    /// root component that is a panel, closed at load; for an array element, its place as it is
+    /// (a slot in a grid).
+    /// </summary>
+    static void Under(Component component, string path, bool close)
     {
         string[] p = path.Split('.');
         foreach (GameObject g in Engine.AllObjects())
             foreach (Component c in g.GetComponents<Component>())
             {
                 FieldInfo f = c.GetType().Name == p[0] ? c.GetType().GetField(p[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) : null;
-                GameObject panel = f == null ? null : f.GetValue(c) as GameObject;
+                object held = f == null ? null : f.GetValue(c);
+                GameObject panel = held as GameObject ?? (held is Component ? ((Component)held).gameObject : null);
                 if (panel == null) continue;
-                panel.SetActive(false);
+                if (close) panel.SetActive(false);
                 component.transform.SetParent(panel.transform, false);
                 return;
             }
@@ -97,7 +103,10 @@ public static class SceneValues
         {
             object o = (current as UnityEngine.Object) != null ? current : Blank(type, type.Name, owner);
             if (v.ValueKind != JsonValueKind.Object) return o;
-            if (!(o is GameObject)) return Fill(o, v, owner, false);
+            JsonElement under;
+            if (!(o is GameObject)) Fill(o, v, owner, false);
+            if (o is Component && v.TryGetProperty("@under", out under)) Under((Component)o, under.GetString(), false);
+            if (!(o is GameObject)) return o;
             // An object the values give components or children is a prefab: only its copies live.
             foreach (JsonProperty p in v.EnumerateObject())
                 if (p.Name != "activeSelf" && p.Name != "layer") { Engine.MakePrefab((GameObject)o); break; }

@@ -1,15 +1,12 @@
 /*
  * Plain stand-in for Unity's Android Java bridge (AndroidJavaClass, AndroidJavaObject): there is no
- * Java VM here. A handle keeps the class name it was made for, and a static field reads as empty
- * (default).
+ * Java VM here. A handle is made for a class name, and a static field reads as empty (default).
  */
 namespace UnityEngine
 {
     public class AndroidJavaObject
     {
-        protected readonly string m_ClassName;
-        public AndroidJavaObject(string className) { m_ClassName = className; }
-        public string className { get { return m_ClassName; } }
+        public AndroidJavaObject(string className) { }
     }
 
     public class AndroidJavaClass : AndroidJavaObject

@@ -1,7 +1,7 @@
 /*
  * Plain stand-in for the Facebook services behind FB_Manager: app events and the gift inbox. The
- * services are not rebuilt. Logged events are kept in memory (logged) and sent nowhere. No friend
- * can send this machine's player a gift, so the inbox always answers that it holds none.
+ * services are not rebuilt. Logged events are sent nowhere and not kept. No friend can send
+ * this machine's player a gift, so the inbox always answers that it holds none.
  */
 using System;
 using System.Collections.Generic;
@@ -10,12 +10,7 @@ namespace FacebookServices
 {
     public static class AppEvents
     {
-        public static readonly List<KeyValuePair<string, Dictionary<string, object>>> logged = new List<KeyValuePair<string, Dictionary<string, object>>>();
-
-        public static void LogEvent(string name, Dictionary<string, object> parameters)
-        {
-            logged.Add(new KeyValuePair<string, Dictionary<string, object>>(name, parameters));
-        }
+        public static void LogEvent(string name, Dictionary<string, object> parameters) { }
     }
 
     public static class GiftInbox

@@ -1,10 +1,9 @@
 /*
  * Plain stand-in for the Google Mobile Ads plug-in (banner, interstitial and native-express ads):
- * no ad service is reached and no ad is drawn. Requests are built and kept, and each view only
- * remembers whether it was asked to show; with no ad loaded, an interstitial never closes.
+ * no ad service is reached and no ad is drawn. Requests are built, loading and showing do
+ * nothing; with no ad loaded, an interstitial never closes.
  */
 using System;
-using System.Collections.Generic;
 
 namespace GoogleMobileAds.Api
 {
@@ -15,37 +14,28 @@ namespace GoogleMobileAds.Api
     public class AdSize
     {
         public static readonly AdSize SmartBanner = new AdSize(0, 0);
-        public int Width { get; private set; }
-        public int Height { get; private set; }
-        public AdSize(int width, int height) { Width = width; Height = height; }
+        public AdSize(int width, int height) { }
     }
 
     public class AdRequest
     {
-        public readonly List<string> Keywords = new List<string>();
-        public Gender? Gender { get; private set; }
-        public bool? ChildDirected { get; private set; }
-
         public class Builder
         {
             readonly AdRequest m_Request = new AdRequest();
-            public Builder AddKeyword(string keyword) { m_Request.Keywords.Add(keyword); return this; }
-            public Builder SetGender(Gender gender) { m_Request.Gender = gender; return this; }
-            public Builder TagForChildDirectedTreatment(bool tag) { m_Request.ChildDirected = tag; return this; }
+            public Builder AddKeyword(string keyword) { return this; }
+            public Builder SetGender(Gender gender) { return this; }
+            public Builder TagForChildDirectedTreatment(bool tag) { return this; }
             public AdRequest Build() { return m_Request; }
         }
     }
 
-    /// <summary>What the ad views share: the unit id, the last request, and whether the view is asked to show.</summary>
+    /// <summary>What the ad views share: loading and showing, which draw nothing here.</summary>
     public abstract class AdView
     {
-        public string AdUnitId { get; private set; }
-        public AdRequest LastRequest { get; private set; }
-        public bool Shown { get; private set; }
-        protected AdView(string adUnitId) { AdUnitId = adUnitId; }
-        public void LoadAd(AdRequest request) { LastRequest = request; }
-        public void Show() { Shown = true; }
-        public void Hide() { Shown = false; }
+        protected AdView(string adUnitId) { }
+        public void LoadAd(AdRequest request) { }
+        public void Show() { }
+        public void Hide() { }
     }
 
     public class BannerView : AdView

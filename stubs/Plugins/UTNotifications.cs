@@ -1,10 +1,11 @@
 /*
  * Plain stand-in for the UTNotifications local-notification plug-in: nothing is shown on a
  * device; scheduled notifications are kept (and can be listed), cancel removes them, and the
- * enabled flag is remembered.
+ * enabled flag is kept on the device (a file in the data folder), so it holds across starts.
  */
 using System;
 using System.Collections.Generic;
+using System.IO;
 
 namespace UTNotifications
 {
@@ -19,7 +20,7 @@ namespace UTNotifications
         public static Manager Instance { get { return s_Instance ?? (s_Instance = new Manager()); } }
 
         public readonly List<ScheduledNotification> Scheduled = new List<ScheduledNotification>();
-        bool m_Enabled = true;
+        static string EnabledFile { get { return Path.Combine(UnityEngine.Application.persistentDataPath, "UTNotifications.enabled"); } }
         public bool Initialized { get; private set; }
 
         public bool Initialize(bool willHandleReceivedNotifications, int startId = 0, bool incrementalId = false)
@@ -29,8 +30,8 @@ namespace UTNotifications
         }
         public void CancelAllNotifications() { Scheduled.Clear(); }
         public void CancelNotification(int id) { Scheduled.RemoveAll(n => n.Id == id); }
-        public bool NotificationsEnabled() { return m_Enabled; }
-        public void SetNotificationsEnabled(bool enabled) { m_Enabled = enabled; }
+        public bool NotificationsEnabled() { return !File.Exists(EnabledFile) || File.ReadAllText(EnabledFile) != "0"; }
+        public void SetNotificationsEnabled(bool enabled) { File.WriteAllText(EnabledFile, enabled ? "1" : "0"); }
         public void ScheduleNotification(DateTime triggerDateTime, string title, string text, int id)
         {
             CancelNotification(id);

@@ -4,7 +4,6 @@
  * caller's callback: Finished, unless a test set nextResult to Skipped or Failed.
  */
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine.Advertisements
 {
@@ -22,8 +21,6 @@ namespace UnityEngine.Advertisements
         public static bool isSupported { get { return true; } }
         /// <summary>What the next Show reports; a test may set Skipped or Failed.</summary>
         public static ShowResult nextResult = ShowResult.Finished;
-        /// <summary>The placements shown, in order.</summary>
-        public static readonly List<string> shown = new List<string>();
 
         public static void Initialize(string appId, bool testMode) { isInitialized = true; }
 
@@ -31,7 +28,6 @@ namespace UnityEngine.Advertisements
 
         public static void Show(string placementId, ShowOptions options)
         {
-            shown.Add(placementId);
             ShowResult result = nextResult;
             nextResult = ShowResult.Finished;
             if (options != null && options.resultCallback != null) options.resultCallback(result);

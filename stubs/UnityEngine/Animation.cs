@@ -1,9 +1,9 @@
 /*
  * Plain stand-in for the Unity engine's Animator, its clips and their events, and ParticleSystem.
- * Nothing is drawn or emitted: the Animator keeps the last state played and the parameters set,
- * and runs the clip named as that state (from its controller's clips), sending each of the clip's
- * events to the components on its own object as the clip's time reaches it; the ParticleSystem
- * keeps its play state and module values.
+ * Nothing is drawn or emitted: the Animator keeps the last state played (parameters steer
+ * nothing) and runs the clip named as that state (from its controller's clips), sending each of
+ * the clip's events to the components on its own object as the clip's time reaches it; the
+ * ParticleSystem keeps its play state and module values.
  */
 using System.Collections.Generic;
 
@@ -36,12 +36,9 @@ namespace UnityEngine
         public float speed = 1f;
         public RuntimeAnimatorController runtimeAnimatorController;
 
-        /// <summary>The state last played (name when known, its hash), the layer and start time.</summary>
+        /// <summary>The name of the state last played, when known.</summary>
         public string stateName { get; private set; }
-        public int stateHash { get; private set; }
-        public int stateLayer { get; private set; }
-        public float stateNormalizedTime { get; private set; }
-        public readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+        int m_State;
         AnimationClip m_Clip;
         float m_Time, m_Fired;
 
@@ -62,11 +59,9 @@ namespace UnityEngine
         public void Play(int stateNameHash) { Play(stateNameHash, -1, float.NegativeInfinity); }
         public void Play(int stateNameHash, int layer, float normalizedTime)
         {
-            bool same = stateHash == stateNameHash && m_Clip != null && m_Fired < m_Clip.length;
-            stateHash = stateNameHash;
+            bool same = m_State == stateNameHash && m_Clip != null && m_Fired < m_Clip.length;
+            m_State = stateNameHash;
             stateName = HashToName(stateNameHash);
-            stateLayer = layer;
-            stateNormalizedTime = normalizedTime;
             // The state's clip starts at the given point; with none given, a clip still playing goes on.
             if (float.IsNegativeInfinity(normalizedTime) && same) return;
             m_Clip = null;
@@ -80,9 +75,10 @@ namespace UnityEngine
         public void Play(string stateName) { Play(StringToHash(stateName)); }
         public void Play(string stateName, int layer, float normalizedTime) { Play(StringToHash(stateName), layer, normalizedTime); }
 
-        public void SetFloat(string name, float value) { parameters[name] = value; }
-        public void SetFloat(int id, float value) { parameters[HashToName(id) ?? id.ToString()] = value; }
-        public void SetInteger(string name, int value) { parameters[name] = value; }
+        // The parameters steer no clip here.
+        public void SetFloat(string name, float value) { }
+        public void SetFloat(int id, float value) { }
+        public void SetInteger(string name, int value) { }
 
         /// <summary>
         /// The engine's animation step, after Update: the clip moves on by dt and each event it

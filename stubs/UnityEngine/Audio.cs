@@ -1,6 +1,6 @@
 /*
  * Plain stand-in for the Unity engine's audio: an AudioSource keeps its clip, volume and flags and
- * whether it plays; nothing is heard. A one-shot is recorded as the last clip fired.
+ * whether it plays; nothing is heard, a one-shot included.
  */
 namespace UnityEngine
 {
@@ -16,10 +16,9 @@ namespace UnityEngine
         public bool loop;
         public bool mute;
         public bool isPlaying { get; private set; }
-        public AudioClip lastOneShot { get; private set; }
 
         public void Play() { isPlaying = clip != null; }
         public void Stop() { isPlaying = false; }
-        public void PlayOneShot(AudioClip oneShot) { lastOneShot = oneShot; }
+        public void PlayOneShot(AudioClip oneShot) { }
     }
 }

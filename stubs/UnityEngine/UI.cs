@@ -1,7 +1,7 @@
 /*
  * Plain stand-in for the Unity engine's UI: the graphics (Text, Image), Button with its onClick
- * event, InputField, the grid layout group and CanvasGroup, and UnityEvent. Nothing is drawn or
- * laid out; each keeps the values set on it. A host delivers a tap with Button.Press().
+ * event, InputField, the grid layout group and CanvasGroup, and UnityEvent. Nothing is drawn;
+ * each keeps the values set on it, and a grid layout group places its children in its cells.
  */
 using System;
 using System.Collections.Generic;
@@ -69,12 +69,6 @@ namespace UnityEngine.UI
         public class ButtonClickedEvent : Events.UnityEvent { }
 
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
-
-        /// <summary>A tap: runs onClick when the button is active, enabled and interactable.</summary>
-        public void Press()
-        {
-            if (isActiveAndEnabled && interactable) onClick.Invoke();
-        }
     }
 
     public class InputField : Selectable
@@ -90,7 +84,39 @@ namespace UnityEngine.UI
 
     public class GridLayoutGroup : LayoutGroup
     {
+        public enum Constraint { Flexible, FixedColumnCount, FixedRowCount }
+
         public Vector2 cellSize = new Vector2(100f, 100f);
         public Vector2 spacing;
+        public Constraint constraint;
+        public int constraintCount = 2;
+
+        /// <summary>
+        /// The layout pass, after the frame's scripts: each active child takes the next cell, row by
+        /// row from the upper left (as many columns as the width holds, or as the constraint
+        /// says), the block of cells placed in the group's rect by childAlignment, and the child
+        /// takes the cell's size.
+        /// </summary>
+        void LateUpdate()
+        {
+            var cells = new List<RectTransform>();
+            foreach (Transform t in transform) if (t.gameObject.activeSelf) cells.Add((RectTransform)t);
+            int n = cells.Count;
+            if (n == 0) return;
+            Rect r = ((RectTransform)transform).rect;
+            float w = cellSize.x + spacing.x, h = cellSize.y + spacing.y;
+            int cols = constraint == Constraint.FixedColumnCount ? constraintCount
+                : constraint == Constraint.FixedRowCount ? (n + constraintCount - 1) / Math.Max(1, constraintCount)
+                : (int)((r.width + spacing.x) / w);
+            cols = Math.Max(1, Math.Min(n, cols));
+            int rows = (n + cols - 1) / cols;
+            float left = r.x + (r.width - (cols * w - spacing.x)) * ((int)childAlignment % 3) / 2f;
+            float top = r.y + r.height - (r.height - (rows * h - spacing.y)) * ((int)childAlignment / 3) / 2f;
+            for (int i = 0; i < n; i++)
+            {
+                cells[i].localPosition = new Vector3(left + i % cols * w + cellSize.x / 2f, top - i / cols * h - cellSize.y / 2f, cells[i].localPosition.z);
+                cells[i].sizeDelta = cellSize;
+            }
+        }
     }
 }
