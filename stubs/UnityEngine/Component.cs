@@ -45,8 +45,7 @@ namespace UnityEngine
                 var c = t.m_GameObject.GetComponents<T>().FirstOrDefault();
                 if (c != null) return c;
             }
-            // None on the object or above it: a blank placeholder grows it, as its users look for it.
-            return m_GameObject.GetComponent<T>();
+            return default(T);
         }
         public T[] GetComponentsInParent<T>()
         {
