@@ -20,14 +20,7 @@ public class Unlimited_Reward : MonoSingleton<Unlimited_Reward>
     /// <summary>
     /// Floors in rising order, each with the currency and amount it pays.
     /// </summary>
-    public UDG_RewardType[] RewardFloor_Past = new UDG_RewardType[]
-    {
-        new UDG_RewardType { Floor = 10, type = RewardType.Gold, Value = 500 },
-        new UDG_RewardType { Floor = 20, type = RewardType.Gem, Value = 10 },
-        new UDG_RewardType { Floor = 30, type = RewardType.Gold, Value = 1500 },
-        new UDG_RewardType { Floor = 50, type = RewardType.Gem, Value = 30 },
-        new UDG_RewardType { Floor = 100, type = RewardType.Gem, Value = 100 },
-    };
+    public UDG_RewardType[] RewardFloor_Past;
 
     [SerializeField] GameObject Panel;
     [SerializeField] GameObject prefab_Item;

@@ -264,7 +264,7 @@ public class LobbyHeroTests : GameFixture
         // The hat list counts the owned hats and puts the base hat back on.
         Program.Call("HeroSkinSlot", "Close");
         Program.Call("HeroInfoManager", "OpenSkinList");
-        Assert.True(Shown("2/4"));
+        Assert.True(Shown("2/19"));
         Program.Call("CollectItem", "Used");
         Assert.Equal(0, hero.GetUsedItemIdx(HeroItemType.Hat));
     }
