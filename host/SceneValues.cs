@@ -12,7 +12,8 @@
  * prefab inactive, so that its copies wake only when shown; "layer" sets its layer; any other key
  * is a child of that name, described the same way. An object given components or children, or
  * named as a prefab, is a prefab: out of the running scene, only its copies live. "@under":
- * "Type.field" puts the component inside that root's panel, closed at load.
+ * "Type.field" puts the component inside that root's panel, closed at load; "@as": "Type.field"
+ * makes the component's own object that root's field, closed at load.
  */
 using System;
 using System.Collections;
@@ -46,6 +47,21 @@ public static class SceneValues
         Fill(component, values, component, false);
         JsonElement under;
         if (values.TryGetProperty("@under", out under)) Under(component, under.GetString());
+        if (values.TryGetProperty("@as", out under)) As(component, under.GetString());
+    }
+
+    /// <summary>"@as": "Type.field": that root's field is the component's own object, which is closed at load.</summary>
+    static void As(Component component, string path)
+    {
+        string[] p = path.Split('.');
+        foreach (GameObject g in Engine.AllObjects())
+            foreach (Component c in g.GetComponents<Component>())
+                if (c.GetType().Name == p[0])
+                {
+                    c.GetType().GetField(p[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(c, component.gameObject);
+                    component.gameObject.SetActive(false);
+                    return;
+                }
     }
 
     /// <summary>"@under": "Type.field": the component sits inside that root's panel, which is closed at load.</summary>

@@ -200,6 +200,11 @@ public class BootAndSettingsTests : GameFixture
         Program.Call("SettingPopup", "Btn_Credit");
         Assert.True(PanelShown<SettingPopup>("credit"));
         Assert.True(Object.FindObjectOfType<Credit>().isActiveAndEnabled);
+        // Closed, the credits open again.
+        Program.Call("Credit", "Hide");
+        Assert.False(PanelShown<SettingPopup>("credit"));
+        Program.Call("SettingPopup", "Btn_Credit");
+        Assert.True(Object.FindObjectOfType<Credit>().isActiveAndEnabled);
         Program.Call("SettingPopup", "OpenHelp");
         Assert.EndsWith("english_help", Application.openedUrls[Application.openedUrls.Count - 1]);
     }

@@ -116,10 +116,12 @@ public class StagePlayTests : GameFixture
         Assert.Same(Obj<OBJ_Door>(1, 0), SavePoint.instance.OutDoor);
         Assert.All(Enumerable.Range(0, HeroManager.instance.AllCount()), i => Assert.True(HeroManager.instance.GetHero(i).isShow));
 
-        // A box broken open counts toward the box mission.
-        Hit(Obj<OBJ_ItemBox>(1, 2));
+        // A box broken open counts toward the box mission (the squad breaks others on its own).
+        var box = Obj<OBJ_ItemBox>(1, 2);
+        Hit(box);
         Wait(3f);
-        Assert.Equal(1, GamePlayLog.BreakBox);
+        Assert.Equal(EventObjState.Destroy, box.eState);
+        Assert.True(GamePlayLog.BreakBox >= 1);
     }
 
     [Fact]
