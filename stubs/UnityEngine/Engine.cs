@@ -334,7 +334,7 @@ namespace UnityEngine
                 // The physics parts that a script names are its object's own: one it has, or one added to it.
                 else if (typeof(Collider2D).IsAssignableFrom(ft) || ft == typeof(Rigidbody2D))
                     v = c.gameObject.m_Components.FirstOrDefault(x => !x.m_Destroyed && ft.IsInstanceOfType(x)) ?? c.gameObject.AddComponentInternal(ft, false);
-                // Another engine part (an Animator) is the object's own when it carries one, else a child's.
+                // Any other engine part is its object's own when the object has one (an Animator whose clip events reach the script).
                 else if (typeof(Component).IsAssignableFrom(ft) && engine && !ft.IsAbstract)
                     v = c.gameObject.m_Components.FirstOrDefault(x => !x.m_Destroyed && ft.IsInstanceOfType(x)) ?? Placeholder(c, f.Name).AddComponentInternal(ft, false);
                 else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && !ft.ContainsGenericParameters && s_FillDepth < 3 && !Kin(f.DeclaringType, ft))
