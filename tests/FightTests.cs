@@ -25,6 +25,8 @@ public class FightTests : GameFixture
         Wait(9f);
         Assert.Equal("Stage", Engine.ActiveScene);
         Assert.True(LiveMonsters(0));
+        // The tap on the tutorial hand's spot (the monsters), which lets play go on where the map holds that step.
+        Program.Call("TutorialActionArea", "OnPointerUp", "742,241");
 
         Wait(20f);
         Assert.False(LiveMonsters(0));
