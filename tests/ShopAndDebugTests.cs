@@ -124,10 +124,16 @@ public class ShopAndDebugTests : GameFixture
     {
         Lobby();
         UData_Info.main.Heart = 0;
+        GameSetting.Now_StageIdx = -1;
         UData_Info.main.GainGem(30, GemLogType.Buy_Shop);
         Program.Call("StageDescription", "PanelOn", "0", "4");
         Program.Call("StageDescription", "Btn_Start");
+        // With no heart the stage does not start: the heart popup opens instead.
         Assert.True(PanelOpen<HeartConfirm>("Panel"));
+        Assert.Equal(-1, GameSetting.Now_StageIdx);
+        Assert.False(UData_Info.main.IsHeartSpend);
+        Wait(1f);
+        Assert.Equal("NewLobby", Engine.ActiveScene);
 
         Program.Call("HeartConfirm", "Charge_Gem");
         Assert.Equal(3, UData_Info.main.Heart);
@@ -285,13 +291,11 @@ public class ShopAndDebugTests : GameFixture
     }
 
     [Fact]
-    public void ServerStageListEntersTheChosenStage()
+    public void ServerStageListPlaysTheChosenStageAndComesBack()
     {
         string map = null;
         WithStageServer(() =>
         {
-            LoadManager.Init();
-            Load("Resources");
             Load("TestLobby");
             WaitFor(() => UnityEngine.Object.FindObjectsOfType<Lb_ListItem>().Length > 0);
             UnityEngine.Object.FindObjectsOfType<Lb_ListItem>().First(r => r.transform.Find("No").GetComponent<Text>().text == "2").Click();
@@ -302,5 +306,10 @@ public class ShopAndDebugTests : GameFixture
         Assert.Equal("Stage", Engine.ActiveScene);
         Assert.Equal(File.ReadAllText(Path.Combine(Stages, "Map_0_3.xml")), map);
         Assert.Equal(2, GameSetting.Now_ChapterIdx);
+        Assert.Equal(3, MonoSingleton<HeroManager>.instance.AllCount());
+
+        Program.Call("GameManager", "GoHome");
+        Wait(0.5f);
+        Assert.Equal("TestLobby", Engine.ActiveScene);
     }
 }

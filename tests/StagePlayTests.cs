@@ -14,7 +14,7 @@ public class StagePlayTests : GameFixture
 {
     static void Play(int chapter, int stage)
     {
-        PlayLogTests.StartRun(chapter, stage, GameType.Base);
+        StartRun(chapter, stage, GameType.Base);
         Wait(2f);
     }
 
@@ -119,10 +119,12 @@ public class StagePlayTests : GameFixture
         Assert.Same(Obj<OBJ_Door>(1, 0), SavePoint.instance.OutDoor);
         Assert.All(Enumerable.Range(0, HeroManager.instance.AllCount()), i => Assert.True(HeroManager.instance.GetHero(i).isShow));
 
-        // A box broken open counts toward the box mission.
-        Hit(Obj<OBJ_ItemBox>(1, 2));
+        // A box broken open counts toward the box mission (the squad breaks others on its own).
+        var box = Obj<OBJ_ItemBox>(1, 2);
+        Hit(box);
         Wait(3f);
-        Assert.Equal(1, GamePlayLog.BreakBox);
+        Assert.Equal(EventObjState.Destroy, box.eState);
+        Assert.True(GamePlayLog.BreakBox >= 1);
     }
 
     [Fact]
@@ -170,6 +172,29 @@ public class StagePlayTests : GameFixture
         Assert.Equal(3, UData_Stage.main.GetStage(0, 1).Star);
         Assert.Contains("ResultScore_Gold: " + (UData_Info.main.Gold - first), Program.Texts());
         Assert.DoesNotContain("BonusText: X " + bonus, Program.Texts());
+    }
+
+    [Fact]
+    public void AStageStartedFromTheLobbyAndWonCostsNoHeart()
+    {
+        PlayerPrefs.SetInt("First", 1);
+        Load("Intro");
+        Program.Call("Intro", "Checking");
+        Program.Call("Intro", "GoLobby");
+        Wait(2f);
+        int hearts = UData_Info.main.Heart;
+        Program.Call("StageDescription", "PanelOn", "0", "1");
+        Program.Call("StageDescription", "Btn_Start");
+        // The lobby's one-second heart refresh, falling while the Stage loads.
+        Program.Call("LUI_TopInfo", "Refresh_Heart");
+        Wait(2f);
+        TapTutorial(Obj<Transform>(0, 3).position);
+        ClearRoom();
+        Enter(Obj<OBJ_Door>(0, 1));
+        ClearRoom();
+        Enter(Obj<OBJ_EndPoint>(1, 2));
+        Assert.Equal(GameResult.Clear, GameSetting.result);
+        Assert.Equal(hearts, UData_Info.main.Heart);
     }
 
     [Fact]
