@@ -1,8 +1,9 @@
 /*
- * Field objects that the stages 0-5 and 0-6 rest on, worked by the squad as the player moves it
+ * Field objects that the stages 0-5 to 1-3 rest on, worked by the squad as the player moves it
  * (the host's taps on the screen where an object is shown, or on a spot of the floor): a push
  * switch opening its gate, a floor trap hurting the heroes on it, a pipe carrying the squad into
- * the next room and a star switch opening a door for good.
+ * the next room, a star switch opening a door for good, a rune that opens a door and breaks the
+ * stone before it, and a stone blown onto a plate to hold its door open.
  */
 using System.Linq;
 using UnityEngine;
@@ -86,6 +87,41 @@ public class FieldObjectTests : GameFixture
         // The star goes out after its time; the door it opened stays open.
         Wait(6f);
         Assert.Equal(EventObjState.Off, star.eState);
+        Assert.Equal(EventObjState.On, door.eState);
+    }
+
+    [Fact]
+    public void RuneStoodOnOpensItsDoorAndBreaksTheStoneBeforeIt()
+    {
+        Play(1, 2);
+        var rune = Obj<OBJ_FloorRune>(0, 2);
+        var door = Obj<OBJ_Door>(0, 1);
+        Assert.Equal(EventObjState.Off, door.eState);
+        Tap("OBJ_FloorRune", 3f);
+        Assert.Equal(EventObjState.On, rune.eState);
+        Assert.Equal(EventObjState.On, door.eState);
+        Assert.Equal(EventObjState.Destroy, Obj<OBJ_Stone>(0, 3).eState);
+
+        // Off the rune, it springs back, and the door it opened stays open.
+        Tap(-2, 1, 3f);
+        Assert.Equal(EventObjState.Off, rune.eState);
+        Assert.Equal(EventObjState.On, door.eState);
+    }
+
+    [Fact]
+    public void PlateHoldsItsDoorOpenWhileWeighedDownSoTheWindBlowsTheStoneOntoIt()
+    {
+        Play(1, 3);
+        var door = Obj<OBJ_Door>(0, 1);
+        Tap("OBJ_Switch_Push", 3f);
+        Assert.Equal(EventObjState.On, door.eState);
+        Tap(2, 1, 3f);
+        Assert.Equal(EventObjState.Off, door.eState);
+
+        // The rune starts the wind, which blows the stone along the floor onto the plate.
+        Tap("OBJ_FloorRune", 3f);
+        Tap(2, 1, 3f);
+        Assert.Equal(EventObjState.On, Obj<OBJ_Switch_Push>(0, 2).eState);
         Assert.Equal(EventObjState.On, door.eState);
     }
 }

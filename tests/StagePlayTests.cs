@@ -48,8 +48,10 @@ public class StagePlayTests : GameFixture
         Wait(1f);
     }
 
-    /// <summary>A tap on the tutorial overlay, which lies over the field while a tutorial step holds the game.</summary>
-    static void TapTutorial(Vector2 world) { InGameUI.instance.TutorialActionArea.OnPointerUp(At(world)); Wait(1f); }
+    /// <summary>The host's tap on an object or a spot of the field, where the screen shows it.</summary>
+    static void TapScreen(string what) { Program.Run("tap " + what); Wait(1f); }
+
+    static string OnScreen(Vector2 world) { Vector2 p = Camera.main.WorldToScreenPoint(world); return p.x + "," + p.y; }
 
     /// <summary>The tap on a gate's touch area, which no prefab here carries, reaches it as this call.</summary>
     static void Enter(GO_EventObj gate) { gate.Interaction(GO_InteractionType.TouchUse, null); Wait(5f); }
@@ -131,7 +133,7 @@ public class StagePlayTests : GameFixture
     public void BrokenCageFreesItsPrisonersIntoTheSquad()
     {
         Play(0, 1);
-        TapTutorial(Obj<Transform>(0, 3).position);
+        TapScreen("OBJ_UI_Touch");
         ClearRoom();
         Enter(Obj<OBJ_Door>(0, 1));
         int squad = HeroManager.instance.AllCount();
@@ -144,7 +146,7 @@ public class StagePlayTests : GameFixture
     static void ClearStage01(bool freePrisoner)
     {
         Play(0, 1);
-        TapTutorial(Obj<Transform>(0, 3).position);
+        TapScreen("OBJ_UI_Touch");
         ClearRoom();
         Enter(Obj<OBJ_Door>(0, 1));
         if (freePrisoner) Free(Obj<OBJ_Prison>(1, 1));
@@ -188,7 +190,7 @@ public class StagePlayTests : GameFixture
         // The lobby's one-second heart refresh, falling while the Stage loads.
         Program.Call("LUI_TopInfo", "Refresh_Heart");
         Wait(2f);
-        TapTutorial(Obj<Transform>(0, 3).position);
+        TapScreen("OBJ_UI_Touch");
         ClearRoom();
         Enter(Obj<OBJ_Door>(0, 1));
         ClearRoom();
@@ -203,9 +205,7 @@ public class StagePlayTests : GameFixture
         Play(0, 2);
         // Its tutorial: the message closed, then the squad dragged along the hand's path.
         Program.Call("StopTextUI", "Hide");
-        var area = InGameUI.instance.TutorialActionArea;
-        area.OnPointerDown(At(Obj<Transform>(0, 4).position));
-        area.OnPointerUp(At(new Vector2(1, -0.5f)));
+        Program.Run("drag OBJ_UI_Drag " + OnScreen(new Vector2(1, -0.5f)));
         Assert.Equal(1f, Time.timeScale);
         Program.Call("VictoryManager", "Btn_Next");
         Wait(0.1f);
@@ -216,11 +216,8 @@ public class StagePlayTests : GameFixture
         Assert.Equal(3, HeroManager.instance.AllCount());
         // Its tutorial hand holds the game until the meteor it hands over is dragged onto the field.
         Assert.Equal(0f, Time.timeScale);
-        var btn = SkillsManager.instance.skillBtns[0];
-        Assert.True(btn.isSeamSkill(SkillName.Meteor));
-        btn.OnPointerDown(At(new Vector2(1, -0.5f)));
-        btn.OnPointerExit(At(new Vector2(1, -0.5f)));
-        btn.OnPointerUp(At(new Vector2(1, -0.5f)));
+        Assert.True(SkillsManager.instance.skillBtns[0].isSeamSkill(SkillName.Meteor));
+        Program.Run("drag SkillDragBtn[0] OBJ_UI_Skill");
         Assert.Equal(1f, Time.timeScale);
 
         Program.Call("VictoryManager", "Btn_Next");
@@ -235,11 +232,11 @@ public class StagePlayTests : GameFixture
         var hand = Obj<OBJ_UI_Touch>(0, 3);
         Vector2 spot = hand.transform.position, hero = HeroManager.instance.GetHeroPosition(0);
         Assert.Equal(0f, Time.timeScale);
-        TapTutorial(new Vector2(-2, -2));
+        TapScreen(OnScreen(new Vector2(-2, -2)));
         Assert.Equal(0f, Time.timeScale);
         Assert.True(hand.gameObject.activeSelf);
 
-        TapTutorial(spot);
+        TapScreen("OBJ_UI_Touch");
         Assert.Equal(1f, Time.timeScale);
         Assert.False(hand.gameObject.activeSelf);
         Assert.True(Vector2.Distance(HeroManager.instance.GetHeroPosition(0), spot) < Vector2.Distance(hero, spot) - 1f);
