@@ -1,7 +1,7 @@
 /*
- * Fights played by the units themselves, through frames only: the unit prefabs' attack actions and
- * the hit events of their clips. The squad of stage 0-1, as the first launch brings it, clears the
- * first room and is hurt doing so; a squad far below the stage's power loses.
+ * A fight lost by the units themselves, through frames only: a squad far below the stage's power,
+ * struck by the monsters' own attacks and clips' hit events, falls in the first room. The fights a
+ * squad wins are played in StagePlayTests, on the way through stage 0-1.
  */
 using System.Linq;
 using UnityEngine;
@@ -12,29 +12,6 @@ public class FightTests : GameFixture
     static bool LiveMonsters(int map)
     {
         return StageManager.instance.map[map].monsGroupItem.Values.Any(g => g.GetComponentsInChildren<GO_Character>().Any(m => m.isActive));
-    }
-
-    [Fact]
-    public void TheFirstLaunchSquadWinsTheFirstRoomByItsOwnBlowsAndIsHurt()
-    {
-        Load("Intro");
-        Program.Call("Intro", "AnimTitle");
-        Program.Call("Intro", "Checking");
-        Wait(1f);
-        Program.Call("Intro", "GoLobby");
-        Wait(9f);
-        Assert.Equal("Stage", Engine.ActiveScene);
-        Assert.True(LiveMonsters(0));
-        // The tap on the tutorial hand's spot (the monsters), which lets play go on where the map holds that step.
-        Program.Call("TutorialActionArea", "OnPointerUp", "742,241");
-
-        Wait(20f);
-        Assert.False(LiveMonsters(0));
-        Assert.Equal(2, GamePlayLog.KillMonster);
-        var hero = HeroManager.instance.GetHero(0);
-        Assert.True(hero.isActive);
-        Assert.InRange(hero.go_State.Hp, 1, hero.go_State.MaxHp - 1);
-        Assert.Equal(GameResult.None, GameSetting.result);
     }
 
     [Fact]

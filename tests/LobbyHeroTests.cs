@@ -152,7 +152,7 @@ public class LobbyHeroTests : GameFixture
 
     static void OpenHeroList()
     {
-        Program.Call("MainButtons", "ShowHeroes");
+        Program.Run("MainButtons.ShowHeroes");
     }
 
     static string DeckCount() { return Program.Texts().First(t => t.StartsWith("Text_count: ")).Split('\n')[0]; }
@@ -185,7 +185,9 @@ public class LobbyHeroTests : GameFixture
         Assert.Equal(2, Info.GetTeamLevel());
         OpenHeroList();
         Assert.Equal("Text_count: 3/4", DeckCount());
-        deck.Items.First(i => i.State == BattleDeckItem.BDeckState.Blank).ChangeHero(extra);
+        // Its card, last of the four in the list, dragged onto the empty fourth slot.
+        Assert.Same(extra, MonoSingleton<MyDeck>.instance.Items[3].HeroData);
+        Program.Run("drag DeckItem[3] BattleDeckItem[3]");
         Assert.True(extra.IsBattleDeck());
         Assert.Equal("Text_count: 4/4", DeckCount());
     }

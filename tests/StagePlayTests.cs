@@ -1,13 +1,12 @@
 /*
- * Playing a stage, from the lobby's start button to the victory screen: the squad coming out of
- * the start room, taps that move it, a skill dragged onto the field, doors, boxes and prison cages,
- * the end gate with its stars and first-clear bonus, the tutorial chain 0-1 to 0-3 with its
- * hands, and the first-time item popup. Attack hits come from animation clips that no prefab here
- * holds, so a blow is dealt through the unit's own ReceiveDamage, as the hit frame would.
+ * Playing a stage through the host's taps, drags and waits, from the lobby's start button to the
+ * victory screen: the squad coming out of the start room, a tap on the floor that moves it, a
+ * skill dragged onto the field, stage 0-1 fought by the squad itself and left through its door,
+ * its cage and its gate (stars per mission, the first clear's bonus, the heart kept), the
+ * tutorial chain 0-1 to 0-3 with its hands, and the first-time popup of an item from a box.
  */
 using System.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 public class StagePlayTests : GameFixture
@@ -22,39 +21,12 @@ public class StagePlayTests : GameFixture
 
     static T Obj<T>(int map, int idx) where T : Component { return StageManager.instance.map[map].objItem[idx].GetComponent<T>(); }
 
-    static void Hit(GO target) { target.go_State.ReceiveDamage(HeroManager.instance.GetHero(0), 100000); }
+    static GO_Character[] Squad() { return Enumerable.Range(0, HeroManager.instance.AllCount()).Select(i => HeroManager.instance.GetHero(i)).ToArray(); }
 
-    static void ClearRoom()
-    {
-        foreach (var g in Room.monsGroupItem.Values)
-            foreach (var m in g.GetComponentsInChildren<GO_Character>().Where(c => c.Discern == GO_Discern.Enemy)) Hit(m);
-        Wait(1f);
-    }
-
-    static PointerEventData At(Vector2 world) { return new PointerEventData { position = Camera.main.WorldToScreenPoint(world), pointerId = -1 }; }
-
-    static void Tap(Vector2 world)
-    {
-        ((IPointerDownHandler)GestureManager.instance).OnPointerDown(At(world));
-        GestureManager.instance.OnPointerUp(At(world));
-    }
-
-    /// <summary>Taps a map cage (a plain one, as its prefab is) and breaks it.</summary>
-    static void Free(OBJ_Prison cage)
-    {
-        cage.pType = PrisonType.Bonus;
-        cage.Interaction(GO_InteractionType.TouchUse, null);
-        Hit(cage);
-        Wait(1f);
-    }
-
-    /// <summary>The host's tap on an object or a spot of the field, where the screen shows it.</summary>
-    static void TapScreen(string what) { Program.Run("tap " + what); Wait(1f); }
+    /// <summary>The host's tap on an object or a spot of the screen, then the given seconds of play.</summary>
+    static void Tap(string what, float wait) { Program.Run("tap " + what); Wait(wait); }
 
     static string OnScreen(Vector2 world) { Vector2 p = Camera.main.WorldToScreenPoint(world); return p.x + "," + p.y; }
-
-    /// <summary>The tap on a gate's touch area, which no prefab here carries, reaches it as this call.</summary>
-    static void Enter(GO_EventObj gate) { gate.Interaction(GO_InteractionType.TouchUse, null); Wait(5f); }
 
     [Fact]
     public void NormalStageBringsTheDeckOutOfTheStartRoomAndRecordsTheTry()
@@ -75,15 +47,12 @@ public class StagePlayTests : GameFixture
     }
 
     [Fact]
-    public void TapOnTheFloorWalksTheSelectedSquadThere()
+    public void TapOnTheFloorWalksTheSquadThere()
     {
-        Play(0, 4);
-        ClearRoom();
-        Tap(new Vector2(0, -1.5f));
-        Wait(3f);
-        var hm = HeroManager.instance;
-        for (int i = 0; i < hm.AllCount(); i++)
-            Assert.True(Vector2.Distance(hm.GetHeroPosition(i), new Vector2(0, -1.5f)) < 1.5f);
+        Play(0, 5);
+        var spot = new Vector2(0, 1);
+        Tap(OnScreen(spot), 3f);
+        Assert.All(Squad(), h => Assert.True(Vector2.Distance(h.thisTrans.position, spot) < 1.5f));
     }
 
     [Fact]
@@ -94,90 +63,18 @@ public class StagePlayTests : GameFixture
         var btn = SkillsManager.instance.skillBtns[0];
         Assert.True(btn.isSeamSkill(SkillName.Meteor));
         var target = (Vector2)Room.monsGroupItem.Values.SelectMany(g => g.GetComponentsInChildren<GO_Character>()).First().transform.position;
-        btn.OnPointerDown(At(target));
-        btn.OnPointerExit(At(target));
-        btn.OnPointerUp(At(target));
+        Program.Run("drag SkillDragBtn[0] " + OnScreen(target));
         Assert.False(btn.isExist());
         Wait(2f);
         Assert.Equal(1f, Time.timeScale);
-        // The meteor lands where the slot was released and kills what stands there.
-        Assert.True(Vector2.Distance(target, MonoSingleton<Director>.instance.GetMeteor().transform.position) < 0.01f);
+        // The meteor lands where the slot was released (the camera zooms a little while a skill is
+        // dragged) and kills what stands there.
+        Assert.True(Vector2.Distance(target, MonoSingleton<Director>.instance.GetMeteor().transform.position) < 0.5f);
         Assert.True(GamePlayLog.KillMonster > 0);
     }
 
     [Fact]
-    public void ClearedRoomOpensItsDoorWhichLeadsIntoTheNextRoomAndSavesThere()
-    {
-        Play(0, 4);
-        var door = Obj<OBJ_Door>(0, 1);
-        Assert.Equal(EventObjState.Off, door.eState);
-        ClearRoom();
-        Assert.Equal(EventObjState.On, door.eState);
-
-        Enter(door);
-        Assert.Equal(1, GameSetting.nowMap);
-        Assert.False(StageManager.instance.map[0].gameObject.activeSelf);
-        Assert.True(SavePoint.instance.isSaved);
-        Assert.Same(Obj<OBJ_Door>(1, 0), SavePoint.instance.OutDoor);
-        Assert.All(Enumerable.Range(0, HeroManager.instance.AllCount()), i => Assert.True(HeroManager.instance.GetHero(i).isShow));
-
-        // A box broken open counts toward the box mission (the squad breaks others on its own).
-        var box = Obj<OBJ_ItemBox>(1, 2);
-        Hit(box);
-        Wait(3f);
-        Assert.Equal(EventObjState.Destroy, box.eState);
-        Assert.True(GamePlayLog.BreakBox >= 1);
-    }
-
-    [Fact]
-    public void BrokenCageFreesItsPrisonersIntoTheSquad()
-    {
-        Play(0, 1);
-        TapScreen("OBJ_UI_Touch");
-        ClearRoom();
-        Enter(Obj<OBJ_Door>(0, 1));
-        int squad = HeroManager.instance.AllCount();
-        Free(Obj<OBJ_Prison>(1, 1));
-        Assert.Equal(squad + 1, HeroManager.instance.AllCount());
-        Assert.Equal(1, GamePlayLog.SavePrisoner);
-    }
-
-    /// <summary>Stage 0-1 through both rooms and out of the end gate.</summary>
-    static void ClearStage01(bool freePrisoner)
-    {
-        Play(0, 1);
-        TapScreen("OBJ_UI_Touch");
-        ClearRoom();
-        Enter(Obj<OBJ_Door>(0, 1));
-        if (freePrisoner) Free(Obj<OBJ_Prison>(1, 1));
-        ClearRoom();
-        Enter(Obj<OBJ_EndPoint>(1, 2));
-        Wait(3f);
-    }
-
-    [Fact]
-    public void EndGateWinsWithAStarPerMissionMetAndTheBonusOnlyOnTheFirstClear()
-    {
-        ClearStage01(true);
-        Assert.True(GameManager.instance.isEndGame);
-        Assert.Equal(GameResult.Clear, GameSetting.result);
-        // Escape, free one prisoner, nobody dies: three stars.
-        Assert.Equal(3, UData_Stage.main.GetStage(0, 1).Star);
-        int bonus = LoadSCData.GetItem(0, 1).bonusInt;
-        Assert.Equal(100, bonus);
-        int first = UData_Info.main.Gold;
-        Assert.True(GamePlayLog.Gold >= bonus);
-        Assert.Contains("BonusText: X " + bonus, Program.Texts());
-
-        // A second clear, freeing nobody, earns two stars: the best three stay, and no bonus is paid.
-        ClearStage01(false);
-        Assert.Equal(3, UData_Stage.main.GetStage(0, 1).Star);
-        Assert.Contains("ResultScore_Gold: " + (UData_Info.main.Gold - first), Program.Texts());
-        Assert.DoesNotContain("BonusText: X " + bonus, Program.Texts());
-    }
-
-    [Fact]
-    public void AStageStartedFromTheLobbyAndWonCostsNoHeart()
+    public void StageZeroOneIsWonByTheSquadsFightsAndTapsOnItsDoorCageAndGate()
     {
         PlayerPrefs.SetInt("First", 1);
         Load("Intro");
@@ -190,13 +87,42 @@ public class StagePlayTests : GameFixture
         // The lobby's one-second heart refresh, falling while the Stage loads.
         Program.Call("LUI_TopInfo", "Refresh_Heart");
         Wait(2f);
-        TapScreen("OBJ_UI_Touch");
-        ClearRoom();
-        Enter(Obj<OBJ_Door>(0, 1));
-        ClearRoom();
-        Enter(Obj<OBJ_EndPoint>(1, 2));
+
+        // The first room falls to the squad's own blows, which cost it health, and its door opens.
+        Tap("OBJ_UI_Touch", 20f);
+        Assert.Equal(2, GamePlayLog.KillMonster);
+        Assert.Contains(Squad(), h => h.isActive && h.go_State.Hp < h.go_State.MaxHp);
+        Assert.Equal(EventObjState.On, Obj<OBJ_Door>(0, 1).eState);
+        Tap("OBJ_Door", 5f);
+        Assert.Equal(1, GameSetting.nowMap);
+        Assert.True(SavePoint.instance.isSaved);
+        Assert.Same(Obj<OBJ_Door>(1, 0), SavePoint.instance.OutDoor);
+        Assert.All(Squad(), h => Assert.True(h.isShow));
+
+        // The prisoner left caged, the last room won and the gate tapped: two missions met, two
+        // stars, the first clear's bonus, and the heart the start staked given back.
+        Wait(20f);
+        Tap("OBJ_EndPoint", 8f);
         Assert.Equal(GameResult.Clear, GameSetting.result);
+        Assert.Equal(2, UData_Stage.main.GetStage(0, 1).Star);
+        int bonus = LoadSCData.GetItem(0, 1).bonusInt, gold = UData_Info.main.Gold;
+        Assert.Contains("BonusText: X " + bonus, Program.Texts());
         Assert.Equal(hearts, UData_Info.main.Heart);
+
+        // Again with the cage tapped: it breaks, its prisoner joins the squad, and the third star
+        // is saved, with no bonus this time.
+        Play(0, 1);
+        Tap("OBJ_UI_Touch", 20f);
+        Tap("OBJ_Door", 5f);
+        int squad = HeroManager.instance.AllCount();
+        Tap("OBJ_Prison", 5f);
+        Assert.Equal(squad + 1, HeroManager.instance.AllCount());
+        Assert.Equal(1, GamePlayLog.SavePrisoner);
+        Wait(20f);
+        Tap("OBJ_EndPoint", 8f);
+        Assert.Equal(3, UData_Stage.main.GetStage(0, 1).Star);
+        Assert.Contains("ResultScore_Gold: " + (UData_Info.main.Gold - gold), Program.Texts());
+        Assert.DoesNotContain("BonusText: X " + bonus, Program.Texts());
     }
 
     [Fact]
@@ -232,11 +158,11 @@ public class StagePlayTests : GameFixture
         var hand = Obj<OBJ_UI_Touch>(0, 3);
         Vector2 spot = hand.transform.position, hero = HeroManager.instance.GetHeroPosition(0);
         Assert.Equal(0f, Time.timeScale);
-        TapScreen(OnScreen(new Vector2(-2, -2)));
+        Tap(OnScreen(new Vector2(-2, -2)), 1f);
         Assert.Equal(0f, Time.timeScale);
         Assert.True(hand.gameObject.activeSelf);
 
-        TapScreen("OBJ_UI_Touch");
+        Tap("OBJ_UI_Touch", 1f);
         Assert.Equal(1f, Time.timeScale);
         Assert.False(hand.gameObject.activeSelf);
         Assert.True(Vector2.Distance(HeroManager.instance.GetHeroPosition(0), spot) < Vector2.Distance(hero, spot) - 1f);
@@ -245,13 +171,27 @@ public class StagePlayTests : GameFixture
     [Fact]
     public void FirstPickupOfAnItemFreezesTheGameUnderItsPopupOnce()
     {
-        Play(0, 4);
-        MagentItem.SetItem(ItemType.Shield);
+        Play(0, 2);
+        Program.Call("StopTextUI", "Hide");
+        Program.Run("drag OBJ_UI_Drag " + OnScreen(new Vector2(1, -0.5f)));
+        // The box the squad breaks drops a heart, which flies to the squad.
+        Tap("OBJ_ItemBox", 5f);
+        Assert.Equal(1, GamePlayLog.BreakBox);
         Assert.Equal(0f, Time.timeScale);
-        Assert.Equal(1, PlayerPrefs.GetInt("Shield"));
+        Assert.Contains("Name: " + LoadTextData.Get_Common(26), Program.Texts());
         Program.Call("Description_Item", "Close");
         Assert.Equal(1f, Time.timeScale);
-        MagentItem.SetItem(ItemType.Shield);
+
+        // The stage retried, the same box's heart is taken with its alert and no popup.
+        Program.Run("key Escape");
+        Program.Call("StopUI", "RetryGame");
+        Program.Call("ConfirmPopup", "Btn_Ok");
+        Wait(3f);
+        Program.Call("StopTextUI", "Hide");
+        Program.Run("drag OBJ_UI_Drag " + OnScreen(new Vector2(1, -0.5f)));
+        Tap("OBJ_ItemBox", 3f);
+        Assert.Contains("text: " + LoadTextData.Get_Common(1), Program.Texts());
+        Assert.Equal(1, GamePlayLog.BreakBox);
         Assert.Equal(1f, Time.timeScale);
     }
 }
