@@ -3,7 +3,8 @@
  * victory screen: the squad coming out of the start room, a tap on the floor that moves it, a
  * skill dragged onto the field, stage 0-1 fought by the squad itself and left through its door,
  * its cage and its gate (stars per mission, the first clear's bonus, the heart kept), the
- * tutorial chain 0-1 to 0-3 with its hands, and the first-time popup of an item from a box.
+ * tutorial chain 0-1 to 0-3 with its hands, each stage won, and the first-time popup of an item
+ * from a box.
  */
 using System.Linq;
 using UnityEngine;
@@ -73,6 +74,15 @@ public class StagePlayTests : GameFixture
         Assert.True(GamePlayLog.KillMonster > 0);
     }
 
+    /// <summary>The door of a cleared first room, the last room's cage, the squad's fight there, and its gate.</summary>
+    static void WinToTheGate()
+    {
+        Tap("OBJ_Door", 5f);
+        Tap("OBJ_Prison", 25f);
+        Tap("OBJ_EndPoint", 8f);
+        Assert.Equal(GameResult.Clear, GameSetting.result);
+    }
+
     [Fact]
     public void StageZeroOneIsWonByTheSquadsFightsAndTapsOnItsDoorCageAndGate()
     {
@@ -81,7 +91,7 @@ public class StagePlayTests : GameFixture
         Program.Call("Intro", "Checking");
         Program.Call("Intro", "GoLobby");
         Wait(2f);
-        int hearts = UData_Info.main.Heart;
+        int hearts = UData_Info.main.Heart, gold = UData_Info.main.Gold;
         Program.Call("StageDescription", "PanelOn", "0", "1");
         Program.Call("StageDescription", "Btn_Start");
         // The lobby's one-second heart refresh, falling while the Stage loads.
@@ -105,21 +115,20 @@ public class StagePlayTests : GameFixture
         Tap("OBJ_EndPoint", 8f);
         Assert.Equal(GameResult.Clear, GameSetting.result);
         Assert.Equal(2, UData_Stage.main.GetStage(0, 1).Star);
-        int bonus = LoadSCData.GetItem(0, 1).bonusInt, gold = UData_Info.main.Gold;
+        int bonus = LoadSCData.GetItem(0, 1).bonusInt;
         Assert.Contains("BonusText: X " + bonus, Program.Texts());
+        Assert.Contains("ResultScore_Gold: " + (UData_Info.main.Gold - gold - bonus), Program.Texts());
+        gold = UData_Info.main.Gold;
         Assert.Equal(hearts, UData_Info.main.Heart);
 
         // Again with the cage tapped: it breaks, its prisoner joins the squad, and the third star
         // is saved, with no bonus this time.
         Play(0, 1);
         Tap("OBJ_UI_Touch", 20f);
-        Tap("OBJ_Door", 5f);
         int squad = HeroManager.instance.AllCount();
-        Tap("OBJ_Prison", 5f);
+        WinToTheGate();
         Assert.Equal(squad + 1, HeroManager.instance.AllCount());
         Assert.Equal(1, GamePlayLog.SavePrisoner);
-        Wait(20f);
-        Tap("OBJ_EndPoint", 8f);
         Assert.Equal(3, UData_Stage.main.GetStage(0, 1).Star);
         Assert.Contains("ResultScore_Gold: " + (UData_Info.main.Gold - gold), Program.Texts());
         Assert.DoesNotContain("BonusText: X " + bonus, Program.Texts());
@@ -133,6 +142,10 @@ public class StagePlayTests : GameFixture
         Program.Call("StopTextUI", "Hide");
         Program.Run("drag OBJ_UI_Drag " + OnScreen(new Vector2(1, -0.5f)));
         Assert.Equal(1f, Time.timeScale);
+        // The squad wins both rooms (the first heart's popup closed on the way), freeing a prisoner.
+        Wait(20f);
+        Program.Call("Description_Item", "Close");
+        WinToTheGate();
         Program.Call("VictoryManager", "Btn_Next");
         Wait(0.1f);
         Assert.Contains("Loading", Engine.LoadedScenes);
@@ -146,6 +159,8 @@ public class StagePlayTests : GameFixture
         Program.Run("drag SkillDragBtn[0] OBJ_UI_Skill");
         Assert.Equal(1f, Time.timeScale);
 
+        Wait(20f);
+        WinToTheGate();
         Program.Call("VictoryManager", "Btn_Next");
         Wait(1f);
         Assert.Contains("NewLobby", Engine.LoadedScenes);
