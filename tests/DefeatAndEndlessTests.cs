@@ -27,6 +27,14 @@ public class DefeatAndEndlessTests : GameFixture
         Load("NewLobby");
     }
 
+    /// <summary>Stage 0-4 from the lobby's stage panel with this hero alone in the deck, as the hero list saves it once the others are dragged out.</summary>
+    static void AloneInStage04(UData_Hero_Item hero)
+    {
+        foreach (var h in UData_Hero.main.Items) h.SetBattleDeck(h == hero);
+        Program.Run("StageDescription.PanelOn 0 4");
+        Program.Run("StageDescription.Btn_Start");
+    }
+
     static void UnlimitedRun()
     {
         Lobby();
@@ -41,27 +49,47 @@ public class DefeatAndEndlessTests : GameFixture
     }
 
     [Fact]
-    public void ContinuingAfterDefeatOpensTheBonusRoom()
+    public void ALostStageContinuedIntoTheBonusRoomWhoseBombFreesTheSavedSquad()
     {
-        StageWithSave();
-        Program.Call("GameManager", "Defeated");
-        Wait(3f);
-        Assert.True(Shown("ContinuBtns_Free"));
+        Lobby();
+        AloneInStage04(UData_Hero.main.Items[0]);
+        // The hero clears the first room by itself; the tap on its door leads on and saves there.
+        Wait(30f);
+        int savedHp = HeroManager.instance.GetHero(0).go_State.Hp;
+        Program.Run("tap OBJ_Door");
+        Wait(1f);
+        Assert.True(SavePoint.instance.isSaved);
 
-        Program.Call("GameOverManager", "ContinuGame_Free");
+        // The lone hero falls in the second room.
+        Wait(10f);
+        Assert.Equal(GameResult.Defeated, GameSetting.result);
+        Assert.True(Shown("ContinuBtns_Free"));
+        Program.Run("GameOverManager.ContinuGame_Free");
         Assert.Equal(1, SavePoint.instance.RelayUse);
         Assert.False(SavePoint.instance.isSaved);
         Assert.False(GameManager.instance.isEndGame);
         Assert.Equal(SecretPlace.MapIdx, GameSetting.nowMap);
-        Assert.Equal("Stage", Engine.ActiveScene);
+        Assert.Equal(0, HeroManager.instance.AllCount());
+
+        // The bomb drops beside the relay cage and blows it open: the saved squad comes back as saved.
+        Wait(5f);
+        Assert.Equal(EventObjState.Destroy, SecretPlace.instance.map.objItem[0].GetComponent<OBJ_Prison>().eState);
+        Assert.Equal(1, HeroManager.instance.AllCount());
+        Assert.Equal(savedHp, HeroManager.instance.GetHero(0).go_State.Hp);
+        // The room's one open exit leads back to the room of the save.
+        Program.Run("tap OBJ_Door");
+        Wait(5f);
+        Assert.Equal(1, GameSetting.nowMap);
     }
 
     [Fact]
     public void GivingUpLogsTheLossStakesTheHeartAndGoesToTheLobby()
     {
-        StartRun(0, 4, GameType.Base);
-        Program.Call("GameManager", "Defeated");
-        Wait(3f);
+        // A hero far below the stage's power falls in the first room, before any save.
+        Lobby();
+        AloneInStage04(UData_Hero.main.AddHero(0, 3000, NewHeroGrade.Normal));
+        Wait(40f);
+        Assert.Equal(GameResult.Defeated, GameSetting.result);
         // Without a save only the home button is there, and a continue does nothing.
         Assert.False(Shown("ContinuGobj"));
         Assert.True(Shown("GOhome"));
