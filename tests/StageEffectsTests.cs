@@ -13,7 +13,11 @@ public class StageEffectsTests : GameFixture
     {
         StartRun(0, 1, GameType.Base);
         var cam = MonoSingleton<CameraManager>.instance;
-        Program.Call("OBJ_Door", "InDoorEnd");
+        // The first room falls to the squad after the tutorial's tap; a tap on its door leads on.
+        Program.Run("tap OBJ_UI_Touch");
+        Wait(20f);
+        Program.Run("tap OBJ_Door");
+        for (int i = 0; i < 300 && GameSetting.nowMap != 1; i++) Wait(Program.FrameTime);
         Wait(0.1f);
         Assert.Equal(1, GameSetting.nowMap);
         Assert.True(cam.isStopCamera && GameSetting.IsGameStop);
