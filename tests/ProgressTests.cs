@@ -1,0 +1,65 @@
+/*
+ * Progress by play: the last stage of the table won with three stars by the squad's own fights and
+ * the host's taps, whose stars lift the team to level 3 in the lobby, which opens the endless mode.
+ */
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class ProgressTests : GameFixture
+{
+    /// <summary>Host commands; a wait lets game time pass and then closes a first-time item popup, as the player would.</summary>
+    static void Host(params string[] lines)
+    {
+        foreach (var line in lines)
+        {
+            if (!line.StartsWith("wait ")) { Program.Run(line); continue; }
+            Wait(float.Parse(line.Substring(5), System.Globalization.CultureInfo.InvariantCulture));
+            Program.Run("Description_Item.Close");
+            Program.Run("Description_Skill.Close");
+        }
+    }
+
+    static bool EndlessButtonShown()
+    {
+        var sub = Object.FindObjectOfType<SetSubBtn>();
+        var item = (GameObject)typeof(SetSubBtn).GetField("UDG_Item", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(sub);
+        return item.activeInHierarchy;
+    }
+
+    [Fact]
+    public void WinningTheLastStageWithThreeStarsRaisesTheTeamToLevelThreeWhichOpensTheEndlessMode()
+    {
+        // The first eight stages cleared with three stars each and their stars seen in the lobby.
+        PlayerPrefs.SetInt("First", 1);
+        Load("Intro");
+        Program.Call("Intro", "Checking");
+        Load("Resources", true);
+        foreach (var s in new[] { 1, 2, 3, 4, 5, 6, 101, 102 }) UData_Stage.main.ClearStage(s / 100, s % 100, 3);
+        UData_Stage.main.SetCheckingNewNOld();
+        Load("NewLobby");
+        Wait(1f);
+        Assert.Equal(2, UData_Info.main.GetTeamLevel());
+        Assert.False(EndlessButtonShown());
+
+        // Stage 1-3: the rune starts the wind that holds the plate down, both runes of the next room
+        // lit in turn, and the last room's pattern area beaten.
+        Host("StageDescription.PanelOn 1 3", "StageDescription.Btn_Start", "wait 4", "tap OBJ_FloorRune", "wait 6",
+            "tap OBJ_Door", "wait 12", "tap OBJ_ERuneInner[0]", "wait 3", "tap OBJ_ERuneInner[1]", "wait 3",
+            "tap OBJ_Door[1]", "wait 20");
+        Assert.Equal(GameResult.Clear, GameSetting.result);
+        Assert.Equal(3, UData_Stage.main.GetStage(1, 3).Star);
+
+        // Back in the lobby, the star flight brings the team to level 3 and the endless button shows.
+        Host("VictoryManager.Btn_Next", "wait 6");
+        Assert.Equal("NewLobby", Engine.ActiveScene);
+        Assert.Equal(27, UData_Stage.main.GetAllStar());
+        Assert.Contains("Text_Lv: 3", Program.Texts());
+        Assert.True(EndlessButtonShown());
+
+        Host("TeamLevelInfo.Close", "TeamLevelInfo.Hide", "Unlimited_Reward.Open", "Unlimited_Reward.Btn_Start", "wait 3");
+        Assert.Equal("Stage", Engine.ActiveScene);
+        Assert.Equal(GameType.Unlimited, GameSetting.gameType);
+        Assert.Contains("Text_Dungeon: Floor 1", Program.Texts());
+    }
+}
