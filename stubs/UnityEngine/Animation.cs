@@ -13,9 +13,6 @@ namespace UnityEngine
     {
         public float time;
         public string functionName;
-        public string stringParameter;
-        public int intParameter;
-        public float floatParameter;
     }
 
     public class AnimationClip : Object
@@ -106,17 +103,9 @@ namespace UnityEngine
             bool received = false;
             foreach (var c in gameObject.GetComponents<MonoBehaviour>())
             {
-                var m = Engine.FindMethod(c.GetType(), e.functionName, 1);
-                object arg = null;
-                if (m != null)
-                {
-                    var t = m.GetParameters()[0].ParameterType;
-                    arg = t == typeof(float) ? e.floatParameter : t == typeof(int) ? e.intParameter : t == typeof(string) ? (object)e.stringParameter : t == typeof(AnimationEvent) ? e : null;
-                    if (arg == null) m = null;
-                }
-                if (m == null && Engine.FindMethod(c.GetType(), e.functionName, 0) == null) continue;
+                if (Engine.FindMethod(c.GetType(), e.functionName, 0) == null) continue;
                 received = true;
-                if (m != null) Engine.Call(c, e.functionName, arg); else Engine.Call(c, e.functionName);
+                Engine.Call(c, e.functionName);
             }
             if (!received) Debug.LogError("'" + name + "' AnimationEvent '" + e.functionName + "' has no receiver!");
         }

@@ -35,7 +35,7 @@ namespace UnityEngine
         public static IList<string> LoadedScenes { get { return s_LoadedScenes.AsReadOnly(); } }
         public static string ActiveScene { get { return s_ActiveScene; } }
 
-        class InvokeItem { public MonoBehaviour Target; public string Method; public float Time; public float Repeat; }
+        class InvokeItem { public MonoBehaviour Target; public string Method; public float Time; }
 
         internal static void Register(GameObject go) { s_Objects.Add(go); }
         public static IEnumerable<GameObject> AllObjects() { return s_Objects.Where(g => !g.m_Destroyed && !g.InPrefab).ToList(); }
@@ -206,9 +206,9 @@ namespace UnityEngine
         }
 
         // ---- Invoke ----
-        internal static void AddInvoke(MonoBehaviour target, string method, float time, float repeat)
+        internal static void AddInvoke(MonoBehaviour target, string method, float time)
         {
-            s_Invokes.Add(new InvokeItem { Target = target, Method = method, Time = Time.time + time, Repeat = repeat });
+            s_Invokes.Add(new InvokeItem { Target = target, Method = method, Time = Time.time + time });
         }
         internal static void CancelInvoke(MonoBehaviour target, string method)
         {
@@ -237,7 +237,7 @@ namespace UnityEngine
             {
                 if (i.Time > Time.time || !s_Invokes.Contains(i)) continue;
                 if (i.Target.m_Destroyed) { s_Invokes.Remove(i); continue; }
-                if (i.Repeat > 0) i.Time += i.Repeat; else s_Invokes.Remove(i);
+                s_Invokes.Remove(i);
                 Call(i.Target, i.Method);
             }
             foreach (Animator a in LiveComponents(typeof(Animator))) if (a.m_Enabled) a.Advance(Time.deltaTime);

@@ -19,8 +19,6 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static float timeSinceLevelLoad { get { return time; } }
-        public static float fixedDeltaTime = 0.02f;
         public static int frameCount { get; private set; }
         public static float timeScale = 1f;
 
@@ -41,7 +39,6 @@ namespace UnityEngine
         public static TextWriter output = Console.Out;
         public static readonly List<string> errors = new List<string>();
         public static void Log(object message) { output.WriteLine("[log] " + message); }
-        public static void LogWarning(object message) { output.WriteLine("[warning] " + message); }
         public static void LogError(object message) { errors.Add("" + message); output.WriteLine("[error] " + message); }
         public static void LogException(Exception e)
         {
@@ -80,14 +77,11 @@ namespace UnityEngine
         }
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { string v; int r; return Values.TryGetValue(key, out v) && int.TryParse(v, out r) ? r : defaultValue; }
-        public static float GetFloat(string key, float defaultValue = 0f) { string v; float r; return Values.TryGetValue(key, out v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out r) ? r : defaultValue; }
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { string v; return Values.TryGetValue(key, out v) ? v : defaultValue; }
         public static void SetInt(string key, int value) { Values[key] = value.ToString(); }
         public static void SetFloat(string key, float value) { Values[key] = value.ToString(System.Globalization.CultureInfo.InvariantCulture); }
         public static void SetString(string key, string value) { Values[key] = value ?? ""; }
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); }
         public static void DeleteAll() { Values.Clear(); }
         public static void Save()
         {
@@ -144,7 +138,6 @@ namespace UnityEngine
             for (int i = 0; i < sheet.Length; i++) { sheet[i] = (T)Activator.CreateInstance(typeof(T), true); sheet[i].name = Path.GetFileName(path) + "_" + i; }
             return sheet;
         }
-        public static void UnloadUnusedAssets() { }
     }
 
     public enum RuntimePlatform { WindowsEditor, LinuxPlayer, Android, IPhonePlayer, WindowsPlayer, OSXPlayer }
@@ -185,7 +178,6 @@ namespace UnityEngine
     {
         public static int width = 1280;
         public static int height = 720;
-        public static int sleepTimeout;
     }
 
     public static class SystemInfo
@@ -202,11 +194,8 @@ namespace UnityEngine
         static int s_Frame = -1;
         public static Vector3 mousePosition;
         public static bool GetKeyUp(KeyCode key) { Sync(); return s_Up.Contains(key); }
-        public static bool GetKeyDown(KeyCode key) { Sync(); return s_Up.Contains(key); }
         public static bool GetKey(KeyCode key) { return false; }
         public static bool GetMouseButton(int button) { return false; }
-        public static bool GetMouseButtonDown(int button) { return false; }
-        public static bool GetMouseButtonUp(int button) { return false; }
         internal static void Press(KeyCode key) { s_Pending.Add(key); }
         static void Sync()
         {
@@ -245,7 +234,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public bool isLoaded { get { return Engine.LoadedScenes.Contains(name); } }
     }
 
     public static class SceneManager
@@ -260,8 +248,6 @@ namespace UnityEngine.SceneManagement
             Engine.QueueLoad(sceneName, op.m_Additive, op);
             return op;
         }
-        public static Scene GetActiveScene() { return new Scene { name = Engine.ActiveScene }; }
-        public static int sceneCount { get { return Engine.LoadedScenes.Count; } }
     }
 }
 

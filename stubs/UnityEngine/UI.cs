@@ -16,8 +16,6 @@ namespace UnityEngine.Events
     {
         [NonSerialized] readonly List<UnityAction> m_Listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) { m_Listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { m_Listeners.Remove(call); }
-        public void RemoveAllListeners() { m_Listeners.Clear(); }
         public void Invoke() { foreach (var call in m_Listeners.ToArray()) call(); }
     }
 }
@@ -84,17 +82,12 @@ namespace UnityEngine.UI
 
     public class GridLayoutGroup : LayoutGroup
     {
-        public enum Constraint { Flexible, FixedColumnCount, FixedRowCount }
-
         public Vector2 cellSize = new Vector2(100f, 100f);
         public Vector2 spacing;
-        public Constraint constraint;
-        public int constraintCount = 2;
 
         /// <summary>
         /// The layout pass, after the frame's scripts: each active child takes the next cell, row by
-        /// row from the upper left (as many columns as the width holds, or as the constraint
-        /// says), the block of cells placed in the group's rect by childAlignment, and the child
+        /// row from the upper left (as many columns as the width holds), the block of cells placed in the group's rect by childAlignment, and the child
         /// takes the cell's size.
         /// </summary>
         void LateUpdate()
@@ -105,10 +98,7 @@ namespace UnityEngine.UI
             if (n == 0) return;
             Rect r = ((RectTransform)transform).rect;
             float w = cellSize.x + spacing.x, h = cellSize.y + spacing.y;
-            int cols = constraint == Constraint.FixedColumnCount ? constraintCount
-                : constraint == Constraint.FixedRowCount ? (n + constraintCount - 1) / Math.Max(1, constraintCount)
-                : (int)((r.width + spacing.x) / w);
-            cols = Math.Max(1, Math.Min(n, cols));
+            int cols = Math.Max(1, Math.Min(n, (int)((r.width + spacing.x) / w)));
             int rows = (n + cols - 1) / cols;
             float left = r.x + (r.width - (cols * w - spacing.x)) * ((int)childAlignment % 3) / 2f;
             float top = r.y + r.height - (r.height - (rows * h - spacing.y)) * ((int)childAlignment / 3) / 2f;
