@@ -23,17 +23,6 @@ public class BootAndSettingsTests : GameFixture
         Wait(1f);
     }
 
-    /// <summary>Resources up, the save changed by the caller, then the lobby as the boot loads it.</summary>
-    static void Lobby(System.Action before = null)
-    {
-        PlayerPrefs.SetInt("First", 1);
-        Load("Intro");
-        Program.Call("Intro", "Checking");
-        Load("Resources", true);
-        if (before != null) before();
-        Load("NewLobby");
-    }
-
     static T F<T>(object o, string name)
     {
         return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);

@@ -19,14 +19,6 @@ public class DefeatAndEndlessTests : GameFixture
         Assert.True(SavePoint.instance.isSaved);
     }
 
-    static void Lobby()
-    {
-        Load("Intro");
-        Program.Call("Intro", "Checking");
-        Load("Resources", true);
-        Load("NewLobby");
-    }
-
     /// <summary>Stage 0-4 from the lobby's stage panel with this hero alone in the deck, as the hero list saves it once the others are dragged out.</summary>
     static void AloneInStage04(UData_Hero_Item hero)
     {

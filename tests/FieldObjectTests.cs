@@ -11,24 +11,6 @@ using Xunit;
 
 public class FieldObjectTests : GameFixture
 {
-    static void Play(int chapter, int stage)
-    {
-        PlayLogTests.StartRun(chapter, stage, GameType.Base);
-        Wait(2f);
-    }
-
-    static T Obj<T>(int map, int idx) where T : Component { return StageManager.instance.map[map].objItem[idx].GetComponent<T>(); }
-
-    static void Tap(string what, float wait) { Program.Run("tap " + what); Wait(wait); }
-
-    static void Tap(float x, float y, float wait)
-    {
-        Vector2 p = Camera.main.WorldToScreenPoint(new Vector2(x, y));
-        Tap(p.x + "," + p.y, wait);
-    }
-
-    static GO_Character[] Squad() { return Enumerable.Range(0, HeroManager.instance.AllCount()).Select(i => HeroManager.instance.GetHero(i)).ToArray(); }
-
     [Fact]
     public void PushSwitchUnderTheSquadOpensItsGateWhichStaysOpenWhenTheSquadStepsOff()
     {
@@ -45,7 +27,7 @@ public class FieldObjectTests : GameFixture
         // The block's open clip ends by letting the way through.
         Assert.False(block.GetComponent<BoxCollider2D>().enabled);
 
-        Tap(-2, 1, 3f);
+        Tap(OnScreen(new Vector2(-2, 1)), 3f);
         Assert.Equal(EventObjState.Off, plate.eState);
         Assert.Equal(EventObjState.On, door.eState);
 
@@ -103,7 +85,7 @@ public class FieldObjectTests : GameFixture
         Assert.Equal(EventObjState.Destroy, Obj<OBJ_Stone>(0, 3).eState);
 
         // Off the rune, it springs back, and the door it opened stays open.
-        Tap(-2, 1, 3f);
+        Tap(OnScreen(new Vector2(-2, 1)), 3f);
         Assert.Equal(EventObjState.Off, rune.eState);
         Assert.Equal(EventObjState.On, door.eState);
     }
@@ -115,12 +97,12 @@ public class FieldObjectTests : GameFixture
         var door = Obj<OBJ_Door>(0, 1);
         Tap("OBJ_Switch_Push", 3f);
         Assert.Equal(EventObjState.On, door.eState);
-        Tap(2, 1, 3f);
+        Tap(OnScreen(new Vector2(2, 1)), 3f);
         Assert.Equal(EventObjState.Off, door.eState);
 
         // The rune starts the wind, which blows the stone along the floor onto the plate.
         Tap("OBJ_FloorRune", 3f);
-        Tap(2, 1, 3f);
+        Tap(OnScreen(new Vector2(2, 1)), 3f);
         Assert.Equal(EventObjState.On, Obj<OBJ_Switch_Push>(0, 2).eState);
         Assert.Equal(EventObjState.On, door.eState);
     }

@@ -12,15 +12,6 @@ public class LobbyHeroTests : GameFixture
     static UData_Info Info { get { return MonoSave<UData_Info>.main; } }
     static UData_Hero Heroes { get { return MonoSave<UData_Hero>.main; } }
 
-    static void Lobby()
-    {
-        Load("Intro");
-        Program.Call("Intro", "Checking");
-        Load("Resources", true);
-        Load("NewLobby");
-        Wait(1f);
-    }
-
     static bool Shown(string text) { return Program.Texts().Any(t => t.EndsWith(": " + text)); }
 
     static LB_Confirm Confirm() { return Object.FindObjectsOfType<LB_Confirm>().First(c => c.isShow); }

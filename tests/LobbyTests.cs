@@ -6,14 +6,6 @@ using Xunit;
 
 public class LobbyTests : GameFixture
 {
-    static void Lobby()
-    {
-        Load("Intro");
-        Program.Call("Intro", "Checking");
-        Load("Resources", true);
-        Load("NewLobby");
-    }
-
     [Fact]
     public void StartingAStageSetsTheRun()
     {

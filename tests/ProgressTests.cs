@@ -31,14 +31,11 @@ public class ProgressTests : GameFixture
     public void WinningTheLastStageWithThreeStarsRaisesTheTeamToLevelThreeWhichOpensTheEndlessMode()
     {
         // The first eight stages cleared with three stars each and their stars seen in the lobby.
-        PlayerPrefs.SetInt("First", 1);
-        Load("Intro");
-        Program.Call("Intro", "Checking");
-        Load("Resources", true);
-        foreach (var s in new[] { 1, 2, 3, 4, 5, 6, 101, 102 }) UData_Stage.main.ClearStage(s / 100, s % 100, 3);
-        UData_Stage.main.SetCheckingNewNOld();
-        Load("NewLobby");
-        Wait(1f);
+        Lobby(() =>
+        {
+            foreach (var s in new[] { 1, 2, 3, 4, 5, 6, 101, 102 }) UData_Stage.main.ClearStage(s / 100, s % 100, 3);
+            UData_Stage.main.SetCheckingNewNOld();
+        });
         Assert.Equal(2, UData_Info.main.GetTeamLevel());
         Assert.False(EndlessButtonShown());
 

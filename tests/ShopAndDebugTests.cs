@@ -16,15 +16,6 @@ using Xunit;
 
 public class ShopAndDebugTests : GameFixture
 {
-    static void Lobby()
-    {
-        GameSetting.isGaming = false; // as at a fresh start of the player; another test may have left a Stage
-        Load("Intro");
-        Program.Call("Intro", "Checking");
-        Load("Resources", true);
-        Load("NewLobby");
-    }
-
     static bool PanelOpen<T>(string panel) where T : MonoSingleton<T>
     {
         return MonoSingleton<T>.instance.transform.Find(panel).gameObject.activeSelf;

@@ -12,22 +12,7 @@ using Xunit;
 
 public class StagePlayTests : GameFixture
 {
-    static void Play(int chapter, int stage)
-    {
-        StartRun(chapter, stage, GameType.Base);
-        Wait(2f);
-    }
-
     static Map Room { get { return StageManager.instance.NowMap(); } }
-
-    static T Obj<T>(int map, int idx) where T : Component { return StageManager.instance.map[map].objItem[idx].GetComponent<T>(); }
-
-    static GO_Character[] Squad() { return Enumerable.Range(0, HeroManager.instance.AllCount()).Select(i => HeroManager.instance.GetHero(i)).ToArray(); }
-
-    /// <summary>The host's tap on an object or a spot of the screen, then the given seconds of play.</summary>
-    static void Tap(string what, float wait) { Program.Run("tap " + what); Wait(wait); }
-
-    static string OnScreen(Vector2 world) { Vector2 p = Camera.main.WorldToScreenPoint(world); return p.x + "," + p.y; }
 
     [Fact]
     public void NormalStageBringsTheDeckOutOfTheStartRoomAndRecordsTheTry()
@@ -86,11 +71,7 @@ public class StagePlayTests : GameFixture
     [Fact]
     public void StageZeroOneIsWonByTheSquadsFightsAndTapsOnItsDoorCageAndGate()
     {
-        PlayerPrefs.SetInt("First", 1);
-        Load("Intro");
-        Program.Call("Intro", "Checking");
-        Program.Call("Intro", "GoLobby");
-        Wait(2f);
+        Lobby();
         int hearts = UData_Info.main.Heart, gold = UData_Info.main.Gold;
         Program.Call("StageDescription", "PanelOn", "0", "1");
         Program.Call("StageDescription", "Btn_Start");
