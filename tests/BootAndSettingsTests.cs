@@ -40,6 +40,7 @@ public class BootAndSettingsTests : GameFixture
         Boot();
 
         Assert.Equal("NewLobby", Engine.ActiveScene);
+        Assert.Equal(1, PlayerPrefs.GetInt("GLogin", 0));
         Assert.Contains("Text_Lv: 1", Program.Texts());
         Assert.True(title.introAudio.isPlaying);
         Assert.True(SoundManager.instance.source[0].isPlaying);

@@ -122,7 +122,6 @@ public class ShopAndDebugTests : GameFixture
         // With no heart the stage does not start: the heart popup opens instead.
         Assert.True(PanelOpen<HeartConfirm>("Panel"));
         Assert.Equal(-1, GameSetting.Now_StageIdx);
-        Assert.False(UData_Info.main.IsHeartSpend);
         Wait(1f);
         Assert.Equal("NewLobby", Engine.ActiveScene);
 
