@@ -1,10 +1,10 @@
 /*
  * Playing a stage through the host's taps, drags and waits, from the lobby's start button to the
  * victory screen: the squad coming out of the start room, a tap on the floor that moves it, a
- * skill dragged onto the field, stage 0-1 fought by the squad itself and left through its door,
- * its cage and its gate (stars per mission, the first clear's bonus, the heart kept), the
- * tutorial chain 0-1 to 0-3 with its hands, each stage won, and the first-time popup of an item
- * from a box.
+ * skill dragged onto the field, stage 0-1 fought by the squad itself after its tutorial hand and
+ * left through its door (the last room's gate toured with the game stopped), its cage and its
+ * gate (stars per mission, the first clear's bonus, the heart kept), the tutorial chain 0-1 to
+ * 0-3 with its hands, each stage won, and the first-time popup of an item from a box.
  */
 using System.Linq;
 using UnityEngine;
@@ -79,13 +79,39 @@ public class StagePlayTests : GameFixture
         Program.Call("LUI_TopInfo", "Refresh_Heart");
         Wait(2f);
 
+        // The tutorial hand holds the game: a tap beside its spot does nothing, one on it walks the
+        // squad there and lets the game run.
+        var hand = Obj<OBJ_UI_Touch>(0, 3);
+        Vector2 spot = hand.transform.position, hero = HeroManager.instance.GetHeroPosition(0);
+        Assert.Equal(0f, Time.timeScale);
+        Tap(OnScreen(new Vector2(-2, -2)), 1f);
+        Assert.Equal(0f, Time.timeScale);
+        Assert.True(hand.gameObject.activeSelf);
+        Tap("OBJ_UI_Touch", 1f);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.False(hand.gameObject.activeSelf);
+        Assert.True(Vector2.Distance(HeroManager.instance.GetHeroPosition(0), spot) < Vector2.Distance(hero, spot) - 1f);
+
         // The first room falls to the squad's own blows, which cost it health, and its door opens.
-        Tap("OBJ_UI_Touch", 20f);
+        Wait(19f);
         Assert.Equal(2, GamePlayLog.KillMonster);
         Assert.Contains(Squad(), h => h.isActive && h.go_State.Hp < h.go_State.MaxHp);
         Assert.Equal(EventObjState.On, Obj<OBJ_Door>(0, 1).eState);
-        Tap("OBJ_Door", 5f);
+
+        // Through the door, the last room's first sight stops the game while the camera tours its
+        // gate and comes back.
+        Program.Run("tap OBJ_Door");
+        for (int i = 0; i < 300 && GameSetting.nowMap != 1; i++) Wait(Program.FrameTime);
+        Wait(0.1f);
         Assert.Equal(1, GameSetting.nowMap);
+        var cam = MonoSingleton<CameraManager>.instance;
+        Assert.True(cam.isStopCamera && GameSetting.IsGameStop);
+        Assert.Equal(0f, Time.timeScale);
+        Wait(1.5f);
+        Assert.Equal((Vector2)Object.FindObjectOfType<OBJ_EndPoint>().transform.position, (Vector2)cam.thisTrans.position);
+        Wait(2.5f);
+        Assert.False(cam.isStopCamera || GameSetting.IsGameStop);
+        Assert.Equal(1f, Time.timeScale);
         Assert.True(SavePoint.instance.isSaved);
         Assert.Same(Obj<OBJ_Door>(1, 0), SavePoint.instance.OutDoor);
         Assert.All(Squad(), h => Assert.True(h.isShow));
@@ -145,23 +171,6 @@ public class StagePlayTests : GameFixture
         Program.Call("VictoryManager", "Btn_Next");
         Wait(1f);
         Assert.Contains("NewLobby", Engine.LoadedScenes);
-    }
-
-    [Fact]
-    public void TutorialHandHoldsTheFirstStageUntilItsSpotIsTapped()
-    {
-        Play(0, 1);
-        var hand = Obj<OBJ_UI_Touch>(0, 3);
-        Vector2 spot = hand.transform.position, hero = HeroManager.instance.GetHeroPosition(0);
-        Assert.Equal(0f, Time.timeScale);
-        Tap(OnScreen(new Vector2(-2, -2)), 1f);
-        Assert.Equal(0f, Time.timeScale);
-        Assert.True(hand.gameObject.activeSelf);
-
-        Tap("OBJ_UI_Touch", 1f);
-        Assert.Equal(1f, Time.timeScale);
-        Assert.False(hand.gameObject.activeSelf);
-        Assert.True(Vector2.Distance(HeroManager.instance.GetHeroPosition(0), spot) < Vector2.Distance(hero, spot) - 1f);
     }
 
     [Fact]
