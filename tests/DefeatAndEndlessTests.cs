@@ -161,7 +161,6 @@ public class DefeatAndEndlessTests : GameFixture
     {
         UnlimitedRun();
         Program.Call("UDG_Levelup", "Open");
-        Assert.Equal(5, UnlimitedData.instance.GetMonsSoul());
         UDG_UInfo.instance.GainSoul(1000);
         // The soul bonus row: 60 + 120 + 180 + 240 + 300 souls; the sixth level, at 360, is refused.
         for (int i = 0; i < 6; i++) Program.Call("UDG_LeveupItem[4]", "Btn_Upgrade");
@@ -169,7 +168,12 @@ public class DefeatAndEndlessTests : GameFixture
         Assert.Contains("Text_soul: 100", Program.Texts());
         Assert.Contains("Text_Number: 5/25", Program.Texts());
         Assert.Contains("Text_Price: 360", Program.Texts());
-        Assert.Equal(6, UnlimitedData.instance.GetMonsSoul());
+
+        // The squad's kills on the first floor drop their souls, 6 a monster with the bonus (5
+        // without), which the top bar counts once they are picked up.
+        Wait(10f);
+        Assert.True(GamePlayLog.KillMonster > 0);
+        Assert.Contains("Text_soul: " + (100 + 6 * GamePlayLog.KillMonster), Program.Texts());
     }
 
     [Fact]
@@ -196,32 +200,23 @@ public class DefeatAndEndlessTests : GameFixture
     }
 
     [Fact]
-    public void AReachedFloorsRowPaysItsReward()
+    public void FloorRewardsArePaidInOrderOnceEachAndOnlyOnceTheFloorIsReached()
     {
         Lobby();
-        UData_Stage.main.UnDG.SetClear(100, 12);
-        Program.Call("Unlimited_Reward", "Open");
-        int gold = UData_Info.main.Gold;
-        Assert.Contains("Text_Left: Floor 20", Program.Texts());
-        // Two taps on the first row.
-        Program.Call("UDG_RewardItem", "GetReward");
-        Program.Call("UDG_RewardItem", "GetReward");
-        Assert.Equal(gold + 500, UData_Info.main.Gold);
-        Assert.Equal(1, UData_Stage.main.UnDG.RewardIdx);
-    }
-
-    [Fact]
-    public void FloorRewardsArePaidInOrderAndOnlyOnceTheFloorIsReached()
-    {
-        Lobby();
-        var rewards = Unlimited_Reward.instance.RewardFloor_Past;
         UData_Stage.main.UnDG.SetClear(0, 25);
+        Program.Call("Unlimited_Reward", "Open");
         int gold = UData_Info.main.Gold, gem = UData_Info.main.Gem;
+        Assert.Contains("Text_Left: Floor 20", Program.Texts());
 
-        Assert.False(UData_Stage.main.UnDG.GetReward(rewards[1], 1));
-        Assert.True(UData_Stage.main.UnDG.GetReward(rewards[0], 0));
-        Assert.True(UData_Stage.main.UnDG.GetReward(rewards[1], 1));
-        Assert.False(UData_Stage.main.UnDG.GetReward(rewards[2], 2));
+        // Taps on the rows: the second before the first pays nothing, the first pays once for two
+        // taps, then the second; the third's floor 30 is not reached.
+        Program.Call("UDG_RewardItem[1]", "GetReward");
+        Assert.Equal(gem, UData_Info.main.Gem);
+        Program.Call("UDG_RewardItem[0]", "GetReward");
+        Program.Call("UDG_RewardItem[0]", "GetReward");
+        Assert.Equal(gold + 500, UData_Info.main.Gold);
+        Program.Call("UDG_RewardItem[1]", "GetReward");
+        Program.Call("UDG_RewardItem[2]", "GetReward");
         Assert.Equal(gold + 500, UData_Info.main.Gold);
         Assert.Equal(gem + 10, UData_Info.main.Gem);
         Assert.Equal(2, UData_Stage.main.UnDG.RewardIdx);
