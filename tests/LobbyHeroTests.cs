@@ -192,6 +192,28 @@ public class LobbyHeroTests : GameFixture
         Assert.Equal("Text_count: 4/4", DeckCount());
     }
 
+    [Fact]
+    public void TheDeckTutorialTakesTheFreeRecruitOntoTheEmptySlot()
+    {
+        Lobby();
+        for (int st = 1; st <= 4; st++) MonoSave<UData_Stage>.main.ClearStage(0, st, 3);
+        MonoSave<UData_Stage>.main.SetCheckingNewNOld();
+        Load("NewLobby");
+        Wait(4f);
+        // Only a kind new to the deck fits the empty slot, so the prison offers none of the deck's kinds.
+        Assert.DoesNotContain(Heroes.Items, h => h.IsBattleDeck() && HeroBaseInfo.instance.GetInfo(h.GetHeroIdx()).ReleaseTeamLevel <= Info.GetTeamLevel());
+        // Each LobbyTutorial.CompleteAction is the click of the button the hand points at.
+        foreach (var line in new[] { "MainButtons.ShowPrison", "LobbyTutorial.CompleteAction", "PrisonManager.Btn_PrisonSave_0",
+            "LobbyTutorial.CompleteAction", "PrisonBreaken.Broken", "PrisonBreaken.EndBroken", "wait 2", "PrisonBreaken.Btn_Close",
+            "MainButtons.ShowHeroes", "LobbyTutorial.CompleteAction", "wait 1" }) Program.Run(line);
+        Assert.Equal(TutorialType.DeckItem_Drag, LobbyTutorial.instance.GetNowType());
+        var recruit = Heroes.Items.Last();
+        Program.Run("drag DeckItem[" + System.Array.FindIndex(MonoSingleton<MyDeck>.instance.Items, c => c.HeroData == recruit) + "] BattleDeckItem[3]");
+        Assert.True(recruit.IsBattleDeck());
+        Assert.Equal("Text_count: 4/4", DeckCount());
+        Assert.Equal(TutorialType.LB_Btn_Heros_Close, LobbyTutorial.instance.GetNowType());
+    }
+
     static UData_Hero_Item OpenInfo(UData_Hero_Item hero = null)
     {
         OpenHeroList();

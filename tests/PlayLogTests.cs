@@ -15,11 +15,11 @@ public class PlayLogTests : GameFixture
 
         Assert.True(GameSetting.isGaming);
         Assert.Equal(MissionType.M6_MonsKill, GameSetting.Missions[1].GetType());
-        // Team level 1 releases heroes 0 to 4 of the ten.
+        // Team level 1 releases heroes 3 to 5 of the ten.
         Assert.Equal(9, GameSetting.SaveHeroListCount);
         var prison = new GameObject("Prison").AddComponent<OBJ_Prison>();
         for (int i = 0; i < 30; i++)
-            Assert.InRange(prison.GetSaveHero().Idx, 0, 4);
+            Assert.InRange(prison.GetSaveHero().Idx, 3, 5);
     }
 
     [Fact]
