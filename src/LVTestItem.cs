@@ -43,11 +43,9 @@ public class LVTestItem : MonoBehaviour {
 
 		HeroState state = data.GetThisHeroState ();
 		float ratio = state.GetHopeCpToRatio(data.Cp, data.GetThisHeroCorrenctionCP(), data.SpecialOption);
-		// A level of 2 with a ratio of 0.456 gives 2000 + 45 = 2045; levels of zero or below are
-		// treated as 1.
-		int reallyCp = (1000 * _lv) + (int)(ratio * 100);
-
-		Hero = new UData_Hero_Item (data.HeroIdx, reallyCp, data.SpecialOption);
+		// Stored as a prison recruit is, with its grade: a ratio of 1.2345 gives 12345. The hero's
+		// level follows from that power, so _lv is not used.
+		Hero = new UData_Hero_Item (data.HeroIdx, (int)(ratio * UData_Hero.vUnit), data.Grade, data.SpecialOption);
 
 		Text_Cp.text = Hero.GetCp ().ToString();
 

@@ -86,7 +86,7 @@ public class LvTest_StageManager : MonoSingleton<LvTest_StageManager>
 		{
 			if(LvTestChose.instance.Items[i].isUse)
 			{
-				MonoSave<UData_Hero>.main.Items.Add(new UData_Hero_Item(LvTestChose.instance.Items[i].Hero.GetHeroIdx(), LvTestChose.instance.Items[i].Hero.GetValue(), LvTestChose.instance.Items[i].Hero.GetSpecialState()));
+				MonoSave<UData_Hero>.main.Items.Add(new UData_Hero_Item(LvTestChose.instance.Items[i].Hero.GetHeroIdx(), LvTestChose.instance.Items[i].Hero.GetValue(), LvTestChose.instance.Items[i].Hero.grade, LvTestChose.instance.Items[i].Hero.GetSpecialState()));
 				MonoSave<UData_Hero>.main.Items[MonoSave<UData_Hero>.main.Items.Count - 1].SetBattleDeck(true);
 			}
 		}

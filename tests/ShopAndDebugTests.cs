@@ -274,15 +274,17 @@ public class ShopAndDebugTests : GameFixture
             PlayerPrefs.SetInt("TestStage2", 4); // the last stage tried, shown again; 0-4 takes the deck
             Load("LvTestLobby");
             WaitFor(() => LvTestChose.instance.Items.Any(i => i.isUse));
+            // The squad's total power ("합계 전투력") as the lobby shows it.
+            Assert.Matches("합계 전투력 : [1-9]", Program.Texts().First(t => t.StartsWith("Text_Desc: ")));
             Program.Call("LvTest_StageManager", "StartStage");
             WaitFor(() => Engine.ActiveScene == "Stage");
             map = GameSetting.mapXmlData;
         });
         Assert.Equal("Stage", Engine.ActiveScene);
         Assert.Equal(File.ReadAllText(Path.Combine(Stages, "Map_0_4.xml")), map);
-        // Team level 1: three heroes replace the saved list, all in the battle deck.
+        // Team level 1: three heroes replace the saved list, all in the battle deck, with their levels.
         Assert.Equal(3, UData_Hero.main.Items.Count);
-        Assert.All(UData_Hero.main.Items, h => Assert.True(h.IsBattleDeck()));
+        Assert.All(UData_Hero.main.Items, h => Assert.True(h.IsBattleDeck() && h.level > 0));
         Assert.Equal(3, MonoSingleton<HeroManager>.instance.AllCount());
 
         Program.Call("GameManager", "GoHome");
