@@ -5,7 +5,7 @@
  * stage result held in UData_Stage to decide whether to run a tutorial or open a rating prompt or
  * offer. That check runs only when pending stars will not cause a level up. Other lobby code calls
  * the public Refresh_ methods after changing saved values, and Checking_LevelUp after stars are
- * consumed.
+ * consumed. Start also checks the weekly return bonus (UData_Info.CheckingDayBonusGem).
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -90,6 +90,9 @@ public class LUI_TopInfo : MonoSingleton<LUI_TopInfo> {
 		StartCoroutine (IERefresh_Heart ());
 
 		SetUnlimitedHeart ();
+
+		// The weekly return bonus: its static guard keeps it to one check a launch.
+		MonoSave<UData_Info>.main.CheckingDayBonusGem ();
 
 		//Tutorial
 		int newStage = MonoSave<UData_Stage>.main.GetCheckingNew ();
