@@ -14,7 +14,8 @@
  * named as a prefab, is a prefab: out of the running scene, only its copies live. "@under":
  * "Type.field" puts the component inside that root's panel, closed at load, or an array element
  * inside the object that field holds (a slot in its grid); "@as": "Type.field" makes the
- * component's own object that root's field, closed at load.
+ * component's own object that root's field, closed at load. A plug-in's component (a room's
+ * PolyNav2D) is named under a GameObject as the engine's are.
  */
 using System;
 using System.Collections;
@@ -154,15 +155,15 @@ public static class SceneValues
     }
 
     /// <summary>
-    /// A json object under a GameObject: its components by type name (the game's or the engine's,
-    /// on the object itself, added if absent), "activeSelf", "layer", and any other key a child
-    /// of that name (found, or created), described the same way.
+    /// A json object under a GameObject: its components by type name (the game's, the engine's or a
+    /// plug-in's, on the object itself, added if absent), "activeSelf", "layer", and any other key a
+    /// child of that name (found, or created), described the same way.
     /// </summary>
     static void Describe(GameObject go, JsonElement v, Component owner)
     {
         foreach (JsonProperty p in v.EnumerateObject())
         {
-            Type c = typeof(MonoSingleton<>).Assembly.GetType(p.Name) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + p.Name);
+            Type c = typeof(MonoSingleton<>).Assembly.GetType(p.Name) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + p.Name) ?? typeof(GameObject).Assembly.GetType(p.Name);
             if (c != null && typeof(Component).IsAssignableFrom(c)) Fill(go.GetComponent(c) ?? go.AddComponent(c), p.Value, owner, false);
             else if (p.Name == "activeSelf") go.SetActive(p.Value.GetBoolean());
             else if (p.Name == "layer") go.layer = p.Value.GetInt32();
