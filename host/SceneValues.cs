@@ -11,16 +11,19 @@
  * controller's clips and their events), each on the object itself; "activeSelf": false leaves a
  * prefab inactive, so that its copies wake only when shown; "layer" sets its layer; any other key
  * is a child of that name, described the same way. An object given components or children, or
- * named as a prefab, is a prefab: out of the running scene, only its copies live. "@under":
- * "Type.field" puts the component inside that root's panel, closed at load, or an array element
- * inside the object that field holds (a slot in its grid); "@as": "Type.field" makes the
- * component's own object that root's field, closed at load.
+ * named as a prefab, is a prefab: out of the running scene, only its copies live. A component
+ * made for an array element may name engine components of its own object by type (an Animator
+ * with its clips, whose events then reach it). "@under": "Type.field" puts the component inside
+ * that root's panel, closed at load, or an array element or a reference inside the object that
+ * field holds (a slot in its grid; a text in its element's inner panel), its own holder first;
+ * "@as": "Type.field" makes the component's own object that root's field, closed at load.
  */
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text.Json;
@@ -68,12 +71,12 @@ public static class SceneValues
     /// <summary>
     /// "@under": "Type.field": the component sits inside the object that root's field holds; for a
     /// root component that is a panel, closed at load; for an array element, its place as it is
-    /// (a slot in a grid).
+    /// (a slot in a grid). A holder that the component sits in comes first (its element's own).
     /// </summary>
     static void Under(Component component, string path, bool close)
     {
         string[] p = path.Split('.');
-        foreach (GameObject g in Engine.AllObjects())
+        foreach (GameObject g in Engine.AllObjects().OrderByDescending(g => component.transform.IsChildOf(g.transform)))
             foreach (Component c in g.GetComponents<Component>())
             {
                 FieldInfo f = c.GetType().Name == p[0] ? c.GetType().GetField(p[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) : null;
@@ -117,7 +120,7 @@ public static class SceneValues
     {
         if (typeof(UnityEngine.Object).IsAssignableFrom(type))
         {
-            object o = (current as UnityEngine.Object) != null ? current : Blank(type, type.Name, owner);
+            object o = (current as UnityEngine.Object) != null ? current : Blank(type, type.Name, owner, v);
             if (v.ValueKind != JsonValueKind.Object) return o;
             JsonElement under;
             if (!(o is GameObject)) Fill(o, v, owner, false);
@@ -170,12 +173,22 @@ public static class SceneValues
         }
     }
 
-    /// <summary>A blank stand-in for missing art or a prefab, kept under the owner so it lives as long as the owner.</summary>
-    static UnityEngine.Object Blank(Type type, string name, Component owner)
+    /// <summary>
+    /// A blank stand-in for missing art or a prefab, kept under the owner so it lives as long as the
+    /// owner. A component's values that name engine components by type put them on its object
+    /// before it grows, so that its references to them are its own.
+    /// </summary>
+    static UnityEngine.Object Blank(Type type, string name, Component owner, JsonElement values = default(JsonElement))
     {
         if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
         {
             GameObject go = Engine.Placeholder(owner, name);
+            if (type != typeof(GameObject) && values.ValueKind == JsonValueKind.Object)
+                foreach (JsonProperty p in values.EnumerateObject())
+                {
+                    Type part = typeof(GameObject).Assembly.GetType("UnityEngine." + p.Name);
+                    if (part != null && typeof(Component).IsAssignableFrom(part)) Fill(go.AddComponent(part), p.Value, owner, false);
+                }
             return type == typeof(GameObject) ? go : (UnityEngine.Object)go.GetComponent(type);
         }
         UnityEngine.Object o = (UnityEngine.Object)Activator.CreateInstance(type, true);
