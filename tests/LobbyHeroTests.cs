@@ -35,9 +35,11 @@ public class LobbyHeroTests : GameFixture
         Program.Call("StageComposition", "SCRight_Btn");
         Assert.Equal(1, UData_Stage.LastSelectedChapter);
         Assert.True(Shown("CHAPTER 2"));
-        Program.Call("StageComposition", "SCRight_Btn");
-        Assert.Equal(1, UData_Stage.LastSelectedChapter);
-        Program.Call("StageComposition", "SCLeft_Btn");
+        // On to the table's last chapter (3), where a further step stays.
+        for (int i = 0; i < 3; i++) Program.Call("StageComposition", "SCRight_Btn");
+        Assert.Equal(3, UData_Stage.LastSelectedChapter);
+        Assert.True(Shown("CHAPTER 4"));
+        for (int i = 0; i < 3; i++) Program.Call("StageComposition", "SCLeft_Btn");
         Assert.True(Shown("CHAPTER 1"));
 
         // A locked stage only shakes; an open one shows its description.

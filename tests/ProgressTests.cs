@@ -1,6 +1,7 @@
 /*
- * Progress by play: the last stage of the table won with three stars by the squad's own fights and
- * the host's taps, whose stars lift the team to level 3 in the lobby, which opens the endless mode.
+ * Progress by play: the last stage of chapter 1 (1-3) won with three stars by the squad's own fights
+ * and the host's taps, whose stars lift the team to level 3 in the lobby, which opens the endless
+ * mode; then the first clear of 2-1, the first stage of a later chapter, opens the remove-ads offer.
  */
 using System.Reflection;
 using UnityEngine;
@@ -61,5 +62,27 @@ public class ProgressTests : GameFixture
         Assert.Equal("Stage", Engine.ActiveScene);
         Assert.Equal(GameType.Unlimited, GameSetting.gameType);
         Assert.Contains("Text_Dungeon: Floor 1", Program.Texts());
+    }
+
+    [Fact]
+    public void FirstClearOfChapterTwosFirstStageOpensTheRemoveAdsOffer()
+    {
+        // Chapters 0 and 1 cleared with three stars a stage (27, level 3) and the lobby tutorials done.
+        PlayerPrefs.SetInt("First", 1);
+        PlayerPrefs.SetInt("tValue", 4);
+        Load("Intro");
+        Program.Call("Intro", "Checking");
+        Load("Resources", true);
+        foreach (var s in new[] { 1, 2, 3, 4, 5, 6, 101, 102, 103 }) UData_Stage.main.ClearStage(s / 100, s % 100, 3);
+        UData_Stage.main.SetCheckingNewNOld();
+        Load("NewLobby");
+        Wait(1f);
+
+        Host("StageDescription.PanelOn 2 1", "StageDescription.Btn_Start", "wait 20", "tap OBJ_EndPoint", "wait 8");
+        Assert.Equal(3, UData_Stage.main.GetStage(2, 1).Star);
+        // 30 stars stay short of level 4, so back in the lobby the ad removal is offered.
+        Host("VictoryManager.Btn_Next", "wait 6");
+        Assert.True(MonoSingleton<RecommendedManager>.instance.isShow);
+        Assert.Contains("Text_Item: Remove Ads", Program.Texts());
     }
 }
