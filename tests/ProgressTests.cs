@@ -1,7 +1,8 @@
 /*
- * Progress by play: the earlier stages seeded as cleared, the last stage of the table won with three
- * stars by the squad's own fights and the host's taps, whose stars lift the team to level 3 in the
- * lobby, which shows the endless mode's button.
+ * Progress by play: the earlier stages seeded as cleared, the last stage of chapter 1 (1-3) won
+ * with three stars by the squad's own fights and the host's taps, whose stars lift the team to
+ * level 3 in the lobby, which shows the endless mode's button; then the first clear of 2-1, the
+ * first stage of a later chapter, opens the remove-ads offer.
  */
 using System.Reflection;
 using UnityEngine;
@@ -29,7 +30,7 @@ public class ProgressTests : GameFixture
     }
 
     [Fact]
-    public void WinningTheLastStageWithThreeStarsRaisesTheTeamToLevelThreeWhichShowsTheEndlessButton()
+    public void WinningTheLastStageOfChapterOneWithThreeStarsRaisesTheTeamToLevelThreeWhichShowsTheEndlessButton()
     {
         // The first eight stages cleared with three stars each and their stars seen in the lobby.
         Lobby(() =>
@@ -54,5 +55,24 @@ public class ProgressTests : GameFixture
         Assert.Equal(27, UData_Stage.main.GetAllStar());
         Assert.Contains("Text_Lv: 3", Program.Texts());
         Assert.True(EndlessButtonShown());
+    }
+
+    [Fact]
+    public void FirstClearOfChapterTwosFirstStageOpensTheRemoveAdsOffer()
+    {
+        // Chapters 0 and 1 cleared with three stars a stage (27, level 3) and the lobby tutorials done.
+        PlayerPrefs.SetInt("tValue", 4);
+        Lobby(() =>
+        {
+            foreach (var s in new[] { 1, 2, 3, 4, 5, 6, 101, 102, 103 }) UData_Stage.main.ClearStage(s / 100, s % 100, 3);
+            UData_Stage.main.SetCheckingNewNOld();
+        });
+
+        Host("StageDescription.PanelOn 2 1", "StageDescription.Btn_Start", "wait 20", "tap OBJ_EndPoint", "wait 8");
+        Assert.Equal(3, UData_Stage.main.GetStage(2, 1).Star);
+        // 30 stars stay short of level 4, so back in the lobby the ad removal is offered.
+        Host("VictoryManager.Btn_Next", "wait 6");
+        Assert.True(MonoSingleton<RecommendedManager>.instance.isShow);
+        Assert.Contains("Text_Item: Remove Ads", Program.Texts());
     }
 }
