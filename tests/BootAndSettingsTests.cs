@@ -118,29 +118,36 @@ public class BootAndSettingsTests : GameFixture
         Assert.Equal(8, info.GetMaxBattleDeck(6));
     }
 
-    static LB_StageSelectBtn StageButton(int chapter, int stage)
-    {
-        return System.Array.Find(Object.FindObjectsOfType<LB_StageSelectBtn>(), b => b.ChapterIdx == chapter && b.StageIdx == stage);
-    }
-
     [Fact]
-    public void TheFirstLobbyTutorialLetsOnlyStageOneFourBeTapped()
+    public void LobbyTutorialsMoveOnOnlyByTapsWhereTheirHandPoints()
     {
         Lobby(() => { for (int st = 1; st <= 3; st++) UData_Stage.main.ClearStage(0, st, 3); UData_Stage.main.SetCheckingNewNOld(); });
         Wait(1f);
-        var tutorial = LobbyTutorial.instance;
-        Assert.True(tutorial.isTutorialOn);
-        Assert.Equal(TutorialType.Stage_1_4, tutorial.GetNowType());
+        Assert.Equal(TutorialType.Stage_1_4, LobbyTutorial.instance.GetNowType());
         Assert.True(EscapeKey.instance.isStop);
-        Assert.False(Object.FindObjectOfType<LB_Button>().interactable);
 
-        StageButton(0, 2).ThisTouch();
+        // Of the stage buttons only 0-4's, where the hand points, takes a tap: its panel opens.
+        Program.Run("StageComposition.ShowStageSelect");
+        Program.Run("tap LB_StageSelectBtn[1]");
         Assert.Equal(0, PlayerPrefs.GetInt("tValue", 0));
-        StageButton(0, 4).ThisTouch();
+        Program.Run("tap LB_StageSelectBtn[3]");
+        Assert.Contains("Text_Title: 1 - 4", Program.Texts());
         Assert.Equal(1, PlayerPrefs.GetInt("tValue", 0));
-        Assert.False(tutorial.isTutorialOn);
+        Assert.False(LobbyTutorial.instance.isTutorialOn);
         Assert.False(EscapeKey.instance.isStop);
-        Assert.True(Object.FindObjectOfType<LB_Button>().interactable);
+
+        // At team level 2 the prison tutorial: a tap on a lobby button the hand does not point at
+        // (disabled) does nothing; one on the prison button moves it on.
+        UData_Stage.main.ClearStage(0, 4, 3);
+        UData_Stage.main.SetCheckingNewNOld();
+        Load("NewLobby");
+        Wait(1f);
+        Assert.Equal(TutorialType.LB_Btn_Prison, LobbyTutorial.instance.GetNowType());
+        Program.Run("tap LB_Button[0]");
+        Assert.Equal(0, LobbyTutorial.instance.nowStep);
+        Program.Run("MainButtons.ShowPrison");
+        Program.Run("tap LB_Button[2]");
+        Assert.Equal(1, LobbyTutorial.instance.nowStep);
     }
 
     [Fact]

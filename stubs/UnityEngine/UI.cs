@@ -1,7 +1,8 @@
 /*
  * Plain stand-in for the Unity engine's UI: the graphics (Text, Image), Button with its onClick
  * event, InputField, the grid layout group and CanvasGroup, and UnityEvent. Nothing is drawn;
- * each keeps the values set on it, and a grid layout group places its children in its cells.
+ * each keeps the values set on it, a grid layout group places its children in its cells, and a
+ * click on an active, interactable button invokes its onClick.
  */
 using System;
 using System.Collections.Generic;
@@ -63,12 +64,18 @@ namespace UnityEngine.UI
         public Image image { get { return m_Image != null ? m_Image : (m_Image = GetComponent<Image>()); } set { m_Image = value; } }
     }
 
-    public class Button : Selectable
+    public class Button : Selectable, EventSystems.IPointerClickHandler
     {
         [Serializable]
         public class ButtonClickedEvent : Events.UnityEvent { }
 
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
+
+        /// <summary>A click on an active, interactable button invokes its onClick.</summary>
+        public virtual void OnPointerClick(EventSystems.PointerEventData eventData)
+        {
+            if (isActiveAndEnabled && interactable) onClick.Invoke();
+        }
     }
 
     public class InputField : Selectable
