@@ -9,8 +9,10 @@
  *                        main camera), delivered as the event system would: to the pointer handlers
  *                        of the object or its parents, or, when it takes none (a door, a cage), to
  *                        the frontmost input panel on screen (SceneTable.Panels)
+ *   tap x,y              a tap at that screen point, delivered to that input panel
  *   drag A B             press at A, move in steps to B and release; A and B are each Type[n] or a
- *                        screen point x,y
+ *                        screen point x,y; a press taken by no drag handler is released at B (a
+ *                        swipe on a panel)
  *   wait N               let N seconds of frames pass, 30 a second, in step with the clock, so
  *                        that replies from a server arrive as they would
  *   key Escape           press and release a key
@@ -157,7 +159,8 @@ public static class Program
                 if (hitA != hitB) Send<IPointerExitHandler>(Handler<IPointerExitHandler>(hitA), h => h.OnPointerExit(e));
                 Send<IBeginDragHandler>(drag, h => h.OnBeginDrag(e));
                 // A drag taken by another object than the press ends the press: no click follows.
-                if (press != drag) { Send<IPointerUpHandler>(press, h => h.OnPointerUp(e)); press = null; }
+                // With no drag handler, the press is released at the end (a swipe on a panel).
+                if (drag != null && press != drag) { Send<IPointerUpHandler>(press, h => h.OnPointerUp(e)); press = null; }
             }
             Send<IDragHandler>(drag, h => h.OnDrag(e));
             if (i == steps && hitA != hitB) Send<IPointerEnterHandler>(Handler<IPointerEnterHandler>(hitB), h => h.OnPointerEnter(e));

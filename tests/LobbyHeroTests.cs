@@ -30,21 +30,23 @@ public class LobbyHeroTests : GameFixture
     {
         Lobby();
         for (int st = 1; st <= 3; st++) MonoSave<UData_Stage>.main.ClearStage(0, st, 1);
+        // Its first tutorial done, the lobby takes swipes.
+        PlayerPrefs.SetInt("tValue", 1);
         Load("NewLobby");
+        // Swipes on the stage view: to the left, the next chapter (not past the last), then back.
         Program.Call("StageComposition", "ShowStageSelect");
-        Program.Call("StageComposition", "SCRight_Btn");
+        Program.Run("drag 900,360 300,360");
         Assert.Equal(1, UData_Stage.LastSelectedChapter);
         Assert.True(Shown("CHAPTER 2"));
-        Program.Call("StageComposition", "SCRight_Btn");
+        Program.Run("drag 900,360 300,360");
         Assert.Equal(1, UData_Stage.LastSelectedChapter);
-        Program.Call("StageComposition", "SCLeft_Btn");
+        Program.Run("drag 300,360 900,360");
         Assert.True(Shown("CHAPTER 1"));
 
-        // A locked stage only shakes; an open one shows its description.
-        var buttons = Object.FindObjectsOfType<LB_StageSelectBtn>().Where(b => b.ChapterIdx == 0).ToList();
-        buttons.First(b => b.StageIdx == 5).ThisTouch();
+        // A tap on a locked stage only shakes it; one on an open stage shows its description.
+        Program.Run("tap LB_StageSelectBtn[4]");
         Assert.False(Shown("1 - 5"));
-        buttons.First(b => b.StageIdx == 4).ThisTouch();
+        Program.Run("tap LB_StageSelectBtn[3]");
         Assert.True(Shown("1 - 4"));
     }
 
