@@ -21,23 +21,26 @@ public class LobbyHeroTests : GameFixture
     {
         Lobby();
         for (int st = 1; st <= 3; st++) MonoSave<UData_Stage>.main.ClearStage(0, st, 1);
+        // Its first tutorial done, the lobby takes swipes.
+        PlayerPrefs.SetInt("tValue", 1);
         Load("NewLobby");
+        // Swipes on the stage view: to the left, the next chapter (not past the last), then back.
         Program.Call("StageComposition", "ShowStageSelect");
-        Program.Call("StageComposition", "SCRight_Btn");
+        Program.Run("drag 900,360 300,360");
         Assert.Equal(1, UData_Stage.LastSelectedChapter);
         Assert.True(Shown("CHAPTER 2"));
-        // On to the table's last chapter (3), where a further step stays.
-        for (int i = 0; i < 3; i++) Program.Call("StageComposition", "SCRight_Btn");
+        // On to the table's last chapter (3), where a further swipe stays, and back.
+        for (int i = 0; i < 3; i++) Program.Run("drag 900,360 300,360");
         Assert.Equal(3, UData_Stage.LastSelectedChapter);
         Assert.True(Shown("CHAPTER 4"));
-        for (int i = 0; i < 3; i++) Program.Call("StageComposition", "SCLeft_Btn");
+        for (int i = 0; i < 3; i++) Program.Run("drag 300,360 900,360");
+        Assert.Equal(0, UData_Stage.LastSelectedChapter);
         Assert.True(Shown("CHAPTER 1"));
 
-        // A locked stage only shakes; an open one shows its description.
-        var buttons = Object.FindObjectsOfType<LB_StageSelectBtn>().Where(b => b.ChapterIdx == 0).ToList();
-        buttons.First(b => b.StageIdx == 5).ThisTouch();
+        // A tap on a locked stage only shakes it; one on an open stage shows its description.
+        Program.Run("tap LB_StageSelectBtn[4]");
         Assert.False(Shown("1 - 5"));
-        buttons.First(b => b.StageIdx == 4).ThisTouch();
+        Program.Run("tap LB_StageSelectBtn[3]");
         Assert.True(Shown("1 - 4"));
     }
 
@@ -195,10 +198,10 @@ public class LobbyHeroTests : GameFixture
         Wait(4f);
         // Only a kind new to the deck fits the empty slot, so the prison offers none of the deck's kinds.
         Assert.DoesNotContain(Heroes.Items, h => h.IsBattleDeck() && HeroBaseInfo.instance.GetInfo(h.GetHeroIdx()).ReleaseTeamLevel <= Info.GetTeamLevel());
-        // Each LobbyTutorial.CompleteAction is the click of the button the hand points at.
-        foreach (var line in new[] { "MainButtons.ShowPrison", "LobbyTutorial.CompleteAction", "PrisonManager.Btn_PrisonSave_0",
-            "LobbyTutorial.CompleteAction", "PrisonBreaken.Broken", "PrisonBreaken.EndBroken", "wait 2", "PrisonBreaken.Btn_Close",
-            "MainButtons.ShowHeroes", "LobbyTutorial.CompleteAction", "wait 1" }) Program.Run(line);
+        // Taps on the buttons the hand points at, each after its own method call.
+        foreach (var line in new[] { "MainButtons.ShowPrison", "tap LB_Button[2]", "wait 1", "PrisonManager.Btn_PrisonSave_0",
+            "tap LB_Button[9]", "PrisonBreaken.Broken", "PrisonBreaken.EndBroken", "wait 2",
+            "MainButtons.ShowHeroes", "tap LB_Button[0]", "wait 1" }) Program.Run(line);
         Assert.Equal(TutorialType.DeckItem_Drag, LobbyTutorial.instance.GetNowType());
         var recruit = Heroes.Items.Last();
         Program.Run("drag DeckItem[" + System.Array.FindIndex(MonoSingleton<MyDeck>.instance.Items, c => c.HeroData == recruit) + "] BattleDeckItem[3]");
