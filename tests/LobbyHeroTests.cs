@@ -29,6 +29,9 @@ public class LobbyHeroTests : GameFixture
         Program.Run("drag 900,360 300,360");
         Assert.Equal(1, UData_Stage.LastSelectedChapter);
         Assert.True(Shown("CHAPTER 2"));
+        // At the end of its slide the chapter swiped away from is hidden.
+        Wait(0.5f);
+        Assert.False(StageComposition.instance.Items[0].gameObject.activeSelf);
         // On to the table's last chapter (3), where a further swipe stays, and back.
         for (int i = 0; i < 3; i++) Program.Run("drag 900,360 300,360");
         Assert.Equal(3, UData_Stage.LastSelectedChapter);
