@@ -194,11 +194,12 @@ public class LobbyHeroTests : GameFixture
     [Fact]
     public void TheDeckTutorialTakesTheFreeRecruitOntoTheEmptySlot()
     {
-        Lobby();
-        for (int st = 1; st <= 4; st++) MonoSave<UData_Stage>.main.ClearStage(0, st, 3);
-        MonoSave<UData_Stage>.main.SetCheckingNewNOld();
-        Load("NewLobby");
-        Wait(4f);
+        Lobby(() =>
+        {
+            for (int st = 1; st <= 4; st++) MonoSave<UData_Stage>.main.ClearStage(0, st, 3);
+            MonoSave<UData_Stage>.main.SetCheckingNewNOld();
+        });
+        Wait(3f);
         // Only a kind new to the deck fits the empty slot, so the prison offers none of the deck's kinds.
         Assert.DoesNotContain(Heroes.Items, h => h.IsBattleDeck() && HeroBaseInfo.instance.GetInfo(h.GetHeroIdx()).ReleaseTeamLevel <= Info.GetTeamLevel());
         // Taps on the buttons the hand points at, each after its own method call.
