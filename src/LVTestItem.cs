@@ -37,10 +37,6 @@ public class LVTestItem : MonoBehaviour {
 		data = _data;
 		isUse = true;
 
-		if (_lv <= 0) {
-			_lv = 1;
-		}
-
 		HeroState state = data.GetThisHeroState ();
 		float ratio = state.GetHopeCpToRatio(data.Cp, data.GetThisHeroCorrenctionCP(), data.SpecialOption);
 		// Stored as a prison recruit is, with its grade: a ratio of 1.2345 gives 12345. The hero's

@@ -416,7 +416,8 @@ public class LvTestChose : MonoSingleton<LvTestChose>
         //용병단의 레벨 설정
         float newLevel = stage_CP / 38.857f;
         // Example: stage_CP 100 gives 2.57, or 3.57 at nowMoney 4. Each slot then draws from 3.07
-        // to 4.07 and truncates, so its level is 3 or 4.
+        // to 4.07 and truncates to 3 or 4, which SetItem no longer uses: a hero's level follows
+        // from its power.
         if (nowMoney == 4)
         {
             newLevel++;

@@ -88,7 +88,7 @@ public class SecretPlace : MonoSingleton<SecretPlace>
     void PlayBomb()
     {
         OBJ_Bomb bomb = map.objItem[Bomb].GetComponent<OBJ_Bomb>();
-        bomb.RelayGame(EventObjState.Active);
+        bomb.RelayGame(bomb.eState);
         bomb.SetState(EventObjState.Active);
     }
 

@@ -47,6 +47,18 @@ public class BootAndSettingsTests : GameFixture
         var reminders = UTNotifications.Manager.Instance.Scheduled;
         Assert.Equal(new[] { 999, 777 }, reminders.ConvertAll(n => n.Id).ToArray());
         Assert.Equal(6, (reminders[1].Trigger - reminders[0].Trigger).TotalDays, 3);
+
+        // The next launch, 164 h on, pays the return bonus once; the launch's second lobby does not.
+        Assert.DoesNotContain("Daily bonus gems : 100", string.Join("|", Program.Texts()));
+        Engine.Reset();
+        UData_Info.isDayBonusChecking = false;
+        UnbiasedTime.Instance.Offset = System.TimeSpan.FromHours(164);
+        Boot();
+        Assert.Contains("Daily bonus gems : 100", string.Join("|", Program.Texts()));
+        Assert.Equal(100, UData_Info.main.Gem);
+        Load("NewLobby");
+        Wait(1f);
+        Assert.Equal(100, UData_Info.main.Gem);
     }
 
     [Fact]
@@ -125,19 +137,6 @@ public class BootAndSettingsTests : GameFixture
         Assert.Equal(1, PlayerPrefs.GetInt("tValue", 0));
         Assert.False(LobbyTutorial.instance.isTutorialOn);
         Assert.False(EscapeKey.instance.isStop);
-
-        // At team level 2 the prison tutorial: a tap on a lobby button the hand does not point at
-        // (disabled) does nothing; one on the prison button moves it on.
-        UData_Stage.main.ClearStage(0, 4, 3);
-        UData_Stage.main.SetCheckingNewNOld();
-        Load("NewLobby");
-        Wait(1f);
-        Assert.Equal(TutorialType.LB_Btn_Prison, LobbyTutorial.instance.GetNowType());
-        Program.Run("tap LB_Button[0]");
-        Assert.Equal(0, LobbyTutorial.instance.nowStep);
-        Program.Run("MainButtons.ShowPrison");
-        Program.Run("tap LB_Button[2]");
-        Assert.Equal(1, LobbyTutorial.instance.nowStep);
     }
 
     [Fact]

@@ -72,6 +72,15 @@ public class DefeatAndEndlessTests : GameFixture
         Program.Run("tap OBJ_Door");
         Wait(5f);
         Assert.Equal(1, GameSetting.nowMap);
+
+        // The hero falls again; a second continue (now by an ad) drops the bomb again and frees it.
+        Wait(20f);
+        Assert.Equal(0, HeroManager.instance.AllCount());
+        Assert.True(Shown("ContinuBtns_Ad"));
+        Program.Run("GameOverManager.ContinuGame_Ad");
+        Wait(5f);
+        Assert.Equal(2, SavePoint.instance.RelayUse);
+        Assert.Equal(1, HeroManager.instance.AllCount());
     }
 
     [Fact]
@@ -114,6 +123,26 @@ public class DefeatAndEndlessTests : GameFixture
         Program.Call("ConfirmPopup", "Btn_Ok");
         Wait(2f);
         Assert.Equal(2, UData_Stage.main.Items[0][4].TryCount);
+
+        // A try that reached a second room stakes a heart, which its retry takes; with none left,
+        // the next such retry opens the heart panel instead.
+        UData_Info.main.Heart = 1;
+        for (int left = 1; left >= 0; left--)
+        {
+            Program.Call("OBJ_Door", "InDoorEnd");
+            Wait(0.5f);
+            Engine.PressKey(KeyCode.Escape);
+            Wait(0.1f);
+            Program.Call("StopUI", "RetryGame");
+            if (left == 0) break;
+            Assert.Contains("ContentText: Restart this stage? It uses 1 heart.", Program.Texts());
+            Program.Call("ConfirmPopup", "Btn_Ok");
+            Wait(2f);
+        }
+        Assert.Equal(0, UData_Info.main.Heart);
+        Assert.Equal(3, UData_Stage.main.Items[0][4].TryCount);
+        Assert.Contains("Text_Gem: 25", Program.Texts());
+        Program.Call("HeartConfirm", "Close");
 
         Engine.PressKey(KeyCode.Escape);
         Wait(0.1f);

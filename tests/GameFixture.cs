@@ -29,6 +29,8 @@ public abstract class GameFixture : IDisposable
         GameSetting.gameType = GameType.Base;
         GameSetting.mapXmlData = null;
         Delivery.heroDeliverys = null;
+        UData_Info.isDayBonusChecking = false;
+        UnbiasedTime.Instance.Offset = TimeSpan.Zero;
         UTNotifications.Manager.Instance.SetNotificationsEnabled(true);
         UTNotifications.Manager.Instance.CancelAllNotifications();
         SceneTable.Install();

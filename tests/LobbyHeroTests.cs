@@ -202,7 +202,11 @@ public class LobbyHeroTests : GameFixture
         Wait(3f);
         // Only a kind new to the deck fits the empty slot, so the prison offers none of the deck's kinds.
         Assert.DoesNotContain(Heroes.Items, h => h.IsBattleDeck() && HeroBaseInfo.instance.GetInfo(h.GetHeroIdx()).ReleaseTeamLevel <= Info.GetTeamLevel());
-        // Taps on the buttons the hand points at, each after its own method call.
+        // A tap on a lobby button the hand does not point at (disabled) does nothing; then taps on
+        // the buttons it points at, each after its own method call.
+        Assert.Equal(TutorialType.LB_Btn_Prison, LobbyTutorial.instance.GetNowType());
+        Program.Run("tap LB_Button[0]");
+        Assert.Equal(0, LobbyTutorial.instance.nowStep);
         foreach (var line in new[] { "MainButtons.ShowPrison", "tap LB_Button[2]", "wait 1", "PrisonManager.Btn_PrisonSave_0",
             "tap LB_Button[9]", "PrisonBreaken.Broken", "PrisonBreaken.EndBroken", "wait 2",
             "MainButtons.ShowHeroes", "tap LB_Button[0]", "wait 1" }) Program.Run(line);

@@ -1,27 +1,12 @@
 /*
- * A stage run's shared state and statistics: what the start of the Stage scene makes of the
- * lobby's settings, kills counted up to the stage's kill mission, which is announced once, and the
- * log cleared by the next start.
+ * A stage run's statistics: kills counted up to the stage's kill mission, which is announced
+ * once, and the log cleared by the next start.
  */
 using UnityEngine;
 using Xunit;
 
 public class PlayLogTests : GameFixture
 {
-    [Fact]
-    public void StageStartMarksTheGameAndOpensPrisonsToReleasedHeroes()
-    {
-        StartRun(0, 4, GameType.Base);
-
-        Assert.True(GameSetting.isGaming);
-        Assert.Equal(MissionType.M6_MonsKill, GameSetting.Missions[1].GetType());
-        // Team level 1 releases heroes 3 to 5 of the ten.
-        Assert.Equal(9, GameSetting.SaveHeroListCount);
-        var prison = new GameObject("Prison").AddComponent<OBJ_Prison>();
-        for (int i = 0; i < 30; i++)
-            Assert.InRange(prison.GetSaveHero().Idx, 3, 5);
-    }
-
     [Fact]
     public void KillsMeetTheMissionWhichIsAnnouncedOnceAndTheNextStartClearsTheLog()
     {

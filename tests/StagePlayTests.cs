@@ -17,7 +17,14 @@ public class StagePlayTests : GameFixture
     [Fact]
     public void NormalStageBringsTheDeckOutOfTheStartRoomAndRecordsTheTry()
     {
-        Play(0, 4);
+        Lobby();
+        Program.Call("StageDescription", "PanelOn", "0", "4");
+        Program.Call("StageDescription", "Btn_Start");
+        Assert.Equal(GameType.Base, GameSetting.gameType);
+        Assert.Equal(4, GameSetting.Now_StageIdx);
+        Assert.Equal(LoadSCData.GetItem(0, 4).missions[1].idx, GameSetting.Missions[1].idx);
+        Wait(4f);
+        Assert.Equal("Stage", Engine.ActiveScene);
         var hm = HeroManager.instance;
         Assert.Equal(Delivery.heroDeliverys.Count, hm.AllCount());
         Assert.True(hm.AllCount() > 0);
