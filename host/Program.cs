@@ -5,6 +5,7 @@
  *   Type.Method [args]   call a public method of a live component (a tap or an animation event);
  *                        Type[n].Method picks the n-th live component of that type (from 0);
  *                        a pointer-event argument is a tap at "x,y" (or at 0,0 when left out)
+ *                        (InputField[n].set_text value types into an input field)
  *   tap Type[n]          a tap on the screen where that object is shown (its position through the
  *                        main camera), delivered as the event system would: to the pointer handlers
  *                        of the object or its parents, or, when it takes none (a door, a cage), to

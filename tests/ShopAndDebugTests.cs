@@ -261,11 +261,11 @@ public class ShopAndDebugTests : GameFixture
         string map = null;
         WithStageServer(() =>
         {
-            PlayerPrefs.SetInt("TestStage2", 4); // the last stage tried, shown again; 0-4 takes the deck
             Load("LvTestLobby");
             WaitFor(() => LvTestChose.instance.Items.Any(i => i.isUse));
             // The squad's total power ("합계 전투력") as the lobby shows it.
             Assert.Matches("합계 전투력 : [1-9]", Program.Texts().First(t => t.StartsWith("Text_Desc: ")));
+            Program.Run("InputField[1].set_text 4"); // stage 4 typed in; 0-4 takes the deck
             Program.Call("LvTest_StageManager", "StartStage");
             WaitFor(() => Engine.ActiveScene == "Stage");
             map = GameSetting.mapXmlData;

@@ -78,7 +78,8 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable
     {
-        public string text = "";
+        /// <summary>The field's text; a property as in the engine, so the host's `InputField[n].set_text` types into it.</summary>
+        public string text { get; set; } = "";
     }
 
     public class LayoutGroup : MonoBehaviour
