@@ -116,10 +116,14 @@ public class AdmobManager : MonoBehaviour
 
 
     /// <summary>
-    /// Loads the next interstitial into the same object once the current one closes.
+    /// Loads the next interstitial into a new object once the current one closes.
     /// </summary>
     public void EventAdClose(object sender, EventArgs args)
     {
+        interstitial.OnAdClosed -= EventAdClose;
+        interstitial.Destroy();
+        interstitial = new InterstitialAd("YOUR_INTERSTITIAL_AD_UNIT_ID");
+        interstitial.OnAdClosed += EventAdClose;
         interstitial.LoadAd(CreateAdRequest());
     }
 

@@ -36,6 +36,7 @@ namespace GoogleMobileAds.Api
         public void LoadAd(AdRequest request) { }
         public void Show() { }
         public void Hide() { }
+        public void Destroy() { }
     }
 
     public class BannerView : AdView
