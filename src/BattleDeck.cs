@@ -53,6 +53,9 @@ public class BattleDeck : MonoSingleton<BattleDeck> {
                 useCount++;
             }
         }
+        for(int i = useCount; i < 8; i++) {
+            Items[i].Hide();
+        }
         Refresh(useCount);
     }
 
