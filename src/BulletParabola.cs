@@ -131,7 +131,9 @@ public class BulletParabola : MonoBehaviour {
         }
 
         float _NowDistance = Vector2.Distance(thisTrans.position, DestPos);
-        Vector3 _UpVec = HeightVec * _GoUpSpeed * Time.deltaTime;
+        // One frame's time at the 50 fps that LoadManager asks for, so the arc keeps the height it
+        // has there at any frame rate.
+        Vector3 _UpVec = HeightVec * _GoUpSpeed * 0.02f;
         // _FlyingRate is the share of distance still to go, about 1 at launch and 0 at the target.
         // Above 0.5, the child rises by subtracting the downward HeightVec, with a weight that
         // falls to zero at the midpoint, and it grows. Below 0.5, it is lowered with a rising
