@@ -74,7 +74,10 @@ public class GO_GroundTrap : GO
             if (TransitionTimeCode > TransitionTime)
             {
                 TransitionTimeCode = 0f;
-                SpriteNow -= 1;
+                if (SpriteNow > 0)
+                {
+                    SpriteNow -= 1;
+                }
                 thisSprRen.sprite = Sprites[SpriteNow];
                 if (SpriteNow == 0)
                 {
