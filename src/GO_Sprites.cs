@@ -27,7 +27,7 @@ public struct SpriteLayer
     /// </summary>
     public int GetDropLayerOrder()
     {
-        return layer * 1000 + order;
+        return SortingLayer.GetLayerValueFromID(layer) * 1000 + order;
     }
 }
 
@@ -135,7 +135,7 @@ public class GO_Sprites : MonoBehaviour
 
     /// <summary>
     /// When the object is disabled its coroutines stop, so the flag can stay set. Re-enabling then
-    /// repaints the base colour.
+    /// repaints the base colour and clears the flag.
     /// </summary>
     private void OnEnable()
     {
@@ -146,6 +146,7 @@ public class GO_Sprites : MonoBehaviour
             {
                 thisSprites[i].color = thisColor;
             }
+            isColorChanging = false;
         }
     }
 

@@ -72,6 +72,8 @@ namespace UnityEngine
 
         public static int NameToID(string name) { return Math.Max(0, Array.IndexOf(s_Names, name)); }
         public static string IDToName(int id) { return id >= 0 && id < s_Names.Length ? s_Names[id] : "<unknown layer>"; }
+        /// <summary>The layer's place in the stacking order; here the id is that place.</summary>
+        public static int GetLayerValueFromID(int id) { return id; }
     }
 
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
