@@ -47,12 +47,14 @@ public class HUnitGroup : MonoBehaviour
         Trans_Inner.localPosition = hero.innerTransLocalPos;
         Trans_Inner.localScale = Vector3.one;
         STrans_Hat = -1; 
-        int tmpCount = 0;
         for (int i = 0; i < hero.animDatas.Length; i++)
         {
-            // Layers with zero alpha are skipped and do not count toward tmpCount.
+            // Layers with zero alpha are skipped and their renderers turned off.
             if (hero.animDatas[i].color.a == 0)
+            {
+                sprites[i].enabled = false;
                 continue;
+            }
             sprites[i].sprite = hero.hgData[i].sprite;
             sprites[i].sortingOrder = hero.hgData[i].GetSpriteOrder();
             sprites[i].sortingLayerID = SortLayers.UI;
@@ -65,8 +67,6 @@ public class HUnitGroup : MonoBehaviour
                 STrans_Hat = i;
             }
             sprites[i].enabled = true;
-
-            tmpCount++;
         }
 
         CustomizeItem tmpItem = _item.GetUsedItem(HeroItemType.Hat);
@@ -96,9 +96,9 @@ public class HUnitGroup : MonoBehaviour
         Trans_Inner.localScale = new Vector3(1f / hero.orgScale.x, 1f / hero.orgScale.y, 1);
         pScale = Trans_Inner.localScale;
         Trans_Inner.position = Vector3.zero;
-        // Renderers from tmpCount onward are disabled so that parts left over from a previously
+        // Renderers past the hero's layers are disabled so that parts left over from a previously
         // shown hero do not remain visible.
-        for (int i = tmpCount; i < sprites.Length; i++)
+        for (int i = hero.animDatas.Length; i < sprites.Length; i++)
         {
             sprites[i].enabled = false;
         }
