@@ -20,6 +20,8 @@ public class HeartConfirm : MonoSingleton<HeartConfirm>
     [SerializeField]
     Animator thisAnim;
 
+    bool isOpen;
+
     void Awake()
     {
         // The shown price must match the 25 gems spent in Charge_Gem; change both together.
@@ -36,6 +38,7 @@ public class HeartConfirm : MonoSingleton<HeartConfirm>
             MonoSingleton<EscapeKey>.instance.AddAction(new EventDelegate(Close));
             MonoSingleton<LobbyManager>.instance.HideFieldAndBackground();
         }
+        isOpen = true;
         Panel.SetActive(true);
         thisAnim.Play(AnimHash.Show, 0, 0);
     }
@@ -43,6 +46,9 @@ public class HeartConfirm : MonoSingleton<HeartConfirm>
     {
         // Esc and field handling happen only outside a game, mirroring Open, so the two calls stay
         // paired.
+        if (!isOpen)
+            return;
+        isOpen = false;
         if (!GameSetting.isGaming)
         {
             MonoSingleton<EscapeKey>.instance.RemoveAction();

@@ -148,6 +148,18 @@ public class ShopAndDebugTests : GameFixture
         Program.Call("HeartConfirm", "Charge_Ad");
         Wait(0.5f);
         Assert.Equal(2, UData_Info.main.Heart);
+
+        // Opened over the stage panel for want of a heart, the popup closes once, so the back key
+        // then closes the stage panel instead of offering to quit.
+        UData_Info.main.Heart = 0;
+        Program.Call("StageDescription", "PanelOn", "0", "4");
+        Program.Call("StageDescription", "Btn_Start");
+        Program.Call("HeartConfirm", "Charge_Ad");
+        Wait(0.5f);
+        Assert.Equal(1, UData_Info.main.Heart);
+        Engine.PressKey(KeyCode.Escape);
+        Wait(0.1f);
+        Assert.False(PanelOpen<Endpopup>("Panel"));
     }
 
     [Fact]
