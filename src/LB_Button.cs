@@ -49,6 +49,7 @@ public class LB_Button : Button,  IPointerUpHandler, IPointerDownHandler, IPoint
 	}
 
 	void OnEnable() {
+		base.OnEnable();
 		// Resets the child's scale in case the button was disabled partway through an animation.
 		childTrans.localScale = Vector3.one;
 	}

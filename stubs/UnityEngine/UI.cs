@@ -60,6 +60,8 @@ namespace UnityEngine.UI
         Image m_Image;
         /// <summary>The graphic the button tints; by default the Image beside it.</summary>
         public Image image { get { return m_Image != null ? m_Image : (m_Image = GetComponent<Image>()); } set { m_Image = value; } }
+        /// <summary>The engine registers the selectable for navigation here; the stand-in has none.</summary>
+        protected virtual void OnEnable() { }
     }
 
     public class Button : Selectable, EventSystems.IPointerClickHandler
