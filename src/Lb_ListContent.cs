@@ -57,12 +57,17 @@ public class Lb_ListContent : MonoBehaviour
 
         yield return webRequest;
 
-        if (webRequest.isDone)
+        try
         {
-            Setup(webRequest);
+            if (webRequest.isDone)
+            {
+                Setup(webRequest);
+            }
         }
-
-        MonoSingleton<Test_LobbyManager>.instance.HideLoading();
+        finally
+        {
+            MonoSingleton<Test_LobbyManager>.instance.HideLoading();
+        }
     }
 
     void Setup(WWW webRequest)
