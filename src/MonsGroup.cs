@@ -11,6 +11,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Xml;
+using System.Globalization;
 
 public class MonsGroup : GO_EventObj
 {
@@ -352,7 +353,7 @@ public class MonsGroup : GO_EventObj
         for (int a = 0; a < Count; a++)
         {
             SetMember((Instantiate(GetMonsData.instance.GetItem(int.Parse(CharXmlNode.ChildNodes[a].Attributes["idx"].Value)).prefab)).
-                GetComponent<GO_Character>(), new Vector2(float.Parse(CharXmlNode.ChildNodes[a].Attributes["x"].Value), float.Parse(CharXmlNode.ChildNodes[a].Attributes["y"].Value)), _isContinue);
+                GetComponent<GO_Character>(), new Vector2(float.Parse(CharXmlNode.ChildNodes[a].Attributes["x"].Value, CultureInfo.InvariantCulture), float.Parse(CharXmlNode.ChildNodes[a].Attributes["y"].Value, CultureInfo.InvariantCulture)), _isContinue);
         }
     }
     /// <summary>
@@ -405,7 +406,7 @@ public class MonsGroup : GO_EventObj
     /// </summary>
     public void AddTroopMem(GO_Character mem)
     {
-        Vector2 dis = new Vector3(basePos.x, basePos.y) - mem.thisTrans.position;
+        Vector2 dis = mem.thisTrans.position - new Vector3(basePos.x, basePos.y);
         mem.thisTrans.SetParent(thisTrans);
 
         MemGOC.Add(mem);
@@ -669,7 +670,7 @@ public class MonsGroup : GO_EventObj
                     }
 
                     //  3. 전투가 중지된(잠시)후 다시 정상 루틴으로 돌아가할 수 있도록 현재 노드는 이전 노드로 되돌린다.
-                    NowNode--;
+                    if (!doOnce || NowNode > 0) NowNode--;
                     break;
                 }
             }
