@@ -7,6 +7,7 @@
  */
 using UnityEngine;
 using System.Xml;
+using System.Globalization;
 
 public class OBJ_ERune : GO_EventObj
 {
@@ -33,7 +34,7 @@ public class OBJ_ERune : GO_EventObj
             innerItem[i] = Instantiate(prefab).GetComponent<OBJ_ERuneInner>();
             // Each child needs numeric x and y attributes, which become the rune's local position
             // under this object.
-            innerItem[i].Init(this, new Vector2(float.Parse(_xmlItem.ChildNodes[i].Attributes["x"].Value), float.Parse(_xmlItem.ChildNodes[i].Attributes["y"].Value)));
+            innerItem[i].Init(this, new Vector2(float.Parse(_xmlItem.ChildNodes[i].Attributes["x"].Value, CultureInfo.InvariantCulture), float.Parse(_xmlItem.ChildNodes[i].Attributes["y"].Value, CultureInfo.InvariantCulture)));
         }
 
         idx = _idx;
