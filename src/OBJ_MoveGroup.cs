@@ -11,6 +11,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using System.Xml;
+using System.Globalization;
 
 public class OBJ_MoveGroup : GO_EventObj
 {
@@ -60,8 +61,8 @@ public class OBJ_MoveGroup : GO_EventObj
         for (int i = 1; i <= moveCount; ++i)
         {
             movePos.Add(new Vector2( 
-                    float.Parse(_xmlMove.ChildNodes[i - 1].Attributes["x"].Value), 
-                    float.Parse(_xmlMove.ChildNodes[i - 1].Attributes["y"].Value) )
+                    float.Parse(_xmlMove.ChildNodes[i - 1].Attributes["x"].Value, CultureInfo.InvariantCulture), 
+                    float.Parse(_xmlMove.ChildNodes[i - 1].Attributes["y"].Value, CultureInfo.InvariantCulture) )
                );
         }
 
@@ -72,8 +73,8 @@ public class OBJ_MoveGroup : GO_EventObj
         {
             moveInners[i] = Instantiate(prefab).GetComponent<OBJ_MoveInner>();
             moveInners[i].Init(thisTrans, new Vector2(
-                            float.Parse(_xmlItem.ChildNodes[i].Attributes["x"].Value), 
-                            float.Parse(_xmlItem.ChildNodes[i].Attributes["y"].Value) ));
+                            float.Parse(_xmlItem.ChildNodes[i].Attributes["x"].Value, CultureInfo.InvariantCulture), 
+                            float.Parse(_xmlItem.ChildNodes[i].Attributes["y"].Value, CultureInfo.InvariantCulture) ));
         }
 
         idx = _idx;
