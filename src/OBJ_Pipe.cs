@@ -32,8 +32,8 @@ public class OBJ_Pipe : GO_EventObj
     private int connectMap;
     private int connectIdx;
     /// <summary>
-    /// Found in Awake from the stage's map list. If the lookup fails it stays null, and the only
-    /// sign is a log message.
+    /// Found from the stage's map list on first use after Init. If the lookup fails it stays null,
+    /// a message is logged, and the heroes come back out at this pipe.
     /// </summary>
     private OBJ_Pipe connectPipe;
 
@@ -55,6 +55,7 @@ public class OBJ_Pipe : GO_EventObj
         idx = _idx;
         connectMap = _cMap;
         connectIdx = _cIdx;
+        connectPipe = null;
 
         eState = EventObjState.On;
         if (isActive == false)
@@ -68,6 +69,12 @@ public class OBJ_Pipe : GO_EventObj
 
     private void Awake()
     {
+        LinkPipe();
+        SetLook(eState);
+    }
+
+    private void LinkPipe()
+    {
         try
         {
             // Uses whatever connectMap and connectIdx hold when Awake runs. Any exception from a
@@ -77,9 +84,9 @@ public class OBJ_Pipe : GO_EventObj
         }
         catch
         {
+            connectPipe = null;
             Debug.Log("연결되지 않은 파이프가 있습니다. (Map : " + hereMap + ", Idx : " + idx + ")");
         }
-        SetLook(eState);
     }
 
     private void OnEnable()
@@ -104,6 +111,15 @@ public class OBJ_Pipe : GO_EventObj
 
     public void InPipeEnd()
     {
+        if (connectPipe == null)
+        {
+            LinkPipe();
+        }
+        if (connectPipe == null)
+        {
+            TouchCancel();
+            return;
+        }
         // Same-map transfer: no maps are swapped and the linked pipe only releases the heroes.
         if (connectMap == hereMap)
         {
