@@ -72,7 +72,7 @@ public class OBJ_SpiderWeb_Item : MonoBehaviour
             bool isCatch = false;
             for (int i = 0; i < count; i++)
             {
-                isCatch = SlowChar(cols[i].GetComponent<GO_Character>());
+                isCatch |= SlowChar(cols[i].GetComponent<GO_Character>());
             }
             if (isCatch)
             {
