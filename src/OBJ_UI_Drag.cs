@@ -7,6 +7,7 @@
  */
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 using UnityEngine;
 
@@ -50,8 +51,8 @@ public class OBJ_UI_Drag : GO_EventObj
         {
             // Child node i-1 becomes path point i. Values are read with float.Parse, so a missing
             // or non-numeric attribute throws.
-            movePos.Add(new Vector2(float.Parse(_xmlMove.ChildNodes[i - 1].Attributes["x"].Value), float.Parse(_xmlMove.ChildNodes[i - 1].Attributes["y"].Value)));
-            line.SetPosition(i, new Vector3(float.Parse(_xmlMove.ChildNodes[i - 1].Attributes["x"].Value), float.Parse(_xmlMove.ChildNodes[i - 1].Attributes["y"].Value),0));
+            movePos.Add(new Vector2(float.Parse(_xmlMove.ChildNodes[i - 1].Attributes["x"].Value, CultureInfo.InvariantCulture), float.Parse(_xmlMove.ChildNodes[i - 1].Attributes["y"].Value, CultureInfo.InvariantCulture)));
+            line.SetPosition(i, new Vector3(float.Parse(_xmlMove.ChildNodes[i - 1].Attributes["x"].Value, CultureInfo.InvariantCulture), float.Parse(_xmlMove.ChildNodes[i - 1].Attributes["y"].Value, CultureInfo.InvariantCulture),0));
         }
         // With no child nodes, arrCount is 1 and the hand only presses and lifts at its start.
         arrCount = movePos.Count;
