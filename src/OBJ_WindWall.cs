@@ -117,6 +117,7 @@ public class OBJ_WindWall : GO_EventObj
 
         Vector3 v = shapeModule.box;
         v.x = _wSize + 0.2f;
+        shapeModule.box = v;
 
 
         // Size 4 gives 12 slots, while size 11 would give 33 and is capped at 30.
