@@ -112,6 +112,8 @@ public class Obj_CameraFixed : GO_EventObj
             if (_time > Animtime)
                 break;
         }
+
+        coroutine = null;
     }
 
     IEnumerator IEUnCameraFixed()
@@ -153,6 +155,7 @@ public class Obj_CameraFixed : GO_EventObj
 
         // The camera is handed back only after the ease has finished.
         isZoomOut = false;
+        coroutine = null;
 
         MonoSingleton<CameraManager>.instance.UnCameraFixed();
     }
@@ -165,12 +168,13 @@ public class Obj_CameraFixed : GO_EventObj
 
     public override void On()
     {
-        // Any running ease is stopped first, and the zoom-in starts only if the camera is not
-        // already held.
+        // Any running ease is stopped first and the zoom-in is started again; once the zoom-in
+        // has finished and the camera is held, it is not repeated.
         if (coroutine != null)
         {
             StopCoroutine(coroutine);
             coroutine = null;
+            isZoomOut = false;
         }
 
         if (!isZoomOut)
