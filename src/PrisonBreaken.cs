@@ -161,6 +161,7 @@ public class PrisonBreaken : MonoBehaviour
         // When GetPull returns false, the screen closes without showing the buttons.
         if (!MonoSingleton<PrisonManager>.instance.GetPull())
         {
+            EscapeKey.instance.isStop = false;
             Hide();
             return;
         }
