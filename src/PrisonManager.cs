@@ -651,6 +651,7 @@ public class PrisonManager : MonoSingleton<PrisonManager>
         }
 
         tempPulls = new Pull_Data[pickCount];
+        int[] rawCps = new int[pickCount];
         // Builds the hero pool once per pull. Heroes are drawn with replacement, so a three-hero
         // pull can repeat a hero, and an empty pool makes the list index throw.
         SetRandHero();
@@ -692,7 +693,8 @@ public class PrisonManager : MonoSingleton<PrisonManager>
 
             min = LevelDesing.RandomMinCp(teamLevel, NowPullType, isMaxHigh);
             max = LevelDesing.RandomMaxCp(teamLevel, NowPullType, isMaxHigh);
-            tempPulls[i] = new Pull_Data(_idx, UnityEngine.Random.Range(min, max + 1), _Grade);
+            rawCps[i] = UnityEngine.Random.Range(min, max + 1);
+            tempPulls[i] = new Pull_Data(_idx, rawCps[i], _Grade);
         }
 
         // 유니크 이상 최소 갯수 미달 시 뒤에서부터 유니크로 변경
@@ -707,7 +709,7 @@ public class PrisonManager : MonoSingleton<PrisonManager>
                     break;
                 if (tempPulls[i].Grade == NewHeroGrade.Special || tempPulls[i].Grade == NewHeroGrade.None || tempPulls[i].Grade == NewHeroGrade.Normal)
                 {
-                    tempPulls[i] = new Pull_Data(tempPulls[i].HeroIdx, tempPulls[i].Cp, NewHeroGrade.Unique);
+                    tempPulls[i] = new Pull_Data(tempPulls[i].HeroIdx, rawCps[i], NewHeroGrade.Unique);
                     ++ unqiueCount;
                 }
             }
