@@ -7,6 +7,6 @@ public class RandAnim : MonoBehaviour
     [SerializeField] GameObject[] objs;
 	void Start ()
     {
-        objs[Random.Range(0, objs.Length - 1)].SetActive(true);
+        objs[Random.Range(0, objs.Length)].SetActive(true);
 	}
 }
