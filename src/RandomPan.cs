@@ -201,9 +201,9 @@ public class RandomPan : MonoSingleton<RandomPan>
 
     /// <summary>
     /// Moves nP from 0 toward the negative target angle and rotates Trans_Pan each frame. It ticks
-    /// the arrow animation and sound whenever the sector under the pointer changes. Once nP is
-    /// within 5 degrees above the target, it waits 1.2 seconds and grants the sector last read by
-    /// GetNowIdx.
+    /// the arrow animation and sound whenever the sector under the pointer changes. Once nP
+    /// reaches the target, it waits 1.2 seconds and grants the sector GetNowIdx reads at that
+    /// angle.
     /// </summary>
     private IEnumerator IEPlayRotate(int _wantIdx)
     {
@@ -235,8 +235,8 @@ public class RandomPan : MonoSingleton<RandomPan>
                     step = 1f;
             }
 
-            // The sector is read before this frame's move, so after the loop prvIdx holds the
-            // sector at the last angle read, and that is what GetItem receives.
+            // The sector is read before this frame's move for the arrow tick; GetItem receives the
+            // sector read at the final angle.
             int tempidx = GetNowIdx(nP);
             if (tempidx != prvIdx)
             {
@@ -246,12 +246,11 @@ public class RandomPan : MonoSingleton<RandomPan>
             }
             nP = Mathf.MoveTowards(nP, getAngle, step);
             Trans_Pan.rotation = Quaternion.Euler(new Vector3(0, 0, nP));
-            // nP only decreases toward getAngle, so this ends once it comes within 5 degrees of
-            // the target.
-            if (nP < getAngle + 5.0f) break;
+            // nP only decreases toward getAngle, so this ends once it reaches the target.
+            if (nP <= getAngle) break;
         }
         yield return new WaitForSeconds(1.2f);
-        GetItem(prvIdx);
+        GetItem(GetNowIdx(nP));
         SoundManager.instance.PlayOneShot(30);
 
         Gobj_BtnClose.SetActive(true);
