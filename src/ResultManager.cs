@@ -106,6 +106,8 @@ public class ResultManager : MonoBehaviour {
 		//터치조작 풀어줌
 		MonoSingleton<GestureManager>.instance.SetChecking(false);
 
+		score = _score;
+
 		Invoke("Anim_Defeated", 1f);
 		
 	}
