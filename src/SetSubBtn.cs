@@ -40,7 +40,13 @@ public class SetSubBtn : MonoSingleton<SetSubBtn>
 		}
 		else if (!MonoSave<UData_Stage>.main.IsClearStage(0, 6))
 		{
+			Item_Prison.SetActive(true);
 			Item_Shop.SetActive(false);
+		}
+		else
+		{
+			Item_Prison.SetActive(true);
+			Item_Shop.SetActive(true);
 		}
 
 		// Runs whichever branch above applied; team level 3 or higher shows the extra entry and
