@@ -31,10 +31,13 @@ public class SkyDropChar : MonoBehaviour {
 
     /// <summary>
     /// The enable caused by Play is skipped through isPlayChecking. Any other enable while a drop
-    /// is running ends it at once.
+    /// is running ends it at once, on the landing point with full scale and colour.
     /// </summary>
     private void OnEnable() {
         if (isPlaying && !isPlayChecking ) {
+            goChar.thisTrans.position = _OrgPos;
+            goChar.thisTrans.localScale = Vector3.one;
+            goChar.go_Sprites.OnceChangeColor(new Color(1f, 1f, 1f, 1f));
             EndDrop();
         } else {
             isPlayChecking = false;
