@@ -127,6 +127,7 @@ public class SkyDropObject : MonoBehaviour {
                 coroutine = null;
             }
             go.thisTrans.position = _OrgPos;
+            go.thisTrans.localScale = Vector3.one;
         }
     }
 }
