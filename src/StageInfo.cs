@@ -105,7 +105,7 @@ public class StageInfo : MonoBehaviour {
 
     public void MakeFile(string _filename, string _text)
     {
-        string path = Application.dataPath + "/Assets/Resources/Stage/" + _filename + ".xml";
+        string path = Application.dataPath + "/Resources/Stage/" + _filename + ".xml";
         // FileMode.Create overwrites an existing file of the same name.
         FileStream fs = new FileStream(path, FileMode.Create, FileAccess.Write);
         StreamWriter writer = new StreamWriter(fs);
