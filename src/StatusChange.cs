@@ -107,6 +107,9 @@ public struct StatusChange {
                 _goState.thisChar.isImmovable--;
                 _goState.thisChar.isStun--;
                 break;
+            case StatusChangeType.Poison:
+                _goState.thisChar.isPoisoned--;
+                break;
         }
 
         // Resetting Type and isUse frees the slot for reuse.
