@@ -37,14 +37,13 @@ public class StoryManager : MonoSingleton<StoryManager> {
 	}
 
 	public void EndStory() {
-		// Only the first call counts, because isEnd is never cleared.
+		// Only the first call counts, until a failed stage download clears isEnd.
 		if (isEnd)
 			return;
 
 		isEnd = true;
 
 		if (PlayerPrefs.GetInt("First", 0) == 0) {
-			PlayerPrefs.SetInt("First", 1);
 			SetFirstStage();
 		} else {
 			SceneManager.LoadScene("NewLobby");
@@ -84,13 +83,16 @@ public class StoryManager : MonoSingleton<StoryManager> {
         WWW download = new WWW("http://stage-server.example/temp/getStage.php", form);
         yield return download;
 
-        // On error the story simply stays on screen.
+        // On error the story stays on screen and the next tap tries again.
         if (!string.IsNullOrEmpty(download.error))
         {
             print("Error downloading: " + download.error);
+            isEnd = false;
+            isNextPass = true;
         }
         else
         {
+            PlayerPrefs.SetInt("First", 1);
             GameSetting.mapXmlData = download.text;
             SceneManager.LoadScene("Stage");
         }
