@@ -64,11 +64,12 @@ public class TeamLevelInfo : MonoSingleton<TeamLevelInfo> {
 		// GetLevelExp is read as a cumulative threshold, so both values are shifted to show
 		// progress inside the current level. For example, thresholds of 20 and 30 with 25 stars
 		// display "5/10".
+		bool _isMaxLevel = _nextTeamLvNeedExp == int.MaxValue;
 		_nextTeamLvNeedExp -= _teamLvNeedExp;
 		_nowStar -= _teamLvNeedExp;
 
 		Text_Level.text = TeamLv.ToString();
-		if (_nextTeamLvNeedExp == int.MaxValue) {
+		if (_isMaxLevel) {
 			Text_Exp.text = "Max";
 		}
 		else {
