@@ -61,6 +61,7 @@ public class Test_LobbyManager : MonoSingleton<Test_LobbyManager>
         if (!string.IsNullOrEmpty(download.error))
         {
             print("Error downloading: " + download.error);
+            HideLoading();
         }
         else
         {
