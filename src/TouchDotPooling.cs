@@ -91,9 +91,9 @@ public class TouchDotPooling : MonoSingleton<TouchDotPooling>
     }
     public Vector2 GetMassCenter(){
         Vector2 sum = Vector2.zero;
-        for(int i=0; i< TouchDotCount;i++){
+        for(int i=1; i< TouchDotCount;i++){
             sum += GetPos(i);
         }
-        return sum / TouchDotCount;
+        return sum / (TouchDotCount - 1);
     }
 }
