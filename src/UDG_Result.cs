@@ -120,7 +120,7 @@ public class UDG_Result : MonoSingleton<UDG_Result>
     public static float GetSkipFactor(int _lv) {
         float jCount = MonoSingleton<UDG_UInfo>.instance.JumpingCount * 10;
         float target = GetTargetFloor(_lv);
-        return Mathf.Pow(1.0f - jCount / target, 0.5f);
+        return Mathf.Pow(Mathf.Max(0.0f, 1.0f - jCount / target), 0.5f);
     }
 
     /// <summary>
