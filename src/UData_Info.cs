@@ -662,7 +662,7 @@ public class UData_Info : MonoSave<UData_Info>
         // stars. The level is the first i from 1 to maxLevel whose threshold exceeds the total: 30
         // stars pass 10 and 27 but not 42, giving level 3; 0 stars give level 1.
         int _allStar = _star < 0 ? MonoSave<UData_Stage>.main.GetAllStar() : _star;
-        int _level = 1;
+        int _level = maxLevel;
 
         for (int i = 1; i <= maxLevel; i++)
         {

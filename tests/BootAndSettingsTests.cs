@@ -115,6 +115,7 @@ public class BootAndSettingsTests : GameFixture
         Assert.Equal(2, info.GetTeamLevel(10));
         Assert.Equal(3, info.GetTeamLevel(41));
         Assert.Equal(20, info.GetTeamLevel(452));
+        Assert.Equal(UData_Info.maxLevel, info.GetTeamLevel(453));
         Assert.Equal(int.MaxValue, info.GetLevelExp(21));
         Assert.Equal(3, info.GetMaxBattleDeck(1));
         Assert.Equal(8, info.GetMaxBattleDeck(6));
