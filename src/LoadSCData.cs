@@ -7,6 +7,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Xml;
+using System.Globalization;
 
 public static class LoadSCData {
 
@@ -202,7 +203,7 @@ public class SCStruct {
         this.prison = int.Parse(_xml.Attributes["prison"].Value);
         // A bad or missing cpr is logged with the chapter and stage and leaves CPR at 0.
         try {
-            this.CPR = float.Parse(_xml.Attributes["cpr"].Value);
+            this.CPR = float.Parse(_xml.Attributes["cpr"].Value, CultureInfo.InvariantCulture);
         }
         catch {
             Debug.Log("Chapter : " + Chapter);

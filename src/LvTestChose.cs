@@ -13,6 +13,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.UI;
+using System.Globalization;
 
 public class LvTestChose : MonoSingleton<LvTestChose>
 {
@@ -118,7 +119,7 @@ public class LvTestChose : MonoSingleton<LvTestChose>
         }
         else
         {
-            GameSetting.StageCPR = float.Parse(download.text);
+            GameSetting.StageCPR = float.Parse(download.text, CultureInfo.InvariantCulture);
             LvBtnSet();
         }
     }

@@ -9,6 +9,7 @@ using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
+using System.Globalization;
 
 public class LvTest_StageManager : MonoSingleton<LvTest_StageManager>
 {
@@ -120,7 +121,7 @@ public class LvTest_StageManager : MonoSingleton<LvTest_StageManager>
             }
             else
             {
-                GameSetting.StageCPR = float.Parse(download3.text);
+                GameSetting.StageCPR = float.Parse(download3.text, CultureInfo.InvariantCulture);
             }
         }
         

@@ -11,6 +11,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Xml;
+using System.Globalization;
 
 public class OBJ_BlockThorn : GO_EventObj
 {
@@ -50,8 +51,8 @@ public class OBJ_BlockThorn : GO_EventObj
         {
             // Each child node must carry x and y attributes that parse as floats; a missing
             // attribute or a bad number throws here.
-            movePos.Add(new Vector2(float.Parse(_xmlMove.ChildNodes[i - 1].Attributes["x"].Value), 
-                float.Parse(_xmlMove.ChildNodes[i - 1].Attributes["y"].Value)));
+            movePos.Add(new Vector2(float.Parse(_xmlMove.ChildNodes[i - 1].Attributes["x"].Value, CultureInfo.InvariantCulture), 
+                float.Parse(_xmlMove.ChildNodes[i - 1].Attributes["y"].Value, CultureInfo.InvariantCulture)));
         }
 
         //기본설정------------------------------------

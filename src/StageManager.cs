@@ -11,6 +11,7 @@
 using System.Xml;
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// One scene-wide instance through MonoSingleton, like the other managers it calls. It owns every
@@ -199,8 +200,8 @@ public class StageManager : MonoSingleton<StageManager>
             if (int.Parse(xmlNode.Attributes["fix"].Value) == 1)
             {
                 map[idx].isFixedCamara = true;
-                map[idx].fixedCamaraPos = new Vector2(float.Parse(xmlNode.Attributes["x"].Value), float.Parse(xmlNode.Attributes["y"].Value));
-                map[idx].fixedCamaraSize = float.Parse(xmlNode.Attributes["s"].Value);
+                map[idx].fixedCamaraPos = new Vector2(float.Parse(xmlNode.Attributes["x"].Value, CultureInfo.InvariantCulture), float.Parse(xmlNode.Attributes["y"].Value, CultureInfo.InvariantCulture));
+                map[idx].fixedCamaraSize = float.Parse(xmlNode.Attributes["s"].Value, CultureInfo.InvariantCulture);
             }
 
             roomType = int.Parse(xmlNode.Attributes["RT"].Value);
@@ -239,8 +240,8 @@ public class StageManager : MonoSingleton<StageManager>
             int moudingType = int.Parse(_xml.ChildNodes[i].Attributes["m"].Value);
             int moudingType2 = int.Parse(_xml.ChildNodes[i].Attributes["s"].Value);
 
-            float posX = float.Parse(_xml.ChildNodes[i].Attributes["x"].Value);
-            float posY = float.Parse(_xml.ChildNodes[i].Attributes["y"].Value);
+            float posX = float.Parse(_xml.ChildNodes[i].Attributes["x"].Value, CultureInfo.InvariantCulture);
+            float posY = float.Parse(_xml.ChildNodes[i].Attributes["y"].Value, CultureInfo.InvariantCulture);
 
             // Example: m=0 and s=0 makes a plain TileItem; m=0 and s=2 goes to TileItem2.
             if( moudingType == 0 && moudingType2 == 0)
@@ -275,8 +276,8 @@ public class StageManager : MonoSingleton<StageManager>
 
             int angle = int.Parse(xmlNode.Attributes["a"].Value);
 
-            float posX = float.Parse(xmlNode.Attributes["x"].Value);
-            float posY = float.Parse(xmlNode.Attributes["y"].Value);
+            float posX = float.Parse(xmlNode.Attributes["x"].Value, CultureInfo.InvariantCulture);
+            float posY = float.Parse(xmlNode.Attributes["y"].Value, CultureInfo.InvariantCulture);
 
             // Null for objects without an Attr child. Only the cases below that read it depend on
             // it.
@@ -378,16 +379,16 @@ public class StageManager : MonoSingleton<StageManager>
                     {
                         _map.objItem[idx].GetComponent<OBJ_BoxTrigger>().
                             Init(idx, xmlNode.Attributes["atv"] == null ? true : false,
-                                float.Parse(attrXml.Attributes["sx"].Value),
-                                float.Parse(attrXml.Attributes["sy"].Value),
+                                float.Parse(attrXml.Attributes["sx"].Value, CultureInfo.InvariantCulture),
+                                float.Parse(attrXml.Attributes["sy"].Value, CultureInfo.InvariantCulture),
                                 int.Parse(attrXml.Attributes["a"].Value));
                     }
                     catch
                     {
                         _map.objItem[idx].GetComponent<OBJ_BoxTrigger>().
                             Init(idx, xmlNode.Attributes["atv"] == null ? true : false,
-                                float.Parse(attrXml.Attributes["sx"].Value),
-                                float.Parse(attrXml.Attributes["sy"].Value),
+                                float.Parse(attrXml.Attributes["sx"].Value, CultureInfo.InvariantCulture),
+                                float.Parse(attrXml.Attributes["sy"].Value, CultureInfo.InvariantCulture),
                                 0);
                     }
                     break;
@@ -397,20 +398,20 @@ public class StageManager : MonoSingleton<StageManager>
                     // SecretZone.
                     _map.objItem[idx].GetComponent<OBJ_SecretZone>().
                     Init(idx, xmlNode.Attributes["atv"] == null ? true : false,
-                        float.Parse(attrXml.Attributes["sx"].Value),
-                        float.Parse(attrXml.Attributes["sy"].Value));
+                        float.Parse(attrXml.Attributes["sx"].Value, CultureInfo.InvariantCulture),
+                        float.Parse(attrXml.Attributes["sy"].Value, CultureInfo.InvariantCulture));
                     break;
 
                 case ObjClass.Timer:
                     _map.objItem[idx].GetComponent<OBJ_Timer>().
                     Init(idx, xmlNode.Attributes["atv"] == null ? true : false,
-                        float.Parse(attrXml.Attributes["tm"].Value));
+                        float.Parse(attrXml.Attributes["tm"].Value, CultureInfo.InvariantCulture));
                     break;
 
                 case ObjClass.CountDown:
                     _map.objItem[idx].GetComponent<OBJ_CountDown>().
                     Init(idx, xmlNode.Attributes["atv"] == null ? true : false,
-                        float.Parse(attrXml.Attributes["tm"].Value));
+                        float.Parse(attrXml.Attributes["tm"].Value, CultureInfo.InvariantCulture));
                     break;
 
                 case ObjClass.UI_Touch:
@@ -459,9 +460,9 @@ public class StageManager : MonoSingleton<StageManager>
                         int.Parse(attrXml.Attributes["on"].Value),
                         int.Parse(attrXml.Attributes["sx"].Value),
                         int.Parse(attrXml.Attributes["sy"].Value),
-                        float.Parse(attrXml.Attributes["sd"].Value),
-                        float.Parse(attrXml.Attributes["dt"].Value),
-                        float.Parse(attrXml.Attributes["ut"].Value));
+                        float.Parse(attrXml.Attributes["sd"].Value, CultureInfo.InvariantCulture),
+                        float.Parse(attrXml.Attributes["dt"].Value, CultureInfo.InvariantCulture),
+                        float.Parse(attrXml.Attributes["ut"].Value, CultureInfo.InvariantCulture));
                     break;
 
                 case ObjClass.Weight_Stone:
@@ -487,8 +488,8 @@ public class StageManager : MonoSingleton<StageManager>
                     Init(idx, xmlNode.Attributes["atv"] == null ? true : false,
                         int.Parse(attrXml.Attributes["on"].Value),
                         attrXml.SelectSingleNode("Move"),
-                        float.Parse(attrXml.Attributes["tm"].Value),
-                        float.Parse(attrXml.Attributes["speed"].Value),
+                        float.Parse(attrXml.Attributes["tm"].Value, CultureInfo.InvariantCulture),
+                        float.Parse(attrXml.Attributes["speed"].Value, CultureInfo.InvariantCulture),
                         int.Parse(attrXml.Attributes["once"].Value) == 0 ? false : true,
                         int.Parse(attrXml.Attributes["circle"].Value) == 0 ? false : true);
                     break;
@@ -514,7 +515,7 @@ public class StageManager : MonoSingleton<StageManager>
                     _map.objItem[idx].GetComponent<OBJ_BronzeItem>().
                     Init(idx, xmlNode.Attributes["atv"] == null ? true : false,
                         int.Parse(attrXml.Attributes["t"].Value),
-                        float.Parse(attrXml.Attributes["d"].Value));
+                        float.Parse(attrXml.Attributes["d"].Value, CultureInfo.InvariantCulture));
                     break;
 
                 case ObjClass.Text:
@@ -522,14 +523,14 @@ public class StageManager : MonoSingleton<StageManager>
                         Init(idx, xmlNode.Attributes["atv"] == null ? true : false,
                             int.Parse(attrXml.Attributes["t"].Value),
                             int.Parse(attrXml.Attributes["a"].Value),
-                            float.Parse(attrXml.Attributes["s"].Value));
+                            float.Parse(attrXml.Attributes["s"].Value, CultureInfo.InvariantCulture));
                     break;
 
                 case ObjClass.Mine:
                     _map.objItem[idx].GetComponent<OBJ_Mine>().
                     Init(idx, xmlNode.Attributes["atv"] == null ? true : false,
                         int.Parse(attrXml.Attributes["on"].Value),
-                        float.Parse(attrXml.Attributes["t"].Value));
+                        float.Parse(attrXml.Attributes["t"].Value, CultureInfo.InvariantCulture));
                     break;
 
                 case ObjClass.Bomb:
@@ -552,8 +553,8 @@ public class StageManager : MonoSingleton<StageManager>
                     _map.objItem[idx].GetComponent<OBJ_WindWall>().
                         Init(idx, xmlNode.Attributes["atv"] == null ? true : false,
                             int.Parse(attrXml.Attributes["on"].Value),
-                            float.Parse(attrXml.Attributes["f"].Value),
-                            float.Parse(attrXml.Attributes["w"].Value),
+                            float.Parse(attrXml.Attributes["f"].Value, CultureInfo.InvariantCulture),
+                            float.Parse(attrXml.Attributes["w"].Value, CultureInfo.InvariantCulture),
                             int.Parse(attrXml.Attributes["p"].Value));
                     break;
 
@@ -563,7 +564,7 @@ public class StageManager : MonoSingleton<StageManager>
                         (
                         idx,
                         xmlNode.Attributes["atv"] == null ? true : false,
-                        float.Parse(attrXml.Attributes["a"].Value)
+                        float.Parse(attrXml.Attributes["a"].Value, CultureInfo.InvariantCulture)
                         );
                     break;
 
@@ -575,8 +576,8 @@ public class StageManager : MonoSingleton<StageManager>
                             (
                             idx,
                             xmlNode.Attributes["atv"] == null ? true : false,
-                            float.Parse(attrXml.Attributes["t"].Value),
-                            float.Parse(attrXml.Attributes["tt"].Value),
+                            float.Parse(attrXml.Attributes["t"].Value, CultureInfo.InvariantCulture),
+                            float.Parse(attrXml.Attributes["tt"].Value, CultureInfo.InvariantCulture),
                             int.Parse(attrXml.Attributes["r"].Value)
                             );
                     }
@@ -586,8 +587,8 @@ public class StageManager : MonoSingleton<StageManager>
                         (
                         idx,
                         xmlNode.Attributes["atv"] == null ? true : false,
-                        float.Parse(attrXml.Attributes["t"].Value),
-                        float.Parse(attrXml.Attributes["tt"].Value),
+                        float.Parse(attrXml.Attributes["t"].Value, CultureInfo.InvariantCulture),
+                        float.Parse(attrXml.Attributes["tt"].Value, CultureInfo.InvariantCulture),
                         0
                         );
                     }
@@ -599,7 +600,7 @@ public class StageManager : MonoSingleton<StageManager>
                         (
                         idx,
                         int.Parse(attrXml.Attributes["on"].Value),
-                        float.Parse(attrXml.Attributes["s"].Value)
+                        float.Parse(attrXml.Attributes["s"].Value, CultureInfo.InvariantCulture)
                         );
                     break;
 
@@ -607,8 +608,8 @@ public class StageManager : MonoSingleton<StageManager>
                     _map.objItem[idx].GetComponent<OBJ_Cannon>().Init(
                         idx,
                         int.Parse(attrXml.Attributes["on"].Value),
-                        float.Parse(attrXml.Attributes["d"].Value),
-                        float.Parse(attrXml.Attributes["s"].Value));
+                        float.Parse(attrXml.Attributes["d"].Value, CultureInfo.InvariantCulture),
+                        float.Parse(attrXml.Attributes["s"].Value, CultureInfo.InvariantCulture));
                     break;
 
                 case ObjClass.FireWheel:
@@ -618,7 +619,7 @@ public class StageManager : MonoSingleton<StageManager>
                         int.Parse(attrXml.Attributes["on"].Value),
                         int.Parse(attrXml.Attributes["s"].Value),
                         int.Parse(attrXml.Attributes["a"].Value),
-                        float.Parse(attrXml.Attributes["t"].Value),
+                        float.Parse(attrXml.Attributes["t"].Value, CultureInfo.InvariantCulture),
                         int.Parse(attrXml.Attributes["dir"].Value));
                     break;
 
@@ -630,8 +631,8 @@ public class StageManager : MonoSingleton<StageManager>
                         int.Parse(attrXml.Attributes["on"].Value),
                         attrXml.SelectSingleNode("Move"),
                         attrXml.SelectSingleNode("Item"),
-                        float.Parse(attrXml.Attributes["tm"].Value),
-                        float.Parse(attrXml.Attributes["speed"].Value),
+                        float.Parse(attrXml.Attributes["tm"].Value, CultureInfo.InvariantCulture),
+                        float.Parse(attrXml.Attributes["speed"].Value, CultureInfo.InvariantCulture),
                         int.Parse(attrXml.Attributes["once"].Value) == 0 ? false : true,
                         int.Parse(attrXml.Attributes["circle"].Value) == 0 ? false : true);
                     break;
@@ -640,7 +641,7 @@ public class StageManager : MonoSingleton<StageManager>
                     _map.objItem[idx].GetComponent<OBJ_ERune>().
                     Init(idx, xmlNode.Attributes["atv"] == null ? true : false,
                         attrXml.SelectSingleNode("Item"),
-                        float.Parse(attrXml.Attributes["t"].Value));
+                        float.Parse(attrXml.Attributes["t"].Value, CultureInfo.InvariantCulture));
                     break;
 
                 case ObjClass.StarSwitch:
@@ -649,7 +650,7 @@ public class StageManager : MonoSingleton<StageManager>
                     {
                         _map.objItem[idx].GetComponent<OBJ_StarSwitch>().Init(
                         idx,
-                        float.Parse(attrXml.Attributes["t"].Value));
+                        float.Parse(attrXml.Attributes["t"].Value, CultureInfo.InvariantCulture));
                     }
                     catch
                     {
@@ -673,9 +674,9 @@ public class StageManager : MonoSingleton<StageManager>
                         int.Parse(attrXml.Attributes["on"].Value),
                         int.Parse(attrXml.Attributes["sx"].Value),
                         int.Parse(attrXml.Attributes["sy"].Value),
-                        float.Parse(attrXml.Attributes["sd"].Value),
-                        float.Parse(attrXml.Attributes["dt"].Value),
-                        float.Parse(attrXml.Attributes["ut"].Value));
+                        float.Parse(attrXml.Attributes["sd"].Value, CultureInfo.InvariantCulture),
+                        float.Parse(attrXml.Attributes["dt"].Value, CultureInfo.InvariantCulture),
+                        float.Parse(attrXml.Attributes["ut"].Value, CultureInfo.InvariantCulture));
                     break;
 
                 case ObjClass.DropStone:
@@ -686,7 +687,7 @@ public class StageManager : MonoSingleton<StageManager>
                             idx,
                             xmlNode.Attributes["atv"] == null ? true : false,
                             int.Parse(attrXml.Attributes["c"].Value),
-                            float.Parse(attrXml.Attributes["r"].Value)
+                            float.Parse(attrXml.Attributes["r"].Value, CultureInfo.InvariantCulture)
                             );
                     }
                     catch
@@ -721,8 +722,8 @@ public class StageManager : MonoSingleton<StageManager>
         for (int i = 0; i < num; i++)
         {
             int idx = int.Parse(_xml.ChildNodes[i].Attributes["idx"].Value);
-            float posX = float.Parse(_xml.ChildNodes[i].Attributes["x"].Value);
-            float posY = float.Parse(_xml.ChildNodes[i].Attributes["y"].Value);
+            float posX = float.Parse(_xml.ChildNodes[i].Attributes["x"].Value, CultureInfo.InvariantCulture);
+            float posY = float.Parse(_xml.ChildNodes[i].Attributes["y"].Value, CultureInfo.InvariantCulture);
             // -1 is passed on when lv is absent.
             int lvVar = -1;
 
@@ -748,7 +749,7 @@ public class StageManager : MonoSingleton<StageManager>
             bool guardArea = _xml.ChildNodes[i].Attributes["guardarea"].Value == "0" ? false : true;
             float guardSize = 0;
             // guardsize is read only when guardarea is nonzero; otherwise 0 is passed.
-            if (guardArea) guardSize = float.Parse(_xml.ChildNodes[i].Attributes["guardsize"].Value);
+            if (guardArea) guardSize = float.Parse(_xml.ChildNodes[i].Attributes["guardsize"].Value, CultureInfo.InvariantCulture);
 
             bool isMove = _xml.ChildNodes[i].Attributes["move"].Value == "0" ? false : true;
             // When the group does not move, moveonce, movecircle and sbtime are never read, and
@@ -760,7 +761,7 @@ public class StageManager : MonoSingleton<StageManager>
             {
                 moveOnce = _xml.ChildNodes[i].Attributes["moveonce"].Value == "0" ? false : true;
                 moveCircle = _xml.ChildNodes[i].Attributes["movecircle"].Value == "0" ? false : true;
-                beforeTime = float.Parse(_xml.ChildNodes[i].Attributes["sbtime"].Value);
+                beforeTime = float.Parse(_xml.ChildNodes[i].Attributes["sbtime"].Value, CultureInfo.InvariantCulture);
             }
             bool isStart = _xml.ChildNodes[i].Attributes["autostart"].Value == "0" ? false : true;
             // A missing or bad rwd falls back to 1.
@@ -787,7 +788,7 @@ public class StageManager : MonoSingleton<StageManager>
                 nodes[0] = new Vector2(posX, posY);
                 for (int nnum = 1; nnum <= childNodeCount; nnum++)
                 {
-                    nodes[nnum] = new Vector2(float.Parse(Movexml.ChildNodes[nnum - 1].Attributes["x"].Value), float.Parse(Movexml.ChildNodes[nnum - 1].Attributes["y"].Value));
+                    nodes[nnum] = new Vector2(float.Parse(Movexml.ChildNodes[nnum - 1].Attributes["x"].Value, CultureInfo.InvariantCulture), float.Parse(Movexml.ChildNodes[nnum - 1].Attributes["y"].Value, CultureInfo.InvariantCulture));
                 }
 
                 _map.monsGroupItem[idx].SetMoveNode(nodes);
@@ -861,20 +862,20 @@ public class StageManager : MonoSingleton<StageManager>
         List<Polygon> navList = new List<Polygon>();
 
         baseNav = new Polygon(
-            new Vector2(float.Parse(_xml.Attributes["qx"].Value), float.Parse(_xml.Attributes["qy"].Value)),
-            new Vector2(float.Parse(_xml.Attributes["px"].Value), float.Parse(_xml.Attributes["py"].Value)),
-            new Vector2(float.Parse(_xml.Attributes["bx"].Value), float.Parse(_xml.Attributes["by"].Value)),
-            new Vector2(float.Parse(_xml.Attributes["dx"].Value), float.Parse(_xml.Attributes["dy"].Value)));
+            new Vector2(float.Parse(_xml.Attributes["qx"].Value, CultureInfo.InvariantCulture), float.Parse(_xml.Attributes["qy"].Value, CultureInfo.InvariantCulture)),
+            new Vector2(float.Parse(_xml.Attributes["px"].Value, CultureInfo.InvariantCulture), float.Parse(_xml.Attributes["py"].Value, CultureInfo.InvariantCulture)),
+            new Vector2(float.Parse(_xml.Attributes["bx"].Value, CultureInfo.InvariantCulture), float.Parse(_xml.Attributes["by"].Value, CultureInfo.InvariantCulture)),
+            new Vector2(float.Parse(_xml.Attributes["dx"].Value, CultureInfo.InvariantCulture), float.Parse(_xml.Attributes["dy"].Value, CultureInfo.InvariantCulture)));
 
         int num = _xml.ChildNodes.Count;
         for (int i = 0; i < num; i++)
         {
             navList.Add(
             new Polygon(
-            new Vector2(float.Parse(_xml.ChildNodes[i].Attributes["qx"].Value) + 0.01f, float.Parse(_xml.ChildNodes[i].Attributes["qy"].Value) + 0.01f),
-            new Vector2(float.Parse(_xml.ChildNodes[i].Attributes["px"].Value), float.Parse(_xml.ChildNodes[i].Attributes["py"].Value)),
-            new Vector2(float.Parse(_xml.ChildNodes[i].Attributes["bx"].Value), float.Parse(_xml.ChildNodes[i].Attributes["by"].Value)),
-            new Vector2(float.Parse(_xml.ChildNodes[i].Attributes["dx"].Value), float.Parse(_xml.ChildNodes[i].Attributes["dy"].Value))));
+            new Vector2(float.Parse(_xml.ChildNodes[i].Attributes["qx"].Value, CultureInfo.InvariantCulture) + 0.01f, float.Parse(_xml.ChildNodes[i].Attributes["qy"].Value, CultureInfo.InvariantCulture) + 0.01f),
+            new Vector2(float.Parse(_xml.ChildNodes[i].Attributes["px"].Value, CultureInfo.InvariantCulture), float.Parse(_xml.ChildNodes[i].Attributes["py"].Value, CultureInfo.InvariantCulture)),
+            new Vector2(float.Parse(_xml.ChildNodes[i].Attributes["bx"].Value, CultureInfo.InvariantCulture), float.Parse(_xml.ChildNodes[i].Attributes["by"].Value, CultureInfo.InvariantCulture)),
+            new Vector2(float.Parse(_xml.ChildNodes[i].Attributes["dx"].Value, CultureInfo.InvariantCulture), float.Parse(_xml.ChildNodes[i].Attributes["dy"].Value, CultureInfo.InvariantCulture))));
         }
 
         // The child polygons are passed as an array, in XML order.

@@ -6,6 +6,7 @@
  */
 using UnityEngine;
 using System.Xml;
+using System.Globalization;
 
 public class TempGetHeroBaseInfo : MonoBehaviour {
 	public static XmlDocument Doc;
@@ -41,15 +42,15 @@ public class TempGetHeroBaseInfo : MonoBehaviour {
 			}
 			_hInfo.HeroIdx = int.Parse(_doc.ChildNodes[i].Attributes["No"].Value);
 
-			_hInfo.correctionCP = float.Parse(_doc.ChildNodes[i].Attributes["addbp"].Value);
+			_hInfo.correctionCP = float.Parse(_doc.ChildNodes[i].Attributes["addbp"].Value, CultureInfo.InvariantCulture);
 			_hInfo.Concept = (HeroConcept)System.Enum.Parse(typeof(HeroConcept), _doc.ChildNodes[i].Attributes["position"].Value);
 			
 			_hInfo.ReleaseTeamLevel = int.Parse(_doc.ChildNodes[i].Attributes["ReleaseTeamLevel"].Value);
 
 			_hInfo.State.Hp = int.Parse(_doc.ChildNodes[i].Attributes["hp"].Value);
 			_hInfo.State.Att = int.Parse(_doc.ChildNodes[i].Attributes["att"].Value);
-			_hInfo.State.Delay = float.Parse(_doc.ChildNodes[i].Attributes["attdelay"].Value);
-			_hInfo.State.AttSpd = float.Parse(_doc.ChildNodes[i].Attributes["attspeed"].Value);
+			_hInfo.State.Delay = float.Parse(_doc.ChildNodes[i].Attributes["attdelay"].Value, CultureInfo.InvariantCulture);
+			_hInfo.State.AttSpd = float.Parse(_doc.ChildNodes[i].Attributes["attspeed"].Value, CultureInfo.InvariantCulture);
 
 			_hInfo.present_book = int.Parse(_doc.ChildNodes[i].Attributes["p_book"].Value);
 			_hInfo.present_doll = int.Parse(_doc.ChildNodes[i].Attributes["p_doll"].Value);

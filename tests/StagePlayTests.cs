@@ -40,6 +40,26 @@ public class StagePlayTests : GameFixture
     }
 
     [Fact]
+    public void AStageIsPlacedAsItsMapIsWrittenUnderALocaleWithDecimalCommas()
+    {
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        try
+        {
+            Lobby();
+            Program.Call("StageDescription", "PanelOn", "0", "4");
+            Program.Call("StageDescription", "Btn_Start");
+            Wait(4f);
+        }
+        finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+        // Map_0_4's door stands at (2, 2.5), and its monsters inside the room's -3.5..3.5 by -2.5..2.5.
+        Assert.Equal(new Vector3(2f, 2.5f, 0f), Obj<Transform>(0, 1).position);
+        var monsters = StageManager.instance.map[0].monsTrans.GetComponentsInChildren<GO_Character>();
+        Assert.NotEmpty(monsters);
+        Assert.All(monsters, m => Assert.True(Mathf.Abs(m.thisTrans.position.x) <= 3.5f && Mathf.Abs(m.thisTrans.position.y) <= 2.5f));
+    }
+
+    [Fact]
     public void TapOnTheFloorWalksTheSquadThere()
     {
         Play(0, 5);
