@@ -677,7 +677,7 @@ public class GO_Character : GO
         {
             // Makes valueInt random picks among the enemies found, so the same enemy can be picked
             // twice. Aggro then refuses one that is already aggroed.
-            for (int i = 0; i < (int)Skill_Aggro.valueInt; i++)
+            for (int i = 0; i < Skill_Aggro.valueInt; i++)
             {
                 //랜덤으로 찾아둔 적을 리턴
                 int rndIdx = Random.Range(0, enemyOverLen);

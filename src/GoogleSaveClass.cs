@@ -47,7 +47,7 @@ public class GoogleSaveClass
 
     public byte[] GetByteArray()
     {
-        string SerializeData = Serializer.ObjectToStringSerialize(this as GoogleSaveClass);
+        string SerializeData = Serializer.ObjectToStringSerialize(this);
 
         // The string is encoded with the ASCII encoding, and LoadData decodes with the same one,
         // so the two methods must change together.
@@ -62,7 +62,7 @@ public class GoogleSaveClass
             string SerializedData = UTF8Encoding.ASCII.GetString(_byte);
             GoogleSaveClass ClassData = Serializer.Deserialize<GoogleSaveClass>(SerializedData);
 
-            return ClassData as GoogleSaveClass;
+            return ClassData;
         }
         catch
         {

@@ -108,7 +108,7 @@ public struct StageMission {
         // For index 2 the value is treated as seconds, split into minutes for @ and seconds for #.
         // Example: 125 gives 2 and 5.
         if (idx == 2) {
-            int _min = (int)(value / 60);
+            int _min = value / 60;
             int _sec = value - (_min * 60);
             return LoadTextData.Get_StageGoal(idx).Replace("@", _min.ToString()).Replace("#", _sec.ToString());
         }
@@ -128,7 +128,7 @@ public struct StageMission {
             // then " (1m 13s)".
             case MissionType.M2_TimeAttack:
                 {
-                    int _min_t = (int)(value / 60);
+                    int _min_t = value / 60;
                     int _sec_t = value - (_min_t * 60);
 
                     int _min_s = (int)(GamePlayLog.PlayTime / 60);

@@ -151,7 +151,7 @@ public static class LoadTextData{
 		for (int i=0; i<itemChildNum; i++) {
 			// Each child element must carry a text attribute; a missing one throws and ends the
 			// load.
-			Item_Comon[i]=((XmlNode)(itemNode.ChildNodes[i].Attributes["text"])).Value;
+			Item_Comon[i]=itemNode.ChildNodes[i].Attributes["text"].Value;
 		}
 	}
 	public static void LoadXml_Hero(string _xmlPath){
@@ -173,13 +173,13 @@ public static class LoadTextData{
 		for (int i=0; i<itemChildNum; i++) {
 			// A non-numeric code makes int.Parse throw, and the catch in LoadXml_Hero then skips
 			// the rest of the file, including Option.
-			HeroName.Add(int.Parse(((XmlNode)(itemNode.ChildNodes[i].Attributes["code"])).Value), ((XmlNode)(itemNode.ChildNodes[i].Attributes["text"])).Value);
+			HeroName.Add(int.Parse(itemNode.ChildNodes[i].Attributes["code"].Value), itemNode.ChildNodes[i].Attributes["text"].Value);
 		}
 		itemNode = node.SelectSingleNode("Option");
 		itemChildNum = itemNode.ChildNodes.Count;
 		HeroOption= new string[itemChildNum];
 		for (int i=0; i<itemChildNum; i++) {
-			HeroOption[i]=((XmlNode)(itemNode.ChildNodes[i].Attributes["text"])).Value;
+			HeroOption[i]=itemNode.ChildNodes[i].Attributes["text"].Value;
 		}
 	}
 	public static void LoadXml_Stage(string _xmlPath){
@@ -198,7 +198,7 @@ public static class LoadTextData{
 		int itemChildNum = itemNode.ChildNodes.Count;
 		StageMission= new string[itemChildNum];
 		for (int i=0; i<itemChildNum; i++) {
-			StageMission[i]=((XmlNode)(itemNode.ChildNodes[i].Attributes["text"])).Value;
+			StageMission[i]=itemNode.ChildNodes[i].Attributes["text"].Value;
 		}
 	}
 	public static string Get_StageGoal(int _idx){
@@ -240,8 +240,8 @@ public static class LoadTextData{
 		// sections.
 		int itemChildNum = node.ChildNodes.Count;
 		for (int i=0; i<itemChildNum; i++) {
-			UI.Add (int.Parse(((XmlNode)(node.ChildNodes [i].Attributes ["code"])).Value),
-				((XmlNode)(node.ChildNodes [i].Attributes ["text"])).Value);
+			UI.Add (int.Parse(node.ChildNodes [i].Attributes ["code"].Value),
+				node.ChildNodes [i].Attributes ["text"].Value);
 		}
 	}
 }

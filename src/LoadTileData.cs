@@ -66,9 +66,9 @@ public static class LoadTileData{
 			// ImageIdx indexes the concept's sheet, e.g. ImageIdx 3 picks the fourth sprite in
 			// Tiles; Idx and angle are passed through as integers.
 			Item[i]=new TileData(
-				int.Parse(((XmlNode)(node.ChildNodes[i].Attributes["Idx"])).Value),
-				Tiles[int.Parse(((XmlNode)(node.ChildNodes[i].Attributes["ImageIdx"])).Value)],
-				int.Parse(((XmlNode)(node.ChildNodes[i].Attributes["angle"])).Value)
+				int.Parse(node.ChildNodes[i].Attributes["Idx"].Value),
+				Tiles[int.Parse(node.ChildNodes[i].Attributes["ImageIdx"].Value)],
+				int.Parse(node.ChildNodes[i].Attributes["angle"].Value)
 			);
 		}
 	}

@@ -303,7 +303,7 @@ public class RandomPan : MonoSingleton<RandomPan>
                 Image_reward.sprite = Sprite_Rewards[2];
                 break;
             case RandomPanType.Gold2:
-                getValue = (int)(Setting_Pull.Prison_1_Price * 2);
+                getValue = Setting_Pull.Prison_1_Price * 2;
                 MonoSave<UData_Info>.main.GainGold(getValue);
                 Image_reward.sprite = Sprite_Rewards[3];
                 break;

@@ -69,7 +69,7 @@ public class StageInfo : MonoBehaviour {
 
     private IEnumerator IEServerToStageDatas()
     {
-        XmlNode Root = Doc.DocumentElement as XmlNode;
+        XmlNode Root = Doc.DocumentElement;
 
         int count = Root.ChildNodes.Count;
 
