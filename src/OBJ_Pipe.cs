@@ -84,7 +84,6 @@ public class OBJ_Pipe : GO_EventObj
         }
         catch
         {
-            connectPipe = null;
             Debug.Log("연결되지 않은 파이프가 있습니다. (Map : " + hereMap + ", Idx : " + idx + ")");
         }
     }
