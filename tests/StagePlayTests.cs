@@ -44,13 +44,7 @@ public class StagePlayTests : GameFixture
     {
         var culture = System.Globalization.CultureInfo.CurrentCulture;
         System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
-        try
-        {
-            Lobby();
-            Program.Call("StageDescription", "PanelOn", "0", "4");
-            Program.Call("StageDescription", "Btn_Start");
-            Wait(4f);
-        }
+        try { Play(0, 4); }
         finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
         // Map_0_4's door stands at (2, 2.5), and its monsters inside the room's -3.5..3.5 by -2.5..2.5.
         Assert.Equal(new Vector3(2f, 2.5f, 0f), Obj<Transform>(0, 1).position);
