@@ -53,7 +53,7 @@ public class UDG_Levelup : MonoSingleton<UDG_Levelup> {
 	/// <summary>
 	/// The first chain checks floor depth, ad readiness and earlier use. The second chain can only
 	/// hide the offer, using soul thresholds that loosen with depth. For example, floor 60 with 650
-	/// souls is not at floor 100, and 650 is not over 700, but it is over 600, so the offer hides.
+	/// souls keeps the offer, as floors 50 to 99 hide it only over 700.
 	/// </summary>
 	public void SetAds() {
 		bool _isOpen = true;
@@ -70,9 +70,9 @@ public class UDG_Levelup : MonoSingleton<UDG_Levelup> {
 		if(GameSetting.Now_UDG_Floor >= 100 && MonoSingleton<UDG_UInfo>.instance.NowSoul > 1000) {
 			_isOpen = false;
 		}
-		else if (GameSetting.Now_UDG_Floor >= 50 && MonoSingleton<UDG_UInfo>.instance.NowSoul > 700) {
+		else if (GameSetting.Now_UDG_Floor >= 50 && GameSetting.Now_UDG_Floor < 100 && MonoSingleton<UDG_UInfo>.instance.NowSoul > 700) {
 			_isOpen = false;
-		}else if(MonoSingleton<UDG_UInfo>.instance.NowSoul > 600) {
+		}else if(GameSetting.Now_UDG_Floor < 50 && MonoSingleton<UDG_UInfo>.instance.NowSoul > 600) {
 			_isOpen = false;
 		}
 

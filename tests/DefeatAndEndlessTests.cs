@@ -305,7 +305,17 @@ public class DefeatAndEndlessTests : GameFixture
         Program.Call("UDG_Levelup", "Open");
         Assert.False(ads.gameObject.activeSelf);
 
+        // Deeper floors let more souls be held: 650 hides the offer at floor 6, not at floor 60.
+        int souls = UDG_UInfo.instance.NowSoul;
+        UDG_UInfo.instance.NowSoul = 650;
+        GameSetting.Now_UDG_Floor = 60;
+        Program.Call("UDG_Levelup", "Open");
+        Assert.True(ads.gameObject.activeSelf);
         GameSetting.Now_UDG_Floor = 6;
+        Program.Call("UDG_Levelup", "Open");
+        Assert.False(ads.gameObject.activeSelf);
+
+        UDG_UInfo.instance.NowSoul = souls;
         Program.Call("UDG_Levelup", "Open");
         Assert.True(ads.gameObject.activeSelf);
         ads.Btn_Ads();
