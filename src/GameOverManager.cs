@@ -252,7 +252,7 @@ public class GameOverManager : MonoSingleton<GameOverManager> {
             
 
         // Reached for every game type, whether or not a log was written.
-        MonoSingleton<GameManager>.instance.Btn_NextStage();
+        MonoSingleton<GameManager>.instance.BackLobby();
     }
 
     public void ContinuGame_Free() {
