@@ -1,6 +1,6 @@
 /*
  * Poison skill. Condition checks MP and caches how many enemies are within Range, and Fire spends
- * MP and applies Poison status changes to each of those cached enemies.
+ * MP and gives each of those cached enemies one Poison status change, in its first free slot.
  */
 using UnityEngine;
 
@@ -33,9 +33,9 @@ public class Skill_Poison : GO_CharacterSkill {
 		for (int i = 0; i < ColLength; ++i) {
 			if (Col[i] != null) {
 				ColChar = Col[i].GetComponent<GO_Character>();
-				for (int j = 0; j < 10; ++j) {
+				int j = ColChar.Get_StatusChange();
+				if (j >= 0)
 					ColChar.StatusChanges[j].Init(ColChar.go_State, 10, StatusChangeType.Poison, 2);
-				}
 			}
 		}
 	}
